@@ -1,0 +1,460 @@
+using System;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using System.Collections.Generic;
+using ZenbeZa.GModel;
+using R2GCommon;
+using System.Web.Script;
+using System.Web.Script.Serialization;
+using RevitGeometryUtil;
+using System.Linq;
+
+namespace Revit2GFCModel.ExportGFC
+{
+    /// <summary>
+    /// Keeps the export floors (GFloor), the editable floor groups (RFloor) and the element
+    /// settings of each floor, keyed by the floor's Revit id.
+    /// </summary>
+    public class GFloorManager
+    {
+        
+        /// <summary>
+        /// Static template shared by every manager; InitDefaltElementSetInfo must run before any
+        /// floor gets default settings, because cloning a null template throws.
+        /// </summary>
+        private static List<ElementSetNode> m_DefaultElementSet;
+        private bool m_bNeedSave;
+        List<RFloor> m_RFloors;
+        private Dictionary<int, List<ElementSetNode>> m_FloorSetInfo;
+
+        public GFloorManager()
+        {
+            init();
+        }
+
+        #region 
+
+        public GFloor FirstGFloor { get; set; }
+        public List<GFloor> GFloors { get; private set; }
+        public bool IsNeedSave { get { return m_bNeedSave; } }
+
+        #endregion
+        
+        private void init()
+        {
+            m_FloorSetInfo = new Dictionary<int, List<ElementSetNode>>();
+            GFloors = new List<GFloor>();
+            m_RFloors = new List<RFloor>();
+            FirstGFloor = null;
+            m_bNeedSave = false;
+        }
+
+        /// <summary>
+        /// An existing settings entry for the same RevitId is kept; the floor itself is still added
+        /// even if it is a duplicate.
+        /// </summary>
+        public void AddGFloor(GFloor oFloor, bool bCreatGFloorSetInfo = true)
+        {
+            if (bCreatGFloorSetInfo)
+            {
+                if (!m_FloorSetInfo.ContainsKey(oFloor.RevitId))
+                {
+                    m_FloorSetInfo.Add(oFloor.RevitId, createDefaltElementSetInfo());
+                }
+            }
+
+            GFloors.Add(oFloor);
+        }
+
+        public ElementSetNode GetElementSetNode(string setNodeName ,int floorRevitId)
+        {
+            List<ElementSetNode> floorSettingNodes = GetFloorSetInfo(floorRevitId);
+            if (floorSettingNodes != null)
+            {
+                // Every node in the list needs an "ElementName" property, or ToString throws on
+                // null.
+                return floorSettingNodes.Find(e => e.GetProperty("ElementName").ToString() == setNodeName);
+            }
+            else
+            {
+                return null;
+            }
+        }
+        #region ///
+
+
+        /// <summary>
+        /// 获取可修改组合楼层集合
+        /// </summary>
+        public List<RFloor> revitFloors
+        {
+            get
+            {
+                return m_RFloors;
+            }
+        }
+
+
+        public void UpdateGFloor(GFloor gFloor)
+        {
+            GFloor floor = GFloors.Find(f => f.RevitId == gFloor.RevitId);
+            if (floor != null)
+            {
+                floor.Id = gFloor.Id;
+            }
+        }
+
+        /// <summary>
+        /// 创建默认构件设置组
+        /// </summary>
+        /// <returns></returns>
+        private List<ElementSetNode> createDefaltElementSetInfo()
+        {
+            if (m_DefaultElementSet != null)
+            {
+                int count = m_DefaultElementSet.Count; ;
+            }
+            // Each floor gets its own cloned list, so editing one floor's settings leaves the
+            // template and other floors unchanged.
+            return CloneFloorSetting(m_DefaultElementSet);
+        }
+
+        /// <summary>
+        /// 克隆构件类型设置
+        /// </summary>
+        /// <param name="oElementSetNodes"></param>
+        /// <returns></returns>
+        private List<ElementSetNode> CloneFloorSetting(List<ElementSetNode> oElementSetNodes)
+        {
+            List<ElementSetNode> oElementSetNodeClone = new List<ElementSetNode>();
+            foreach (ElementSetNode oElementSetNode in oElementSetNodes)
+            {
+                oElementSetNodeClone.Add(oElementSetNode.Clone());
+            }
+
+            return oElementSetNodeClone;
+        }
+
+        public static void InitDefaltElementSetInfo(List<ElementSetNode> esnList)
+        {
+            m_DefaultElementSet = esnList;
+        }
+
+        public void DeleteGFloor(GFloor floor)
+        {
+            GFloor needDeleteFloor = GFloors.Find(f => f.RevitId == floor.RevitId);
+            if (needDeleteFloor != null)
+            {
+                GFloors.Remove(needDeleteFloor);
+            }
+        }
+
+        public void ModifyGFloor(GFloor floor)
+        {
+            GFloor needModifyFloor = GFloors.Find(f => f.RevitId == floor.RevitId);
+            if (needModifyFloor != null)
+            {
+                needModifyFloor.BottomLevel = floor.BottomLevel;
+                needModifyFloor.Description = floor.Description;
+                needModifyFloor.Height = floor.Height;
+                needModifyFloor.Order = floor.Order;
+                needModifyFloor.StdFloorCount = floor.StdFloorCount;
+                needModifyFloor.StructuralElevation = floor.StructuralElevation;
+            }
+        }
+
+        public void Clear()
+        {
+            m_FloorSetInfo.Clear();
+            GFloors.Clear();
+            m_RFloors.Clear();
+        }
+        #endregion  ///
+
+
+        #region ///
+
+        public GFloor FindGFloorByRevitId(int revitID)
+        {
+            return GFloors.Find(f => f.RevitId == revitID);
+        }
+
+        /// <summary>
+        /// 查找给定标高距离最近楼层
+        /// </summary>
+        /// <param name="elevation"></param>
+        /// <returns></returns>
+        private GFloor FindGFloor(double elevation, bool bGreater = false)
+        {
+            if (GFloors.Count < 1)
+            {
+                return null;
+            }
+
+            // Sorts GFloors in place, so callers see the list reordered highest first.
+            GFloors.Sort(FloorComparison);
+            //bGreater有两种情况 ，包含和上排除下
+            if (bGreater)
+            {
+                if (MathUtil.IsAlmostEqual(elevation, GFloors[GFloors.Count - 1].StructuralElevation) || elevation < GFloors[GFloors.Count - 1].StructuralElevation)
+                {
+                    return GFloors[GFloors.Count - 1];
+                }
+            }
+            else
+            {
+                if (elevation < GFloors[GFloors.Count - 1].StructuralElevation)
+                {
+                    return GFloors[GFloors.Count - 1];
+                }
+            }
+
+
+            for (int index = 0; index < GFloors.Count; index++)
+            {
+                GFloor oFloor = GFloors[index];
+
+                if (bGreater)
+                {
+                    if ((elevation - oFloor.StructuralElevation) > Math.Pow(10, -3))
+                    {
+                        return oFloor;
+                    }
+                }
+                else
+                {
+                    if (MathUtil.IsAlmostEqual(elevation, oFloor.StructuralElevation) || elevation > oFloor.StructuralElevation)
+                    {
+                        return oFloor;
+                    }
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// dOffset is added before the search. byFactor switches to the band search in
+        /// FindFloorByFactor.
+        /// </summary>
+        public GFloor FindGFloor(double elevation, bool bGreater = false, double dOffset = 0, bool byFactor = false, double factor = 0.5)
+        {
+            double dElevation = elevation + dOffset;
+            if (!byFactor)
+            {
+                return FindGFloor(dElevation, bGreater);
+            }
+            else 
+            {
+                return FindFloorByFactor(dElevation, factor);
+            }
+        }
+
+        public RFloor FindRFloor(int id)
+        {
+            return m_RFloors.Find(e => e.id == id);
+        }
+
+        public List<ElementSetNode> GetFloorSetInfo(int gFloorRevitId)
+        {
+            if (m_FloorSetInfo.ContainsKey(gFloorRevitId))
+            {
+                return m_FloorSetInfo[gFloorRevitId];
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The update flag only changes when a node with the same "TypeId" exists; nodes are not
+        /// otherwise modified. == on object compares references, so boxed values never match.
+        /// </summary>
+        public void UpdateGFloorSetInfo(int nLevelID, ElementSetNode oElementSetNode, bool bIsRead = false)
+        {
+            if (m_FloorSetInfo.ContainsKey(nLevelID))
+            {
+                var longKey = from e in m_FloorSetInfo[nLevelID]
+                              where e.GetProperty("TypeId") == oElementSetNode.GetProperty("TypeId")
+                              select e;
+
+                if (longKey.Count() > 0)
+                {
+                    ElementSetNode esn = longKey.FirstOrDefault();
+                    if (!bIsRead)
+                    {
+                        m_bNeedSave = true;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Replaces the list only for known floors and keeps the caller's list instance. bIsRead
+        /// marks a load from the document, which must not set the save flag.
+        /// </summary>
+        public void UpdateGFloorSetInfo(int nLevelID, List<ElementSetNode> oFloorSetInfo, bool bIsRead = false)
+        {
+            if (m_FloorSetInfo.ContainsKey(nLevelID))
+            {
+                m_FloorSetInfo[nLevelID] = oFloorSetInfo;
+                if (!bIsRead)
+                {
+                    m_bNeedSave = true;
+                }
+            }
+        }
+
+        public void SetGFloorSetAsDefalt(int nLevelId)
+        {
+            if (m_FloorSetInfo.ContainsKey(nLevelId))
+            {
+                List<ElementSetNode> oDefaultSetting = createDefaltElementSetInfo();
+                m_FloorSetInfo[nLevelId] = oDefaultSetting;
+                m_bNeedSave = true;
+            }
+        }
+
+        /// <summary>
+        /// Ids not yet present are added here, unlike the other update methods. Each floor gets its
+        /// own clone.
+        /// </summary>
+        public void CopyGFloorSetInfoToAllGFloor(List<int> oLevelIds, List<ElementSetNode> oFloorSetInfos)
+        {
+            foreach (int nLevelID in oLevelIds)
+            {
+                m_FloorSetInfo[nLevelID] = CloneFloorSetting(oFloorSetInfos);
+            }
+            m_bNeedSave = true;
+        }
+
+        public void AddRFloor(RFloor oRFloor)
+        {
+            m_RFloors.Add(oRFloor);
+        }
+
+        public List<RFloor> GetRFloor()
+        {
+            return m_RFloors;
+        }
+
+        public void UpdateRFloor(RFloor oRFloor)
+        {
+            RFloor rFloor = m_RFloors.Find(f => f.id == oRFloor.id);
+
+            if (rFloor != null)
+            {
+                rFloor.bottomHigh = oRFloor.bottomHigh;
+                rFloor.elevation = oRFloor.elevation;
+                rFloor.exportflag = oRFloor.exportflag;
+                rFloor.floorPlaneName = oRFloor.floorPlaneName;
+                rFloor.high = oRFloor.high;
+                rFloor.highName = oRFloor.highName;
+                rFloor.needexport = oRFloor.needexport;
+                rFloor.topHigh = oRFloor.topHigh;
+            }
+        }
+
+        public void DeleteRFloor(RFloor oRFloor)
+        {
+            RFloor rFloor = m_RFloors.Find(f => f.id == oRFloor.id);
+
+            if (rFloor != null)
+            {
+                m_RFloors.Remove(rFloor);
+            }
+        }
+
+        /// <summary>
+        /// Writes three JSON strings into separate document storages: the settings keyed by the id
+        /// as a string (JavaScriptSerializer needs string keys), the RFloor list, and the export
+        /// flags in the current GFloors order.
+        /// </summary>
+        public void Save(Document doc)
+        {
+            m_bNeedSave = false;
+            List<Boolean> exportFlag = new List<bool>();
+
+            foreach (GFloor gf in GFloors)
+            {
+                exportFlag.Add(gf.ExportElement);
+            }
+
+            
+
+            JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
+            Dictionary<string, List<ElementSetNode>> dict = m_FloorSetInfo.Keys.ToDictionary(id => id.ToString(), id => m_FloorSetInfo[id]);
+            string strFloorSetInfojson = jsSerializer.Serialize(dict);
+            string strGFloorjson = jsSerializer.Serialize(m_RFloors);
+            string strGFlooIsExportJson = jsSerializer.Serialize(exportFlag);
+
+            FloorSetInfoStorge oFloorSetInfoStorge = new FloorSetInfoStorge(doc);
+            oFloorSetInfoStorge.WriteData(strFloorSetInfojson);
+
+            GFloorStorager mfss = new GFloorStorager(doc);
+            mfss.WriteData(strGFlooIsExportJson);
+
+            RFloorStorager rfss = new RFloorStorager(doc);
+            rfss.WriteData(strGFloorjson);
+
+            
+        }
+
+        /// <summary>
+        /// Sorts by descending elevation. Never returns 0, so equal elevations have no stable
+        /// order.
+        /// </summary>
+        private int FloorComparison(GFloor left ,GFloor right)
+        {
+            if (left != null && right != null)
+            {
+                if (left.StructuralElevation < right.StructuralElevation)
+                {
+                    return 1;
+                }
+            }
+
+            return -1;
+        }
+        #endregion///
+
+        #region ///RFloor
+        public RFloor FindRFloorById(int id)
+        {
+            foreach (RFloor rfloor in m_RFloors)
+            {
+                if (rfloor.id == id)
+                {
+                    return rfloor;
+                }
+            }
+            return null;
+        }
+        /// <summary>
+        /// 返回比值小于因子的楼层
+        /// </summary>
+        /// <param name="elevation"></param>
+        /// <param name="factor"></param>
+        /// <returns></returns>
+        private GFloor FindFloorByFactor(double elevation, double factor)
+        {
+            if (GFloors.Count < 1)
+            {
+                return null;
+            }
+
+            GFloors.Sort(FloorComparison);
+            for (int index = 0; index < GFloors.Count; index++)
+            {
+                GFloor oFloor = GFloors[index];
+                double lhValue = oFloor.StructuralElevation - oFloor.Height * factor;
+                double rhValue = oFloor.StructuralElevation + oFloor.Height - oFloor.Height*factor;
+                if (elevation - lhValue >= Math.Pow(10, -6) && rhValue - elevation > Math.Pow(10, -6))
+                {
+                    return oFloor;
+                }
+            }
+
+            return GFloors[GFloors.Count-1];
+        }
+        #endregion
+    }
+}
