@@ -34,9 +34,7 @@ namespace ZenbeZa.CalculateHelper
             {
                 // 3A10
                 Regex tR = new Regex(@"(A|B|C)");
-                // The grade letter is searched in the whole input, not in the match, so an earlier
-                // A, B or C elsewhere in the string can yield a wrong index.
-                Match tM = tR.Match(barInfoStr);
+                Match tM = tR.Match(m1.Value);
                 int index = m1.Value.IndexOf(tM.Value);
 
                 barGrade = m1.Value.Substring(index, 1); // 钢筋级别

@@ -222,6 +222,7 @@ namespace ZenbeZa.GModel
     /// </summary>
     public enum ReinBarGrade
     {
+        None = 0,
         HPB300 = 1,
         HRB335 = 2,
         HRBF335 = 3,

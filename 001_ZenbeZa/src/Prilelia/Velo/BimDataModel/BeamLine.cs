@@ -136,6 +136,14 @@ namespace Prilelia.Velo.BimDataModel
         }
 
         /// <summary>
+        /// 按无限长直线求交（type 0）
+        /// </summary>
+        public bool IsIntersect(BeamLine line, out Point3D interPoint)
+        {
+            return IsIntersect(line, out interPoint, 0);
+        }
+
+        /// <summary>
         /// type 0 treats both as infinite lines and rejects angles within 2 degrees of parallel;
         /// type 1 requires the point on both segments; type 2 only on the other line's segment. Any
         /// other type returns false.
