@@ -12,8 +12,8 @@ namespace R2GCommon
     public class FamilyInfoStorge
     {
         /// <summary>
-        /// The schema is rebuilt from a fixed GUID on every construction; the field layout must
-        /// stay the same for data already stored in a file.
+        /// The schema is looked up by a fixed GUID and built only when the session lacks it; the
+        /// field layout must stay the same for data already stored in a file.
         /// </summary>
         private Schema schema;
         private Entity entity;
@@ -47,7 +47,7 @@ namespace R2GCommon
             builder.AddMapField(strCategory2Family, typeof(string), typeof(string));
             builder.AddMapField(strFamily2Symbol, typeof(string), typeof(string));
             builder.AddMapField(strSymbol2GCL, typeof(string), typeof(string));
-            schema = builder.Finish();
+            schema = Schema.Lookup(guid) ?? builder.Finish();
             entity = new Entity(schema);
         }
 
