@@ -34,6 +34,17 @@ namespace Autodesk.Revit.DB
             return new Line { m_Start = endpoint1, m_End = endpoint2 };
         }
 
+        /// <summary>The unit vector from the start to the end.</summary>
+        public XYZ Direction
+        {
+            get
+            {
+                XYZ d = m_End - m_Start;
+                double length = Math.Sqrt(d.X * d.X + d.Y * d.Y + d.Z * d.Z);
+                return d * (1 / length);
+            }
+        }
+
         public override XYZ GetEndPoint(int index)
         {
             return index == 0 ? m_Start : m_End;

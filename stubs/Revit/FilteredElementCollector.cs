@@ -86,4 +86,35 @@ namespace Autodesk.Revit.DB
             return box != null && m_Outline.Intersects(new Outline(box.Min, box.Max), m_Tolerance);
         }
     }
+
+    public class ElementCategoryFilter : ElementFilter
+    {
+        private readonly BuiltInCategory m_Category;
+
+        public ElementCategoryFilter(BuiltInCategory category)
+        {
+            m_Category = category;
+        }
+
+        public override bool PassesFilter(Element element)
+        {
+            return element.Category != null && element.Category.Id.IntegerValue == (int)m_Category;
+        }
+    }
+
+    /// <summary>Elements that pass any of the filters.</summary>
+    public class LogicalOrFilter : ElementFilter
+    {
+        private readonly IList<ElementFilter> m_Filters;
+
+        public LogicalOrFilter(IList<ElementFilter> filters)
+        {
+            m_Filters = filters;
+        }
+
+        public override bool PassesFilter(Element element)
+        {
+            return m_Filters.Any(f => f.PassesFilter(element));
+        }
+    }
 }

@@ -24,7 +24,7 @@ namespace Revit2GFC.Tests
         /// <summary>
         /// Two levels; a 200 wall (11) along x, 6000 long; a 500x500 column KZ1 (22) at the origin
         /// and another (23) far away; a 300x600 beam KL1 (32) on the wall; a door (42) in the wall;
-        /// a view (50) that hides column 23.
+        /// a view (50) that hides column 23; a slab (60).
         /// </summary>
         public const string Building = @"
 <Element id='1' class='Level' name='1F' elevation='0'/>
@@ -56,6 +56,7 @@ namespace Revit2GFC.Tests
 <Element id='40' class='Family' name='单扇门'/>
 <Element id='41' class='FamilySymbol' category='-2000023' name='M0921' family='40'/>
 <Element id='42' class='FamilyInstance' category='-2000023' type='41' level='1' point='3000,0,0' host='11'/>
-<Element id='50' class='View' name='1F' hidden='23'/>";
+<Element id='50' class='View' name='1F' hidden='23'/>
+<Element id='60' class='Floor' category='-2000032' name='现浇板120' level='2'/>";
     }
 }

@@ -26,7 +26,7 @@ namespace ModelCheck.Checker
             {
                 return null;
             }
-            var hosts = new HashSet<MEPCurve>(ElementComparer.Comparer);
+            var hosts = new HashSet<MEPCurve>(RevitExport.GARTADOR.ElementComparer.Comparer);
             EdoCommonOperation.GetHost(element, curData, ref hosts);
             bool isHost = false;
             // Direct hosts are tried first. Intersecting elements are only searched when no host

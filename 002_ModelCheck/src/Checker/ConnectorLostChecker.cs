@@ -120,7 +120,7 @@ namespace ModelCheck.Checker
             }
            
             //获取附属搭接的物体
-            HashSet<MEPCurve> hosts = new HashSet<MEPCurve>(ElementComparer.Comparer);
+            HashSet<MEPCurve> hosts = new HashSet<MEPCurve>(RevitExport.GARTADOR.ElementComparer.Comparer);
             Utility.EdoCommonOperation.GetHost(element, curData, ref hosts);
             //获取最近的 风管 管道
             var intersectae = Utility.EdoCommonOperation.GetIntersectedElement(curDoc, element, null, true);

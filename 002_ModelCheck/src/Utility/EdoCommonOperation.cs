@@ -310,8 +310,8 @@ namespace ModelCheck.Utility
              if (familyInstance != null)
              {
                  // 此处不需要判断是否是双向链表，也不需要判断是否已经添加到variableElements，因为该方法已经外部保证了
-                 HashSet<FamilyInstance> attachments = new HashSet<FamilyInstance>(Revit2GFCCore.ElementComparer.Comparer);
-                 HashSet<MEPCurve> theHosts = new HashSet<MEPCurve>(Revit2GFCCore.ElementComparer.Comparer);
+                 HashSet<FamilyInstance> attachments = new HashSet<FamilyInstance>(RevitExport.GARTADOR.ElementComparer.Comparer);
+                 HashSet<MEPCurve> theHosts = new HashSet<MEPCurve>(RevitExport.GARTADOR.ElementComparer.Comparer);
 
                  flag = SearchHost(familyInstance, ref theHosts, ref attachments);
 

@@ -6,6 +6,7 @@ using Autodesk.Revit.DB;
 using ZenbeZa.GModel;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;
+using ProjectSetting = R2GCommon.Global;
 using ZenbeZa.GModel.Geometry;
 using RevitGeometryUtil;
 using ZenbeZa.Geometry;

@@ -12,6 +12,7 @@ using Revit2GFCControls;
 using ZenbeZa.Shape;
 using ModelCheck;
 using Revit2GFCModel.Floor;
+using ProjectSetting = R2GCommon.Global;
 using ZenbeZa.GridLine;
 using Autodesk.Revit.UI;
 using GLDRevitAPI.Trans;

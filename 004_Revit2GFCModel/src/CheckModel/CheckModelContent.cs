@@ -1,11 +1,15 @@
 using Autodesk.Revit.DB;
+using ModelCheck;
 
-namespace Revit2GFCModel.CheckModel
+namespace ModelCheck
 {
+    /// <summary>
+    /// 模型检查的种类；存储的是整数值，新的种类加在末尾
+    /// </summary>
     public enum CheckKind
     {
-        SameKindInclude = 0,
-        PartCross,
+        SameKindInside = 0,
+        SameKindIntersects,
         CenterLineNotCross,
         NotSplitAsFloor,
         OpenningAndHost,
@@ -15,9 +19,20 @@ namespace Revit2GFCModel.CheckModel
         SizeCheck,
         SolidException,
         ContinuousBeamException,
-        BeamAndOpenningOverlay
+        BeamAndOpenningOverlay,
+        BoundaryRange,
+        WallMaterialIsNull,
+        ConnectorLost,
+        PipeOverlay,
+        ConnectorNotLink,
+        ConnectorAndHost,
+        ConnectorInfoLost,
+        Others
     }
+}
 
+namespace Revit2GFCModel.CheckModel
+{
     /// <summary>
     /// Option record for one model check; Content has a protected setter, so only this class or a
     /// subclass can fill it.

@@ -101,6 +101,33 @@ namespace Revit2GFCModel.ExportGFC
 
             unMatchFamilyInfoRootNode = new GridTreeNode();
             unMatchFamilyInfoRootNode.bIsRootNode = true;
+
+            ReadCategoryMapping();
+        }
+
+        /// <summary>
+        /// 由文档中保存的族映射（类别→族→类型→算量类型）填写类别映射，内层键为类型标记"类型名_&amp;类型ID"
+        /// </summary>
+        private void ReadCategoryMapping()
+        {
+            IDictionary<FamilyTag, IList<FamilyTag>> category2Family = null, family2Symbol = null;
+            IDictionary<FamilyTag, string> symbol2GCL = null;
+            new FamilyInfoStorge(m_doc).Read(ref category2Family, ref family2Symbol, ref symbol2GCL);
+            foreach (var category in category2Family)
+            {
+                Dictionary<string, string> mapData = new Dictionary<string, string>();
+                foreach (var family in family2Symbol.Where(f => category.Value != null && category.Value.Any(c => c.IsEquals(f.Key))))
+                {
+                    foreach (FamilyTag symbol in family.Value ?? new List<FamilyTag>())
+                    {
+                        foreach (var gld in symbol2GCL.Where(g => g.Key.IsEquals(symbol)))
+                        {
+                            mapData[symbol.Name + "_&" + symbol.Id] = gld.Value;
+                        }
+                    }
+                }
+                m_ExportCategoryMapping[category.Key.Id] = mapData;
+            }
         }
 
         #endregion
@@ -206,7 +233,7 @@ namespace Revit2GFCModel.ExportGFC
         }
 
         /// <summary>
-        /// Looks up by category id and then by symbol name. A missing entry at either level returns
+        /// Looks up by category id and then by the type tag. A missing entry at either level returns
         /// an empty string, not an exception. Element.Category must not be null.
         /// </summary>
         public string getExportType(Element element)
@@ -220,7 +247,7 @@ namespace Revit2GFCModel.ExportGFC
                 FamilyData oFamilyData = FamilyDataFunc.GetCategoryAndElementType(element);
                 try
                 {
-                    sExportType = mapData[oFamilyData.SymbolName];
+                    sExportType = mapData[oFamilyData.SymbolName + "_&" + oFamilyData.SymbolId];
                 }
                 catch (KeyNotFoundException)
                 {

@@ -8,6 +8,7 @@ using System.Web.Script;
 using System.Web.Script.Serialization;
 using RevitGeometryUtil;
 using System.Linq;
+using System.IO;
 
 namespace Revit2GFCModel.ExportGFC
 {
@@ -265,20 +266,21 @@ namespace Revit2GFCModel.ExportGFC
         }
 
         /// <summary>
-        /// The update flag only changes when a node with the same "TypeId" exists; nodes are not
-        /// otherwise modified. == on object compares references, so boxed values never match.
+        /// Replaces the floor's node with the same "TypeId" (compared by value); the update flag
+        /// only changes when such a node exists.
         /// </summary>
         public void UpdateGFloorSetInfo(int nLevelID, ElementSetNode oElementSetNode, bool bIsRead = false)
         {
             if (m_FloorSetInfo.ContainsKey(nLevelID))
             {
                 var longKey = from e in m_FloorSetInfo[nLevelID]
-                              where e.GetProperty("TypeId") == oElementSetNode.GetProperty("TypeId")
+                              where object.Equals(e.GetProperty("TypeId"), oElementSetNode.GetProperty("TypeId"))
                               select e;
 
                 if (longKey.Count() > 0)
                 {
                     ElementSetNode esn = longKey.FirstOrDefault();
+                    m_FloorSetInfo[nLevelID][m_FloorSetInfo[nLevelID].IndexOf(esn)] = oElementSetNode;
                     if (!bIsRead)
                     {
                         m_bNeedSave = true;
@@ -366,13 +368,15 @@ namespace Revit2GFCModel.ExportGFC
         /// <summary>
         /// Writes three JSON strings into separate document storages: the settings keyed by the id
         /// as a string (JavaScriptSerializer needs string keys), the RFloor list, and the export
-        /// flags in the current GFloors order.
+        /// flags of the storeys from the highest down.
         /// </summary>
         public void Save(Document doc)
         {
             m_bNeedSave = false;
             List<Boolean> exportFlag = new List<bool>();
 
+            // Read gives the flags back to the storeys from the highest down.
+            GFloors.Sort(FloorComparison);
             foreach (GFloor gf in GFloors)
             {
                 exportFlag.Add(gf.ExportElement);
@@ -399,8 +403,62 @@ namespace Revit2GFCModel.ExportGFC
         }
 
         /// <summary>
-        /// Sorts by descending elevation. Never returns 0, so equal elevations have no stable
-        /// order.
+        /// 读回Save写入文档的楼层、构件设置和导出标记；文档中没有时，每个标高一层（层高到上一标高），
+        /// 设置取随插件发布的默认构件设置。
+        /// </summary>
+        public void Read(Document doc)
+        {
+            Clear();
+            FirstGFloor = null;
+            if (m_DefaultElementSet == null)
+            {
+                string path = Path.Combine(Path.GetDirectoryName(typeof(GFloorManager).Assembly.Location), "DefaultElementSet.json");
+                InitDefaltElementSetInfo(new JavaScriptSerializer().Deserialize<List<ElementSetNode>>(File.ReadAllText(path)));
+            }
+
+            JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
+            string strRFloorJson = new RFloorStorager(doc).ReadData();
+            if (string.IsNullOrEmpty(strRFloorJson))
+            {
+                List<Level> levels = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().OrderBy(l => l.Elevation).ToList();
+                for (int i = 0; i < levels.Count; i++)
+                {
+                    double elevation = MathUtil.InchConvert2Meter(levels[i].Elevation);
+                    double top = i + 1 < levels.Count ? MathUtil.InchConvert2Meter(levels[i + 1].Elevation) : elevation;
+                    AddRFloor(new RFloor { id = levels[i].Id.IntegerValue, highName = levels[i].Name, high = elevation, elevation = elevation, bottomHigh = elevation, topHigh = top, needexport = true });
+                }
+            }
+            else
+            {
+                jsSerializer.Deserialize<List<RFloor>>(strRFloorJson).ForEach(AddRFloor);
+            }
+
+            foreach (RFloor rFloor in m_RFloors)
+            {
+                AddGFloor(new GFloor { RevitId = rFloor.id, Description = rFloor.highName, StructuralElevation = rFloor.elevation, Height = rFloor.topHigh - rFloor.bottomHigh, ExportElement = rFloor.needexport, StdFloorCount = 1 });
+            }
+            GFloors.Sort(FloorComparison);
+            string strExportJson = new GFloorStorager(doc).ReadData();
+            List<bool> exportFlag = string.IsNullOrEmpty(strExportJson) ? new List<bool>() : jsSerializer.Deserialize<List<bool>>(strExportJson);
+            string strFloorSetInfoJson = new FloorSetInfoStorge(doc).ReadData();
+            var floorSetInfo = string.IsNullOrEmpty(strFloorSetInfoJson) ? new Dictionary<string, List<ElementSetNode>>() : jsSerializer.Deserialize<Dictionary<string, List<ElementSetNode>>>(strFloorSetInfoJson);
+            for (int i = 0; i < GFloors.Count; i++)
+            {
+                GFloors[i].Order = GFloors[i].Id = GFloors.Count - i;
+                if (i < exportFlag.Count)
+                {
+                    GFloors[i].ExportElement = exportFlag[i];
+                }
+                List<ElementSetNode> nodes;
+                if (floorSetInfo.TryGetValue(GFloors[i].RevitId.ToString(), out nodes))
+                {
+                    UpdateGFloorSetInfo(GFloors[i].RevitId, nodes, true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sorts by descending elevation; equal elevations compare as 0.
         /// </summary>
         private int FloorComparison(GFloor left ,GFloor right)
         {
@@ -409,6 +467,10 @@ namespace Revit2GFCModel.ExportGFC
                 if (left.StructuralElevation < right.StructuralElevation)
                 {
                     return 1;
+                }
+                if (left.StructuralElevation == right.StructuralElevation)
+                {
+                    return 0;
                 }
             }
 

@@ -30,7 +30,7 @@ namespace Revit2GFCModel.ExportGFC
                 }
                 else if (high == revitFloor.high)
                 {
-                    return id > revitFloor.id ? 1 : 0;
+                    return id > revitFloor.id ? 1 : -1;
                 }
                 else
                 {
