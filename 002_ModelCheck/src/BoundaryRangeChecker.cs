@@ -20,6 +20,7 @@ namespace ModelCheck
             { return null; }
             var flag = false;
             double val = 0;
+            string limitName = "宽度";
             var fam = element as FamilyInstance;
             if (fam != null)
             {
@@ -35,8 +36,8 @@ namespace ModelCheck
                         flag = true;
                     }
                 }
-                // Height is only checked when width passed. The message always mentions width,
-                // even when height is what exceeded the limit.
+                // Height is only checked when width passed, and the message names the one that
+                // exceeded the limit.
                 if (!flag)
                 {
                     // The values are read from the type (Symbol), so every instance of an
@@ -48,6 +49,7 @@ namespace ModelCheck
                         if (MathUtil.CompareValue(val, 100000) == 1)
                         {
                             flag = true;
+                            limitName = "高度";
                         }
                     }
                 }
@@ -59,7 +61,7 @@ namespace ModelCheck
                 result.CurElement = element.Id.IntegerValue;
                 result.CheckKind = this.CheckKind;
                 result.Content = CheckKindUtil.ToString(this.CheckKind);
-                result.Descript = ErrInfo(result, "宽度超出限值100000mm，请修改尺寸");
+                result.Descript = ErrInfo(result, limitName + "超出限值100000mm，请修改尺寸");
                 result.State = RepairState.Manual;
                 result.Perfect = false;
                 return result;

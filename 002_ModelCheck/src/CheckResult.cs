@@ -2,9 +2,75 @@ using Autodesk.Revit.DB;
 using Microsoft.Practices.Prism.Mvvm;
 using Revit2GFCCore;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ModelCheck
 {
+    /// <summary>
+    /// 一条检查结果。同一检查种类、同一组构件（当前构件与相关构件，不计顺序）为同一结果。
+    /// 导出Excel按属性的声明顺序取列，前八个属性的顺序不可改变。
+    /// </summary>
+    public class CheckResult
+    {
+        public CheckResult()
+        {
+            CurElement = -1;
+            Relations = new List<int>();
+            State = RepairState.Manual;
+            CanLocation = true;
+            ViewId = -1;
+        }
+
+        public int CurElement { get; set; }
+        public string Content { get; set; }
+        public List<int> Relations { get; set; }
+        public string GLDType { get; set; }
+        public string Descript { get; set; }
+        public RepairState State { get; set; }
+        public bool Ignore { get; set; }
+        public bool Perfect { get; set; }
+        public CheckKind CheckKind { get; set; }
+        public bool CanLocation { get; set; }
+        public int ViewId { get; set; }
+
+        public List<ElementId> RelationIDs()
+        {
+            return Relations.Select(id => new ElementId(id)).ToList();
+        }
+
+        public ElementId CurElementId()
+        {
+            return new ElementId(CurElement);
+        }
+
+        public void AddRange(ICollection<ElementId> ids)
+        {
+            foreach (ElementId id in ids)
+            {
+                if (!Relations.Contains(id.IntegerValue))
+                {
+                    Relations.Add(id.IntegerValue);
+                }
+            }
+        }
+
+        private IEnumerable<int> ElementIds()
+        {
+            return new[] { CurElement }.Concat(Relations).Distinct().OrderBy(id => id);
+        }
+
+        public override bool Equals(object obj)
+        {
+            CheckResult other = obj as CheckResult;
+            return other != null && other.CheckKind == CheckKind && other.ElementIds().SequenceEqual(ElementIds());
+        }
+
+        public override int GetHashCode()
+        {
+            return (int)CheckKind ^ ElementIds().Sum();
+        }
+    }
+
     //检查结果分类
     public class CheckClassify
     {

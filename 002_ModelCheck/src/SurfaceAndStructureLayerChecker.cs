@@ -92,6 +92,7 @@ namespace ModelCheck
         CheckResult errInfoWithoutHost(Element element)
         {
             CheckResult result = new CheckResult();
+            result.CheckKind = CheckKind;
             result.State = RepairState.Manual;
             result.CurElement = element.Id.IntegerValue;
             result.GLDType = Revit2GFCCore.RevitController.GetGLDType(element, curData);
@@ -178,9 +179,10 @@ namespace ModelCheck
 
         /// <summary>
         /// Checks that the finish sits against the host. The centerline distance may not exceed the
-        /// half-width sum, and the thicker wall less the gap may not exceed half the thinner. With
-        /// host 0.6 and surface 0.1: distance 0.35 passes, since 0.6 - 0.35 = 0.25 is at most 0.05
-        /// + 0.3; distance 0.1 fails, since 0.5 is greater than 0.05.
+        /// half-width sum, and the thicker wall less the gap may not exceed the half-width sum
+        /// either, so the finish lies outside the host. With host 0.6 and surface 0.1: distance
+        /// 0.35 passes, since 0.6 - 0.35 = 0.25 is at most 0.05 + 0.3; distance 0.1 fails, since
+        /// 0.5 is greater than 0.35.
         /// </summary>
         private bool canBeHost(Wall surface, Wall host)
         {
@@ -190,13 +192,13 @@ namespace ModelCheck
 
             if (surface.Width > host.Width)
             {
-                if (surface.Width - distance > host.Width / 2)
+                if (surface.Width - distance > (surface.Width + host.Width) / 2)
                     return false;
                 return true;
             }
             else
             {
-                if (host.Width - distance > surface.Width / 2)
+                if (host.Width - distance > (surface.Width + host.Width) / 2)
                     return false;
                 return true;
             }

@@ -12,8 +12,11 @@ namespace Autodesk.Revit.DB
         OST_Doors = -2000023,
         OST_Floors = -2000032,
         OST_Columns = -2000100,
+        OST_MechanicalEquipment = -2001140,
         OST_StructuralFraming = -2001320,
-        OST_StructuralColumns = -2001330
+        OST_StructuralColumns = -2001330,
+        OST_PipeCurves = -2008044,
+        OST_PipeAccessory = -2008055
     }
 
     /// <summary>
@@ -30,7 +33,10 @@ namespace Autodesk.Revit.DB
             { (int)BuiltInCategory.OST_Floors, "楼板" },
             { (int)BuiltInCategory.OST_Columns, "柱" },
             { (int)BuiltInCategory.OST_StructuralFraming, "结构框架" },
-            { (int)BuiltInCategory.OST_StructuralColumns, "结构柱" }
+            { (int)BuiltInCategory.OST_StructuralColumns, "结构柱" },
+            { (int)BuiltInCategory.OST_MechanicalEquipment, "机械设备" },
+            { (int)BuiltInCategory.OST_PipeCurves, "管道" },
+            { (int)BuiltInCategory.OST_PipeAccessory, "管道附件" }
         };
 
         internal Category(int id, string name, Category parent)

@@ -106,5 +106,11 @@ namespace Autodesk.Revit.DB
         {
             return TransactionStatus.Committed;
         }
+
+        /// <summary>Changes are not undone: the stand-in keeps no undo record.</summary>
+        public TransactionStatus RollBack()
+        {
+            return TransactionStatus.RolledBack;
+        }
     }
 }

@@ -82,6 +82,11 @@ namespace Autodesk.Revit.DB
             return null;
         }
 
+        public GeometryObject GetGeometryObjectFromReference(Reference reference)
+        {
+            return reference.Target;
+        }
+
         /// <summary>Model elements (with a category, not types) can be hidden in a view.</summary>
         public bool CanBeHidden(View view)
         {

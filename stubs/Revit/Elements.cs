@@ -34,10 +34,29 @@ namespace Autodesk.Revit.DB
             get { return Document.GetElement(TypeId) as FamilySymbol; }
         }
 
+        /// <summary>The element it is hosted by ("host" in the file), or null.</summary>
+        public Element Host
+        {
+            get { return Attribute("host") == null ? null : Document.GetElement(new ElementId(int.Parse(Attribute("host")))); }
+        }
+
+        /// <summary>Its connectors, at the points of "connectors" in the file; null when it has none.</summary>
+        public MEPModel MEPModel
+        {
+            get { return Attribute("connectors") == null ? null : new MEPModel(new ConnectorManager(this, ParsePoints(Attribute("connectors")))); }
+        }
+
         /// <summary>A length parameter of the instance, else of its type; 0 when neither has it.</summary>
         internal double LengthParameter(string name)
         {
             Parameter p = LookupParameter(name) ?? (Symbol == null ? null : Symbol.LookupParameter(name));
+            return p == null ? 0.0 : p.AsDouble();
+        }
+
+        /// <summary>A length parameter of the type given by its built-in id; 0 when it has none.</summary>
+        internal double TypeParameter(BuiltInParameter parameter)
+        {
+            Parameter p = Symbol == null ? null : Symbol.get_Parameter(parameter);
             return p == null ? 0.0 : p.AsDouble();
         }
 
@@ -72,6 +91,16 @@ namespace Autodesk.Revit.DB
                 return BoxAround(new[] { point.Point }, d / 2, z0, z1);
             }
             double hb = LengthParameter("b") / 2, hh = LengthParameter("h") / 2;
+            if (get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM) == null)
+            {
+                // a door, window or device: its type's width along x, as deep as its host wall,
+                // its type's height up from its point
+                Wall wall = Host as Wall;
+                hb = TypeParameter(BuiltInParameter.FAMILY_WIDTH_PARAM) / 2;
+                hh = wall == null ? hb : wall.Width / 2;
+                z0 = point.Point.Z;
+                z1 = z0 + TypeParameter(BuiltInParameter.FAMILY_HEIGHT_PARAM);
+            }
             double cos = Math.Cos(point.Rotation), sin = Math.Sin(point.Rotation);
             XYZ[] corners = new[] { new XYZ(-hb, -hh, 0), new XYZ(hb, -hh, 0), new XYZ(hb, hh, 0), new XYZ(-hb, hh, 0) }
                 .Select(c => new XYZ(point.Point.X + c.X * cos - c.Y * sin, point.Point.Y + c.X * sin + c.Y * cos, 0)).ToArray();
@@ -106,6 +135,12 @@ namespace Autodesk.Revit.DB
         public double Width
         {
             get { return LengthAttribute("width"); }
+        }
+
+        /// <summary>The layers, or null for a type without them.</summary>
+        public CompoundStructure GetCompoundStructure()
+        {
+            return Attribute("layers") == null ? null : new CompoundStructure(Attribute("layers"));
         }
     }
 
@@ -142,8 +177,39 @@ namespace Autodesk.Revit.DB
     {
     }
 
+    /// <summary>
+    /// A slab: its outline "boundary" (curves as in "curve", joined by ";"), its top "offset" above
+    /// its level, its FLOOR_ATTR_THICKNESS_PARAM thickness.
+    /// </summary>
     public class Floor : CeilingAndFloor
     {
+        internal List<Curve> Boundary
+        {
+            get { return Attribute("boundary").Split(';').Select(Curve.Parse).ToList(); }
+        }
+
+        internal double Top
+        {
+            get
+            {
+                Level level = Document.GetElement(LevelId) as Level;
+                return (level == null ? 0.0 : level.Elevation) + LengthAttribute("offset");
+            }
+        }
+
+        internal double Thickness
+        {
+            get
+            {
+                Parameter thickness = get_Parameter(BuiltInParameter.FLOOR_ATTR_THICKNESS_PARAM);
+                return thickness == null ? 0.0 : thickness.AsDouble();
+            }
+        }
+
+        internal override BoundingBoxXYZ ComputeBoundingBox()
+        {
+            return BoxAround(Boundary.SelectMany(c => c.Tessellate()), 0, Top - Thickness, Top);
+        }
     }
 
     public class Ceiling : CeilingAndFloor
@@ -191,7 +257,7 @@ namespace Autodesk.Revit.DB
     {
         public Element Host
         {
-            get { return Document.GetElement(new ElementId(int.Parse(Attribute("host")))); }
+            get { return Attribute("host") == null ? null : Document.GetElement(new ElementId(int.Parse(Attribute("host")))); }
         }
     }
 
@@ -216,14 +282,76 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    /// <summary>A view; "hidden" in the file lists the ids of the elements hidden in it.</summary>
+    /// <summary>
+    /// A view; "hidden" in the file lists the ids of the elements hidden in it, "template" marks a
+    /// view template. Graphic overrides are kept while the model is open.
+    /// </summary>
     public class View : Element
     {
+        private readonly Dictionary<int, OverrideGraphicSettings> m_Overrides = new Dictionary<int, OverrideGraphicSettings>();
+
+        public bool IsTemplate
+        {
+            get { return Attribute("template") == "true"; }
+        }
+
         internal bool Shows(Element element)
         {
             string hidden = Attribute("hidden") ?? "";
             return element.Category != null && !(element is ElementType)
                 && !hidden.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Contains(element.Id.ToString());
+        }
+
+        public OverrideGraphicSettings GetElementOverrides(ElementId elementId)
+        {
+            OverrideGraphicSettings settings;
+            return new OverrideGraphicSettings(m_Overrides.TryGetValue(elementId.IntegerValue, out settings) ? settings : new OverrideGraphicSettings());
+        }
+
+        public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings)
+        {
+            m_Overrides[elementId.IntegerValue] = new OverrideGraphicSettings(overrideGraphicSettings);
+        }
+    }
+
+    public class View3D : View
+    {
+        private BoundingBoxXYZ m_SectionBox;
+
+        public void SetSectionBox(BoundingBoxXYZ boundingBox)
+        {
+            m_SectionBox = boundingBox;
+        }
+
+        public BoundingBoxXYZ GetSectionBox()
+        {
+            return m_SectionBox;
+        }
+    }
+
+    /// <summary>A material; layers of wall types name it by id.</summary>
+    public class Material : Element
+    {
+    }
+
+    /// <summary>The layers of a wall type, from the type's "layers": "width:materialId" each, "*" after a core layer.</summary>
+    public class CompoundStructure
+    {
+        private readonly string[] m_Layers;
+
+        internal CompoundStructure(string layers)
+        {
+            m_Layers = layers.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        public int GetFirstCoreLayerIndex()
+        {
+            return Array.FindIndex(m_Layers, l => l.EndsWith("*"));
+        }
+
+        public ElementId GetMaterialId(int layerIdx)
+        {
+            return new ElementId(int.Parse(m_Layers[layerIdx].Split(':')[1].TrimEnd('*')));
         }
     }
 }

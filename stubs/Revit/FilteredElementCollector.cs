@@ -26,6 +26,18 @@ namespace Autodesk.Revit.DB
             m_Elements = document.Elements.Where(view.Shows);
         }
 
+        public FilteredElementCollector(Document document, ICollection<ElementId> elementIds)
+        {
+            m_Elements = elementIds.Select(document.GetElement).Where(e => e != null).ToList();
+        }
+
+        /// <summary>Adds the elements of the other collector that this one lacks.</summary>
+        public FilteredElementCollector UnionWith(FilteredElementCollector other)
+        {
+            m_Elements = m_Elements.Concat(other.m_Elements.Where(e => !m_Elements.Contains(e))).ToList();
+            return this;
+        }
+
         public FilteredElementCollector OfClass(Type type)
         {
             return Narrow(type.IsInstanceOfType);
@@ -74,6 +86,11 @@ namespace Autodesk.Revit.DB
         private readonly Outline m_Outline;
         private readonly double m_Tolerance;
 
+        public BoundingBoxIntersectsFilter(Outline outline)
+            : this(outline, 0.0)
+        {
+        }
+
         public BoundingBoxIntersectsFilter(Outline outline, double tolerance)
         {
             m_Outline = outline;
@@ -115,6 +132,73 @@ namespace Autodesk.Revit.DB
         public override bool PassesFilter(Element element)
         {
             return m_Filters.Any(f => f.PassesFilter(element));
+        }
+    }
+
+    /// <summary>Elements whose model box lies inside the outline, within the tolerance.</summary>
+    public class BoundingBoxIsInsideFilter : ElementFilter
+    {
+        private readonly Outline m_Outline;
+        private readonly double m_Tolerance;
+
+        public BoundingBoxIsInsideFilter(Outline outline, double tolerance)
+        {
+            m_Outline = outline;
+            m_Tolerance = tolerance;
+        }
+
+        public override bool PassesFilter(Element element)
+        {
+            BoundingBoxXYZ box = element.get_BoundingBox(null);
+            return box != null && m_Outline.ContainsOtherOutline(new Outline(box.Min, box.Max), m_Tolerance);
+        }
+    }
+
+    /// <summary>
+    /// Other elements whose solids meet the element's. The stand-in's solids are kept plain: two
+    /// elements meet when their model boxes share a volume.
+    /// </summary>
+    public class ElementIntersectsElementFilter : ElementFilter
+    {
+        private readonly Element m_Element;
+
+        public ElementIntersectsElementFilter(Element element)
+        {
+            m_Element = element;
+        }
+
+        public override bool PassesFilter(Element element)
+        {
+            BoundingBoxXYZ a = m_Element.get_BoundingBox(null), b = element.get_BoundingBox(null);
+            return element.Id != m_Element.Id && a != null && b != null
+                && Math.Min(a.Max.X, b.Max.X) - Math.Max(a.Min.X, b.Min.X) > 1e-6
+                && Math.Min(a.Max.Y, b.Max.Y) - Math.Max(a.Min.Y, b.Min.Y) > 1e-6
+                && Math.Min(a.Max.Z, b.Max.Z) - Math.Max(a.Min.Z, b.Min.Z) > 1e-6;
+        }
+    }
+
+    /// <summary>Elements located by a curve.</summary>
+    public class ElementIsCurveDrivenFilter : ElementFilter
+    {
+        public override bool PassesFilter(Element element)
+        {
+            return element.Location is LocationCurve;
+        }
+    }
+
+    /// <summary>Elements that pass all of the filters.</summary>
+    public class LogicalAndFilter : ElementFilter
+    {
+        private readonly IList<ElementFilter> m_Filters;
+
+        public LogicalAndFilter(IList<ElementFilter> filters)
+        {
+            m_Filters = filters;
+        }
+
+        public override bool PassesFilter(Element element)
+        {
+            return m_Filters.All(f => f.PassesFilter(element));
         }
     }
 }

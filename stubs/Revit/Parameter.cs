@@ -20,7 +20,24 @@ namespace Autodesk.Revit.DB
         FAMILY_BASE_LEVEL_PARAM,
         FAMILY_BASE_LEVEL_OFFSET_PARAM,
         FAMILY_TOP_LEVEL_PARAM,
-        FAMILY_TOP_LEVEL_OFFSET_PARAM
+        FAMILY_TOP_LEVEL_OFFSET_PARAM,
+        FAMILY_WIDTH_PARAM,
+        FAMILY_HEIGHT_PARAM,
+        FLOOR_ATTR_THICKNESS_PARAM
+    }
+
+    public enum DisplayUnitType
+    {
+        DUT_MILLIMETERS
+    }
+
+    public static class UnitUtils
+    {
+        /// <summary>Feet to the unit; millimetres are the one unit the add-in asks for.</summary>
+        public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit)
+        {
+            return value * Element.MmPerFoot;
+        }
     }
 
     public class Definition

@@ -1,4 +1,6 @@
 // Stand-in for Revit's API (Autodesk.Revit.DB): not Revit, only what the add-in calls.
+using System;
+
 namespace Autodesk.Revit.DB
 {
     /// <summary>A point or vector in feet.</summary>
@@ -16,6 +18,31 @@ namespace Autodesk.Revit.DB
         public double Y { get; private set; }
 
         public double Z { get; private set; }
+
+        public double GetLength()
+        {
+            return Math.Sqrt(X * X + Y * Y + Z * Z);
+        }
+
+        public XYZ Normalize()
+        {
+            return this * (1 / GetLength());
+        }
+
+        public double DistanceTo(XYZ source)
+        {
+            return (this - source).GetLength();
+        }
+
+        public bool IsAlmostEqualTo(XYZ source, double tolerance)
+        {
+            return DistanceTo(source) <= tolerance;
+        }
+
+        public bool IsAlmostEqualTo(XYZ source)
+        {
+            return IsAlmostEqualTo(source, 1e-9);
+        }
 
         public static XYZ operator +(XYZ a, XYZ b)
         {
@@ -58,6 +85,20 @@ namespace Autodesk.Revit.DB
         public XYZ MinimumPoint { get; private set; }
 
         public XYZ MaximumPoint { get; private set; }
+
+        public void AddPoint(XYZ point)
+        {
+            MinimumPoint = new XYZ(Math.Min(MinimumPoint.X, point.X), Math.Min(MinimumPoint.Y, point.Y), Math.Min(MinimumPoint.Z, point.Z));
+            MaximumPoint = new XYZ(Math.Max(MaximumPoint.X, point.X), Math.Max(MaximumPoint.Y, point.Y), Math.Max(MaximumPoint.Z, point.Z));
+        }
+
+        /// <summary>Whether the other box lies inside this one grown by the tolerance.</summary>
+        public bool ContainsOtherOutline(Outline other, double tolerance)
+        {
+            return other.MinimumPoint.X >= MinimumPoint.X - tolerance && other.MaximumPoint.X <= MaximumPoint.X + tolerance
+                && other.MinimumPoint.Y >= MinimumPoint.Y - tolerance && other.MaximumPoint.Y <= MaximumPoint.Y + tolerance
+                && other.MinimumPoint.Z >= MinimumPoint.Z - tolerance && other.MaximumPoint.Z <= MaximumPoint.Z + tolerance;
+        }
 
         /// <summary>Whether the two boxes meet, each grown by the tolerance.</summary>
         public bool Intersects(Outline other, double tolerance)

@@ -56,7 +56,7 @@ namespace Revit2GFC.Tests
         [Fact]
         public void FindsNeighboursAndVisibleElements()
         {
-            Assert.Equal(new[] { 11, 22, 32, 42 }, ElementUtil.BoxInserct(E(11)).Select(e => e.Id.IntegerValue).OrderBy(i => i));
+            Assert.Equal(new[] { 11, 22, 32, 42, 60 }, ElementUtil.BoxInserct(E(11)).Select(e => e.Id.IntegerValue).OrderBy(i => i));
             Assert.Equal(new[] { 23 }, ElementUtil.BoxInserct(E(23)).Select(e => e.Id.IntegerValue));
             Assert.Equal(new[] { 11, 22, 32, 42, 60 }, DocumentOperation.GetViewUnHiddenElements(m_Doc, (View)E(50)).Select(e => e.Id.IntegerValue));
         }

@@ -14,21 +14,6 @@ namespace Revit2GFC.Tests
     {
         private readonly Document m_Doc = TestModel.Open(TestModel.Building);
 
-        /// <summary>
-        /// What the mapping step stores: columns KZ1 as 框架柱, the wall type as 剪力墙, the slab
-        /// type as 现浇板; column 23 (type 500x500) is left unmapped.
-        /// </summary>
-        public static void StoreFamilyMap(Document doc)
-        {
-            FamilyTag column = new FamilyTag("结构柱", -2001330), wall = new FamilyTag("墙", -2000011), slab = new FamilyTag("楼板", -2000032);
-            FamilyTag concrete = new FamilyTag("混凝土矩形柱", 20), basicWall = new FamilyTag("基本墙", -2000011), slabFamily = new FamilyTag("楼板", -2000032);
-            FamilyTag kz1 = new FamilyTag("KZ1", 21), shearWall = new FamilyTag("剪力墙200", -2000011), castSlab = new FamilyTag("现浇板120", -2000032);
-            new FamilyInfoStorge(doc).Write(
-                new Dictionary<FamilyTag, IList<FamilyTag>> { { column, new[] { concrete } }, { wall, new[] { basicWall } }, { slab, new[] { slabFamily } } },
-                new Dictionary<FamilyTag, IList<FamilyTag>> { { concrete, new[] { kz1, new FamilyTag("500x500", 21) } }, { basicWall, new[] { shearWall } }, { slabFamily, new[] { castSlab } } },
-                new Dictionary<FamilyTag, string> { { kz1, "框架柱" }, { shearWall, "剪力墙" }, { castSlab, "现浇板" } });
-        }
-
         private static int[] Ids(IEnumerable<Element> elements)
         {
             return elements.Select(e => e.Id.IntegerValue).OrderBy(i => i).ToArray();
@@ -53,15 +38,15 @@ namespace Revit2GFC.Tests
         [Fact]
         public void MapsTypesToGLDTypes()
         {
-            StoreFamilyMap(m_Doc);
+            TestModel.MapTypes(m_Doc, "KZ1", "框架柱", "剪力墙200", "剪力墙", "现浇板120", "现浇板");
             RevitData data = new RevitData(TestModel.Reopen(m_Doc));
 
             Assert.Equal("框架柱", data.GetGLDType(data.Document.GetElement(new ElementId(22))));
             Assert.Equal("", data.GetGLDType(data.Document.GetElement(new ElementId(23))));
             Assert.Equal(new[] { 22 }, Ids(data.FilterElementByGLDType("框架柱")));
             Assert.Equal(new[] { 11, 60 }, Ids(data.FilterElementByGLDType("剪力墙", "现浇板")));
-            Assert.Equal(new[] { 23 }, Ids(data.FilterElementByGLDType("")));
-            Assert.Equal(new[] { 11, 22, 23, 60 }, Ids(data.SelectElement));
+            Assert.Equal(new[] { 23, 32, 42 }, Ids(data.FilterElementByGLDType("")));
+            Assert.Equal(new[] { 11, 22, 23, 32, 42, 60 }, Ids(data.SelectElement));
         }
 
         [Fact]

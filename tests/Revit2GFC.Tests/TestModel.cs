@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
+using R2GCommon;
 
 namespace Revit2GFC.Tests
 {
@@ -15,6 +18,44 @@ namespace Revit2GFC.Tests
             return new Application().OpenDocumentFile(path);
         }
 
+        /// <summary>
+        /// What the mapping step stores: the category, family and type of every element, and the
+        /// GLD type of the types named (type name, GLD type, type name, GLD type, ...).
+        /// </summary>
+        public static void MapTypes(Document doc, params string[] typeAndGld)
+        {
+            FamilyTagComparer comparer = new FamilyTagComparer();
+            var category2Family = new Dictionary<FamilyTag, IList<FamilyTag>>(comparer);
+            var family2Symbol = new Dictionary<FamilyTag, IList<FamilyTag>>(comparer);
+            var symbol2Gld = new Dictionary<FamilyTag, string>(comparer);
+            foreach (Element element in new FilteredElementCollector(doc).WhereElementIsNotElementType().Where(e => e.Category != null))
+            {
+                FamilyData data = FamilyDataFunc.GetCategoryAndElementType(element);
+                FamilyTag category = new FamilyTag(data.CategoryName, data.CategoryId), family = new FamilyTag(data.FamilyName, data.FamilyId);
+                FamilyTag symbol = new FamilyTag(data.SymbolName, data.SymbolId);
+                Add(category2Family, category, family);
+                Add(family2Symbol, family, symbol);
+                int index = Array.IndexOf(typeAndGld, data.SymbolName);
+                if (index >= 0 && index % 2 == 0)
+                {
+                    symbol2Gld[symbol] = typeAndGld[index + 1];
+                }
+            }
+            new FamilyInfoStorge(doc).Write(category2Family, family2Symbol, symbol2Gld);
+        }
+
+        private static void Add(Dictionary<FamilyTag, IList<FamilyTag>> map, FamilyTag key, FamilyTag value)
+        {
+            if (!map.ContainsKey(key))
+            {
+                map[key] = new List<FamilyTag>();
+            }
+            if (!map[key].Any(t => t.IsEquals(value)))
+            {
+                map[key].Add(value);
+            }
+        }
+
         public static Document Reopen(Document doc)
         {
             doc.Save();
@@ -24,7 +65,7 @@ namespace Revit2GFC.Tests
         /// <summary>
         /// Two levels; a 200 wall (11) along x, 6000 long; a 500x500 column KZ1 (22) at the origin
         /// and another (23) far away; a 300x600 beam KL1 (32) on the wall; a door (42) in the wall;
-        /// a view (50) that hides column 23; a slab (60).
+        /// a view (50) that hides column 23; a 6000x6000 slab (60) at 2F.
         /// </summary>
         public const string Building = @"
 <Element id='1' class='Level' name='1F' elevation='0'/>
@@ -57,6 +98,83 @@ namespace Revit2GFC.Tests
 <Element id='41' class='FamilySymbol' category='-2000023' name='M0921' family='40'/>
 <Element id='42' class='FamilyInstance' category='-2000023' type='41' level='1' point='3000,0,0' host='11'/>
 <Element id='50' class='View' name='1F' hidden='23'/>
-<Element id='60' class='Floor' category='-2000032' name='现浇板120' level='2'/>";
+<Element id='60' class='Floor' category='-2000032' name='现浇板120' level='2' boundary='0,0,0 6000,0,0;6000,0,0 6000,6000,0;6000,6000,0 0,6000,0;0,6000,0 0,0,0'>
+  <Parameter name='厚度' builtIn='FLOOR_ATTR_THICKNESS_PARAM' type='Double' unit='mm'>120</Parameter>
+</Element>";
+
+        /// <summary>
+        /// One fault for each check with a rule, and a sound wall (20) with a finish (25) on it and
+        /// a door (30) in it:
+        /// the door's type is 120000 wide; wall 21's type has no core material; finish wall 22
+        /// stands alone; walls 23 and 24 overlap in part; column 41 stands inside column 40;
+        /// window 31 has no host; pipe 51 lies on pipe 50; valve 61 on pipe 52 lacks 公称直径;
+        /// valve 62 has no pipe; pump 70's connector meets no pipe.
+        /// </summary>
+        public const string Faults = @"
+<Element id='1' class='Level' name='1F' elevation='0'/>
+<Element id='2' class='Level' name='2F' elevation='3000'/>
+<Element id='5' class='Material' name='混凝土'/>
+<Element id='6' class='FillPatternElement' name='实体填充' solid='true'/>
+<Element id='7' class='View3D' name='{三维}'/>
+<Element id='10' class='WallType' category='-2000011' name='内墙200' width='200' layers='200:5*'/>
+<Element id='11' class='WallType' category='-2000011' name='无材质墙200' width='200' layers='200:-1*'/>
+<Element id='12' class='WallType' category='-2000011' name='墙面20' width='20' layers='20:5*'/>
+<Element id='20' class='Wall' category='-2000011' type='10' level='1' curve='0,0,0 6000,0,0' height='3000'/>
+<Element id='21' class='Wall' category='-2000011' type='11' level='1' curve='0,10000,0 6000,10000,0' height='3000'/>
+<Element id='22' class='Wall' category='-2000011' type='12' level='1' curve='0,20000,0 6000,20000,0' height='3000'/>
+<Element id='23' class='Wall' category='-2000011' type='10' level='1' curve='0,30000,0 6000,30000,0' height='3000'/>
+<Element id='24' class='Wall' category='-2000011' type='10' level='1' curve='4000,30000,0 9000,30000,0' height='3000'/>
+<Element id='25' class='Wall' category='-2000011' type='12' level='1' curve='0,110,0 6000,110,0' height='3000'/>
+<Element id='35' class='Family' name='单扇门'/>
+<Element id='36' class='FamilySymbol' category='-2000023' name='M-巨' family='35'>
+  <Parameter name='宽度' builtIn='FAMILY_WIDTH_PARAM' type='Double' unit='mm'>120000</Parameter>
+  <Parameter name='高度' builtIn='FAMILY_HEIGHT_PARAM' type='Double' unit='mm'>2100</Parameter>
+</Element>
+<Element id='30' class='FamilyInstance' category='-2000023' type='36' level='1' point='3000,0,0' host='20'/>
+<Element id='37' class='Family' name='固定窗'/>
+<Element id='38' class='FamilySymbol' category='-2000014' name='C1515' family='37'>
+  <Parameter name='宽度' builtIn='FAMILY_WIDTH_PARAM' type='Double' unit='mm'>1500</Parameter>
+  <Parameter name='高度' builtIn='FAMILY_HEIGHT_PARAM' type='Double' unit='mm'>1500</Parameter>
+</Element>
+<Element id='31' class='FamilyInstance' category='-2000014' type='38' level='1' point='50000,50000,900'/>
+<Element id='34' class='Family' name='矩形柱'/>
+<Element id='32' class='FamilySymbol' category='-2000100' name='600x600' family='34'>
+  <Parameter name='b' type='Double' unit='mm'>600</Parameter>
+  <Parameter name='h' type='Double' unit='mm'>600</Parameter>
+</Element>
+<Element id='33' class='FamilySymbol' category='-2000100' name='300x300' family='34'>
+  <Parameter name='b' type='Double' unit='mm'>300</Parameter>
+  <Parameter name='h' type='Double' unit='mm'>300</Parameter>
+</Element>
+<Element id='40' class='FamilyInstance' category='-2000100' type='32' level='1' point='60000,0,0'>
+  <Parameter name='底部标高' builtIn='FAMILY_BASE_LEVEL_PARAM' type='ElementId'>1</Parameter>
+  <Parameter name='顶部标高' builtIn='FAMILY_TOP_LEVEL_PARAM' type='ElementId'>2</Parameter>
+</Element>
+<Element id='41' class='FamilyInstance' category='-2000100' type='33' level='1' point='60000,0,0'>
+  <Parameter name='底部标高' builtIn='FAMILY_BASE_LEVEL_PARAM' type='ElementId'>1</Parameter>
+  <Parameter name='顶部标高' builtIn='FAMILY_TOP_LEVEL_PARAM' type='ElementId'>2</Parameter>
+</Element>
+<Element id='50' class='MEPCurve' category='-2008044' name='给水管' level='1' curve='0,-20000,3000 10000,-20000,3000' diameter='100'/>
+<Element id='51' class='MEPCurve' category='-2008044' name='给水管' level='1' curve='2000,-20000,3000 6000,-20000,3000' diameter='100'/>
+<Element id='52' class='MEPCurve' category='-2008044' name='给水管' level='1' curve='0,-40000,3000 5000,-40000,3000' diameter='100'/>
+<Element id='63' class='Family' name='闸阀'/>
+<Element id='64' class='FamilySymbol' category='-2008055' name='DN100' family='63'/>
+<Element id='60' class='FamilyInstance' category='-2008055' type='64' level='1' point='5000,-40000,3000' connectors='5000,-40000,3000'>
+  <Parameter name='公称直径' type='Double' unit='mm'>100</Parameter>
+</Element>
+<Element id='61' class='FamilyInstance' category='-2008055' type='64' level='1' point='0,-40000,3000' connectors='0,-40000,3000'/>
+<Element id='62' class='FamilyInstance' category='-2008055' type='64' level='1' point='30000,-60000,3000' connectors='30000,-60000,3000'>
+  <Parameter name='公称直径' type='Double' unit='mm'>100</Parameter>
+</Element>
+<Element id='71' class='Family' name='水泵'/>
+<Element id='72' class='FamilySymbol' category='-2001140' name='XBD' family='71'/>
+<Element id='70' class='FamilyInstance' category='-2001140' type='72' level='1' point='40000,-60000,0' connectors='40000,-60000,500'/>";
+
+        /// <summary>The GLD types of the types of <see cref="Faults"/>.</summary>
+        public static readonly string[] FaultTypes =
+        {
+            "内墙200", "墙", "无材质墙200", "墙", "墙面20", "墙面", "M-巨", "门", "C1515", "窗", "600x600", "柱", "300x300", "柱",
+            "给水管", "管道(水)", "DN100", "管道附件", "XBD", "设备(水)"
+        };
     }
 }
