@@ -61,3 +61,11 @@ namespace Revit2GFCModel
         }
     }
 }
+
+namespace Revit2GFCModel.Const
+{
+}
+
+namespace Revit2GFCModel.Exporter.Gartador
+{
+}

@@ -75,12 +75,47 @@ namespace Autodesk.Revit.DB
         /// <summary>Points along the curve, its ends included.</summary>
         public abstract IList<XYZ> Tessellate();
 
-        /// <summary>A curve from "x,y,z x,y,z" (a line) or "end0 end1 pointOnArc" (an arc), in mm.</summary>
+        public abstract double Length { get; }
+
+        /// <summary>The point at the parameter (BasisX: the first derivative there).</summary>
+        public abstract Transform ComputeDerivatives(double parameter, bool normalized);
+
+        /// <summary>The same curve run the other way.</summary>
+        internal abstract Curve Reversed();
+
+        /// <summary>The same curve moved to the height z (curves of the stand-in are horizontal).</summary>
+        internal abstract Curve AtZ(double z);
+
+        /// <summary>The same horizontal curve moved sideways, to the left of its direction by distance.</summary>
+        internal abstract Curve Offset(double distance);
+
+        /// <summary>
+        /// A curve from "x,y,z x,y,z" (a line), "end0 end1 pointOnArc" (an arc) or "p p q" (a full
+        /// circle through p and the opposite point q), in mm.
+        /// </summary>
         internal static Curve Parse(string text)
         {
             List<XYZ> points = Element.ParsePoints(text);
+            if (points.Count == 3 && points[0].IsAlmostEqualTo(points[1]))
+            {
+                return Arc.Circle((points[0] + points[2]) / 2, points[0].DistanceTo(points[2]) / 2);
+            }
             return points.Count == 3 ? (Curve)Arc.Create(points[0], points[1], points[2]) : Line.CreateBound(points[0], points[1]);
         }
+    }
+
+    /// <summary>A point with an orientation (BasisX; a family instance's turn about Z).</summary>
+    public class Transform
+    {
+        internal Transform(XYZ origin, XYZ basisX)
+        {
+            Origin = origin;
+            BasisX = basisX;
+        }
+
+        public XYZ Origin { get; private set; }
+
+        public XYZ BasisX { get; private set; }
     }
 
     /// <summary>A line through Origin along Direction; a bound one runs from parameter 0 to its length.</summary>
@@ -92,7 +127,10 @@ namespace Autodesk.Revit.DB
 
         public static Line CreateBound(XYZ endpoint1, XYZ endpoint2)
         {
-            return new Line { Origin = endpoint1, Direction = (endpoint2 - endpoint1).Normalize(), m_Length = endpoint1.DistanceTo(endpoint2), m_IsBound = true };
+            double length = endpoint1.DistanceTo(endpoint2);
+            // a line of no length (an element without a size) keeps some direction
+            XYZ direction = length > 0 ? (endpoint2 - endpoint1) / length : XYZ.BasisX;
+            return new Line { Origin = endpoint1, Direction = direction, m_Length = length, m_IsBound = true };
         }
 
         public static Line CreateUnbound(XYZ origin, XYZ direction)
@@ -189,6 +227,33 @@ namespace Autodesk.Revit.DB
         public override IList<XYZ> Tessellate()
         {
             return new List<XYZ> { GetEndPoint(0), GetEndPoint(1) };
+        }
+
+        public override double Length
+        {
+            get { return m_Length; }
+        }
+
+        public override Transform ComputeDerivatives(double parameter, bool normalized)
+        {
+            return new Transform(Origin + Direction * parameter, normalized ? Direction : Direction * m_Length);
+        }
+
+        internal override Curve Reversed()
+        {
+            return CreateBound(GetEndPoint(1), GetEndPoint(0));
+        }
+
+        internal override Curve AtZ(double z)
+        {
+            XYZ a = GetEndPoint(0), b = GetEndPoint(1);
+            return CreateBound(new XYZ(a.X, a.Y, z), new XYZ(b.X, b.Y, z));
+        }
+
+        internal override Curve Offset(double distance)
+        {
+            XYZ left = new XYZ(-Direction.Y, Direction.X, 0) * distance;
+            return CreateBound(GetEndPoint(0) + left, GetEndPoint(1) + left);
         }
     }
 
@@ -330,6 +395,46 @@ namespace Autodesk.Revit.DB
         public override XYZ GetEndPoint(int index)
         {
             return PointAt(index == 0 ? m_StartAngle : m_StartAngle + m_Sweep);
+        }
+
+        /// <summary>The whole circle, starting at angle 0, counter-clockwise.</summary>
+        internal static Arc Circle(XYZ center, double radius)
+        {
+            return new Arc { Center = center, Radius = radius, m_Z = center.Z, m_StartAngle = 0, m_Sweep = 2 * Math.PI };
+        }
+
+        /// <summary>Up (+Z) for an arc that runs counter-clockwise in plan, down for a clockwise one.</summary>
+        public XYZ Normal
+        {
+            get { return new XYZ(0, 0, Math.Sign(m_Sweep)); }
+        }
+
+        public override double Length
+        {
+            get { return Radius * Math.Abs(m_Sweep); }
+        }
+
+        public override Transform ComputeDerivatives(double parameter, bool normalized)
+        {
+            double angle = m_StartAngle + Math.Sign(m_Sweep) * parameter;
+            XYZ tangent = new XYZ(-Math.Sin(angle), Math.Cos(angle), 0) * Math.Sign(m_Sweep);
+            return new Transform(PointAt(angle), normalized ? tangent : tangent * Radius);
+        }
+
+        internal override Curve Reversed()
+        {
+            return new Arc { Center = Center, Radius = Radius, m_Z = m_Z, m_StartAngle = m_StartAngle + m_Sweep, m_Sweep = -m_Sweep };
+        }
+
+        internal override Curve AtZ(double z)
+        {
+            return new Arc { Center = new XYZ(Center.X, Center.Y, z), Radius = Radius, m_Z = z, m_StartAngle = m_StartAngle, m_Sweep = m_Sweep };
+        }
+
+        internal override Curve Offset(double distance)
+        {
+            // left of a counter-clockwise arc is towards the centre
+            return new Arc { Center = Center, Radius = Radius - Math.Sign(m_Sweep) * distance, m_Z = m_Z, m_StartAngle = m_StartAngle, m_Sweep = m_Sweep };
         }
 
         public override IList<XYZ> Tessellate()

@@ -77,9 +77,33 @@ namespace Autodesk.Revit.DB
             return ComputeBoundingBox();
         }
 
+        /// <summary>The profile of the element's body in plan, with its bottom and top; null when it has none.</summary>
+        internal virtual List<Curve> Body(out double z0, out double z1)
+        {
+            z0 = z1 = 0;
+            return null;
+        }
+
         internal virtual BoundingBoxXYZ ComputeBoundingBox()
         {
-            return null;
+            double z0, z1;
+            List<Curve> body = Body(out z0, out z1);
+            return body == null ? null : BoxAround(body.SelectMany(c => c.Tessellate()), 0, z0, z1);
+        }
+
+        /// <summary>The element's solid, a vertical extrusion of its body; none for an empty body.</summary>
+        internal virtual List<Solid> GetSolids()
+        {
+            double z0, z1;
+            List<Curve> body = Body(out z0, out z1);
+            BoundingBoxXYZ box = ComputeBoundingBox();
+            bool empty = body == null || z1 - z0 < 1e-9 || box.Max.X - box.Min.X < 1e-9 || box.Max.Y - box.Min.Y < 1e-9;
+            return empty ? new List<Solid>() : new List<Solid> { new Solid(body, z0, z1) };
+        }
+
+        public GeometryElement get_Geometry(Options options)
+        {
+            return new GeometryElement(GetSolids());
         }
 
         public GeometryObject GetGeometryObjectFromReference(Reference reference)

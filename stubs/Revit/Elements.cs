@@ -68,27 +68,35 @@ namespace Autodesk.Revit.DB
             return (l == null ? 0.0 : l.Elevation) + (offset == null ? 0.0 : offset.AsDouble());
         }
 
-        internal override BoundingBoxXYZ ComputeBoundingBox()
+        /// <summary>Its placement: its point and its turn about Z.</summary>
+        public Transform GetTotalTransform()
+        {
+            LocationPoint point = (LocationPoint)Location;
+            return new Transform(point.Point, new XYZ(Math.Cos(point.Rotation), Math.Sin(point.Rotation), 0));
+        }
+
+        internal override List<Curve> Body(out double z0, out double z1)
         {
             Location location = Location;
             LocationCurve curve = location as LocationCurve;
             if (curve != null)
             {
-                IList<XYZ> points = curve.Curve.Tessellate();
-                double top = points[0].Z;
-                return BoxAround(points, LengthParameter("b") / 2, top - LengthParameter("h"), top);
+                z1 = curve.Curve.GetEndPoint(0).Z;
+                z0 = z1 - LengthParameter("h");
+                return Profile.Band(curve.Curve, LengthParameter("b"));
             }
             LocationPoint point = location as LocationPoint;
             if (point == null)
             {
+                z0 = z1 = 0;
                 return null;
             }
-            double z0 = LevelParameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM, BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM);
-            double z1 = LevelParameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM, BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM);
+            z0 = LevelParameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM, BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM);
+            z1 = LevelParameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM, BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM);
             double d = LengthParameter("d");
             if (d > 0)
             {
-                return BoxAround(new[] { point.Point }, d / 2, z0, z1);
+                return new List<Curve> { Arc.Circle(point.Point, d / 2) };
             }
             double hb = LengthParameter("b") / 2, hh = LengthParameter("h") / 2;
             if (get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM) == null)
@@ -102,9 +110,8 @@ namespace Autodesk.Revit.DB
                 z1 = z0 + TypeParameter(BuiltInParameter.FAMILY_HEIGHT_PARAM);
             }
             double cos = Math.Cos(point.Rotation), sin = Math.Sin(point.Rotation);
-            XYZ[] corners = new[] { new XYZ(-hb, -hh, 0), new XYZ(hb, -hh, 0), new XYZ(hb, hh, 0), new XYZ(-hb, hh, 0) }
-                .Select(c => new XYZ(point.Point.X + c.X * cos - c.Y * sin, point.Point.Y + c.X * sin + c.Y * cos, 0)).ToArray();
-            return BoxAround(corners, 0, z0, z1);
+            return Profile.Polygon(new[] { new XYZ(-hb, -hh, 0), new XYZ(hb, -hh, 0), new XYZ(hb, hh, 0), new XYZ(-hb, hh, 0) }
+                .Select(c => new XYZ(point.Point.X + c.X * cos - c.Y * sin, point.Point.Y + c.X * sin + c.Y * cos, point.Point.Z)).ToList());
         }
     }
 
@@ -166,10 +173,17 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        internal override BoundingBoxXYZ ComputeBoundingBox()
+        internal override List<Curve> Body(out double z0, out double z1)
         {
-            LocationCurve location = Location as LocationCurve;
-            return BoxAround(location.Curve.Tessellate(), Width / 2, BaseElevation, BaseElevation + LengthAttribute("height"));
+            z0 = BaseElevation;
+            z1 = z0 + LengthAttribute("height");
+            return Profile.Band(((LocationCurve)Location).Curve, Width);
+        }
+
+        /// <summary>The openings, doors and windows it hosts.</summary>
+        public IList<ElementId> FindInserts(bool addRectOpenings, bool includeShadows, bool includeEmbeddedWalls, bool includeSharedEmbeddedInserts)
+        {
+            return Document.Elements.Where(e => e.Attribute("host") == Id.ToString()).Select(e => e.Id).ToList();
         }
     }
 
@@ -206,9 +220,11 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        internal override BoundingBoxXYZ ComputeBoundingBox()
+        internal override List<Curve> Body(out double z0, out double z1)
         {
-            return BoxAround(Boundary.SelectMany(c => c.Tessellate()), 0, Top - Thickness, Top);
+            z1 = Top;
+            z0 = z1 - Thickness;
+            return Boundary;
         }
     }
 
@@ -248,17 +264,77 @@ namespace Autodesk.Revit.DB
     {
     }
 
+    /// <summary>A shape: its outline "boundary" (as a slab's), "height" high from the outline.</summary>
     public class DirectShape : Element
     {
+        internal override List<Curve> Body(out double z0, out double z1)
+        {
+            List<Curve> boundary = Attribute("boundary").Split(';').Select(Curve.Parse).ToList();
+            z0 = boundary[0].GetEndPoint(0).Z;
+            z1 = z0 + LengthAttribute("height");
+            return boundary;
+        }
     }
 
-    /// <summary>An opening cut in its "host" element.</summary>
+    /// <summary>
+    /// An opening cut in its "host" element; in a wall, through the wall along "path" (the part of
+    /// the wall's curve it spans) from "bottom" to "top".
+    /// </summary>
     public class Opening : Element
     {
         public Element Host
         {
             get { return Attribute("host") == null ? null : Document.GetElement(new ElementId(int.Parse(Attribute("host")))); }
         }
+
+        internal override List<Curve> Body(out double z0, out double z1)
+        {
+            Wall wall = Host as Wall;
+            z0 = LengthAttribute("bottom");
+            z1 = LengthAttribute("top");
+            return wall == null || Attribute("path") == null ? null : Profile.Band(Curve.Parse(Attribute("path")), wall.Width);
+        }
+    }
+
+    /// <summary>A grid line along its "curve".</summary>
+    public class Grid : Element
+    {
+        public Curve Curve
+        {
+            get { return Curve.Parse(Attribute("curve")); }
+        }
+    }
+
+    /// <summary>A grid of several segments; "grids" lists the ids of its segment grids.</summary>
+    public class MultiSegmentGrid : Element
+    {
+        public ICollection<ElementId> GetGridIds()
+        {
+            return Attribute("grids").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(id => new ElementId(int.Parse(id))).ToList();
+        }
+    }
+
+    public class CurveElement : Element
+    {
+        public Curve GeometryCurve
+        {
+            get { return ((LocationCurve)Location).Curve; }
+        }
+
+        internal override BoundingBoxXYZ ComputeBoundingBox()
+        {
+            IList<XYZ> points = GeometryCurve.Tessellate();
+            return BoxAround(points, 0, points.Min(p => p.Z), points.Max(p => p.Z));
+        }
+    }
+
+    /// <summary>A line drawn in the view given by "view".</summary>
+    public class DetailCurve : CurveElement
+    {
+    }
+
+    public class ViewPlan : View
+    {
     }
 
     /// <summary>A level at its "elevation".</summary>

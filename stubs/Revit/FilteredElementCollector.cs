@@ -40,7 +40,23 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector OfClass(Type type)
         {
-            return Narrow(type.IsInstanceOfType);
+            return WherePasses(new ElementClassFilter(type));
+        }
+
+        public FilteredElementCollector OfCategory(BuiltInCategory category)
+        {
+            return WherePasses(new ElementCategoryFilter(category));
+        }
+
+        /// <summary>The elements drawn in the view ("view" in the file).</summary>
+        public FilteredElementCollector OwnedByView(ElementId viewId)
+        {
+            return Narrow(e => e.Attribute("view") == viewId.ToString());
+        }
+
+        public FilteredElementCollector WhereElementIsCurveDriven()
+        {
+            return WherePasses(new ElementIsCurveDrivenFilter());
         }
 
         public FilteredElementCollector WhereElementIsNotElementType()
@@ -141,6 +157,11 @@ namespace Autodesk.Revit.DB
         private readonly Outline m_Outline;
         private readonly double m_Tolerance;
 
+        public BoundingBoxIsInsideFilter(Outline outline)
+            : this(outline, 0.0)
+        {
+        }
+
         public BoundingBoxIsInsideFilter(Outline outline, double tolerance)
         {
             m_Outline = outline;
@@ -174,6 +195,21 @@ namespace Autodesk.Revit.DB
                 && Math.Min(a.Max.X, b.Max.X) - Math.Max(a.Min.X, b.Min.X) > 1e-6
                 && Math.Min(a.Max.Y, b.Max.Y) - Math.Max(a.Min.Y, b.Min.Y) > 1e-6
                 && Math.Min(a.Max.Z, b.Max.Z) - Math.Max(a.Min.Z, b.Min.Z) > 1e-6;
+        }
+    }
+
+    public class ElementClassFilter : ElementFilter
+    {
+        private readonly Type m_Type;
+
+        public ElementClassFilter(Type type)
+        {
+            m_Type = type;
+        }
+
+        public override bool PassesFilter(Element element)
+        {
+            return m_Type.IsInstanceOfType(element);
         }
     }
 

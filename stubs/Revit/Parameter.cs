@@ -23,7 +23,12 @@ namespace Autodesk.Revit.DB
         FAMILY_TOP_LEVEL_OFFSET_PARAM,
         FAMILY_WIDTH_PARAM,
         FAMILY_HEIGHT_PARAM,
-        FLOOR_ATTR_THICKNESS_PARAM
+        FLOOR_ATTR_THICKNESS_PARAM,
+        STRUCTURAL_FLOOR_CORE_THICKNESS,
+        Y_JUSTIFICATION,
+        Y_OFFSET_VALUE,
+        Z_JUSTIFICATION,
+        Z_OFFSET_VALUE
     }
 
     public enum DisplayUnitType

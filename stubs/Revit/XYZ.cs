@@ -19,6 +19,38 @@ namespace Autodesk.Revit.DB
 
         public double Z { get; private set; }
 
+        public static XYZ BasisX
+        {
+            get { return new XYZ(1, 0, 0); }
+        }
+
+        public static XYZ BasisZ
+        {
+            get { return new XYZ(0, 0, 1); }
+        }
+
+        public double DotProduct(XYZ source)
+        {
+            return X * source.X + Y * source.Y + Z * source.Z;
+        }
+
+        public XYZ CrossProduct(XYZ source)
+        {
+            return new XYZ(Y * source.Z - Z * source.Y, Z * source.X - X * source.Z, X * source.Y - Y * source.X);
+        }
+
+        public XYZ Negate()
+        {
+            return this * -1;
+        }
+
+        /// <summary>The angle to the other vector, 0 to pi.</summary>
+        public double AngleTo(XYZ source)
+        {
+            double cos = DotProduct(source) / (GetLength() * source.GetLength());
+            return Math.Acos(Math.Max(-1, Math.Min(1, cos)));
+        }
+
         public double GetLength()
         {
             return Math.Sqrt(X * X + Y * Y + Z * Z);
@@ -57,6 +89,16 @@ namespace Autodesk.Revit.DB
         public static XYZ operator *(XYZ a, double s)
         {
             return new XYZ(a.X * s, a.Y * s, a.Z * s);
+        }
+
+        public static XYZ operator /(XYZ a, double s)
+        {
+            return new XYZ(a.X / s, a.Y / s, a.Z / s);
+        }
+
+        public static XYZ operator -(XYZ a)
+        {
+            return a.Negate();
         }
 
         public override string ToString()

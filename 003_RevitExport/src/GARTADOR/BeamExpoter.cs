@@ -6,6 +6,8 @@ using Autodesk.Revit.DB;
 using ZenbeZa.GModel;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;
+using Revit2GFCModel.ExportGFC;
+using GFloor = ZenbeZa.GModel.GFloor;
 using ProjectSetting = R2GCommon.Global;
 using ZenbeZa.GModel.Geometry;
 using RevitGeometryUtil;

@@ -144,7 +144,7 @@ namespace RevitExport.GARTADOR
         /// </summary>
         /// <param name="element">Element</param>
         /// <param name="name">参数名称</param>
-        public static string GetParaValueByName(Element element, string name, bool ignoreCase = true)
+        public static string GetParaValueByName(this Element element, string name, bool ignoreCase = true)
         {
             if (element == null)
                 return "";

@@ -10,6 +10,9 @@ using GLDRevitAPI.Trans;
 using ZenbeZa.Geometry;
 using RevitGeometryUtil;
 using Revit2GFCModel.Floor;
+using Revit2GFCModel.ExportGFC;
+using ProjectSetting = R2GCommon.Global;
+using R2GCommon;
 
 namespace RevitExport.GARTADOR
 {

@@ -9,6 +9,7 @@ using ZenbeZa.GModel.Structure;
 using RevitGeometryUtil;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;
+using Revit2GFCModel.ExportGFC;
 using ProjectSetting = R2GCommon.Global;
 using Revit2GFCCore;
 using Revit2GFCModel.Exporter.Gartador;

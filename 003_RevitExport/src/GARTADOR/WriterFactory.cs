@@ -15,9 +15,9 @@ namespace RevitExport.GARTADOR
             switch (type)
             {
                 case GFCType.XML:
-                    return new XmlModelWriter.GFCXmlWriter();
+                    return new GFCXmlWriter();
                 default:
-                    return new XmlModelWriter.GFCXmlWriter();
+                    return new GFCXmlWriter();
             }
         }
     }

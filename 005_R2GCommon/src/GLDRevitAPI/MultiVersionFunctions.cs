@@ -39,3 +39,7 @@ namespace GLDRevitAPI
 namespace GldRevitAPI.StdUtil
 {
 }
+
+namespace GLDRevitAPI.Trans
+{
+}

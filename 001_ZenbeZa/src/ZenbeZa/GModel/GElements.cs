@@ -30,7 +30,8 @@ namespace ZenbeZa.GModel
     {
         Attribute = 0,
         Parameter = 1,
-        Shape = 2
+        Shape = 2,
+        Property = Shape
     }
 
     public enum AxisType { 水平 = 0, 垂直 = 1, 斜 = 9 }
@@ -75,7 +76,14 @@ namespace ZenbeZa.GModel
         /// <summary>
         /// 转换梁
         /// </summary>
-        DKL = 9
+        DKL = 9,
+        Frame = KL,
+        General = L,
+        FrameSupportBeam = KZL,
+        RoofFrame = WKL,
+        WellBeam = JZL,
+        RoofBeam = DKL,
+        Cantilever = XL
     }
 
     public enum ColumnType
@@ -92,7 +100,15 @@ namespace ZenbeZa.GModel
         KJZ = 0,
         KZZ = 1,
         AZ = 2,
-        DZ = 3
+        DZ = 3,
+        eKJZ = KJZ,
+        eKZZ = KZZ,
+        eAZ = AZ,
+        eDZ = DZ,
+        框架柱 = KJZ,
+        框支柱 = KZZ,
+        暗柱 = AZ,
+        构造柱 = DZ
     }
 
     public enum WallElementType
@@ -216,6 +232,7 @@ namespace ZenbeZa.GModel
         HarfCircle = 3,      //半圆形
         Trapezoidal = 4,    //梯形
         Variable = 5,    //变截面矩形
+        NoProfile = Irregular,
     }
     /// <summary>
     /// Rebar grades are numbered from 1, so 0 is not a valid grade.
