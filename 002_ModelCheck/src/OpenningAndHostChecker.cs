@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -8,13 +9,13 @@ using Revit2GFCModel;
 namespace ModelCheck
 {
     /// <summary>
-    /// 洞口与主体：门、窗、墙洞要在墙上，板洞要在现浇板上；先看洞口的主体，再看与之相交的构件
+    /// 洞口与主体：门、窗、墙洞要在墙上，板洞要在楼板上；先看洞口的主体，再看与之相交的构件
     /// </summary>
     class OpenningAndHostChecker : ElementChecker
     {
-        private static readonly Dictionary<string, string> HOSTS = new Dictionary<string, string>
+        private static readonly Dictionary<string, Type> HOSTS = new Dictionary<string, Type>
         {
-            { "门", "墙" }, { "窗", "墙" }, { "墙洞", "墙" }, { "板洞", "现浇板" }
+            { "门", typeof(Wall) }, { "窗", typeof(Wall) }, { "墙洞", typeof(Wall) }, { "板洞", typeof(Floor) }
         };
 
         public OpenningAndHostChecker(RevitData data) : base(data) { }
@@ -22,18 +23,18 @@ namespace ModelCheck
         public override CheckResult Check(Element element)
         {
             string gldType = RevitController.GetGLDType(element, curData);
-            string hostType;
+            Type hostType;
             if (gldType == null || !HOSTS.TryGetValue(gldType, out hostType))
             {
                 return null;
             }
             Element host = element is FamilyInstance ? (element as FamilyInstance).Host : element is Opening ? (element as Opening).Host : null;
-            if (host != null && RevitController.GetGLDType(host, curData) == hostType)
+            if (hostType.IsInstanceOfType(host))
             {
                 return null;
             }
             IList<Element> intersected = EdoCommonOperation.GetIntersectedElement(curDoc, element, null, false);
-            if (intersected != null && intersected.Any(e => RevitController.GetGLDType(e, curData) == hostType))
+            if (intersected != null && intersected.Any(hostType.IsInstanceOfType))
             {
                 return null;
             }

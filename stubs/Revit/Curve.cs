@@ -77,6 +77,15 @@ namespace Autodesk.Revit.DB
 
         public abstract double Length { get; }
 
+        /// <summary>The point at the parameter; a normalized one runs from 0 at the start to 1 at the end.</summary>
+        public XYZ Evaluate(double parameter, bool normalized)
+        {
+            return ComputeDerivatives(normalized ? parameter * ParameterLength : parameter, false).Origin;
+        }
+
+        /// <summary>The parameter at the end.</summary>
+        internal abstract double ParameterLength { get; }
+
         /// <summary>The point at the parameter (BasisX: the first derivative there).</summary>
         public abstract Transform ComputeDerivatives(double parameter, bool normalized);
 
@@ -230,6 +239,11 @@ namespace Autodesk.Revit.DB
         }
 
         public override double Length
+        {
+            get { return m_Length; }
+        }
+
+        internal override double ParameterLength
         {
             get { return m_Length; }
         }
@@ -412,6 +426,11 @@ namespace Autodesk.Revit.DB
         public override double Length
         {
             get { return Radius * Math.Abs(m_Sweep); }
+        }
+
+        internal override double ParameterLength
+        {
+            get { return Math.Abs(m_Sweep); }
         }
 
         public override Transform ComputeDerivatives(double parameter, bool normalized)

@@ -26,7 +26,18 @@ namespace Autodesk.Revit.DB
 
         public Category Category { get; internal set; }
 
-        public virtual string Name { get; set; }
+        /// <summary>The name the model file gives, else (as Revit names walls and instances) its type's.</summary>
+        public virtual string Name
+        {
+            get
+            {
+                Element type = string.IsNullOrEmpty(OwnName) && Document != null ? Document.GetElement(TypeId) : null;
+                return type == null ? OwnName : type.Name;
+            }
+            set { OwnName = value; }
+        }
+
+        internal string OwnName { get; private set; }
 
         public ElementId LevelId { get; internal set; }
 

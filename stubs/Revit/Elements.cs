@@ -278,7 +278,8 @@ namespace Autodesk.Revit.DB
 
     /// <summary>
     /// An opening cut in its "host" element; in a wall, through the wall along "path" (the part of
-    /// the wall's curve it spans) from "bottom" to "top".
+    /// the wall's curve it spans), from its parameter 底部偏移 above the wall's bottom to its
+    /// parameter 顶部偏移 (as a depth) below the wall's top.
     /// </summary>
     public class Opening : Element
     {
@@ -290,9 +291,16 @@ namespace Autodesk.Revit.DB
         internal override List<Curve> Body(out double z0, out double z1)
         {
             Wall wall = Host as Wall;
-            z0 = LengthAttribute("bottom");
-            z1 = LengthAttribute("top");
-            return wall == null || Attribute("path") == null ? null : Profile.Band(Curve.Parse(Attribute("path")), wall.Width);
+            z0 = z1 = 0;
+            if (wall == null || Attribute("path") == null)
+            {
+                return null;
+            }
+            BoundingBoxXYZ box = wall.get_BoundingBox(null);
+            Parameter bottom = LookupParameter("底部偏移"), top = LookupParameter("顶部偏移");
+            z0 = box.Min.Z + (bottom == null ? 0 : bottom.AsDouble());
+            z1 = box.Max.Z - (top == null ? 0 : Math.Abs(top.AsDouble()));
+            return Profile.Band(Curve.Parse(Attribute("path")), wall.Width);
         }
     }
 

@@ -80,7 +80,7 @@ namespace Autodesk.Revit.DB
                 XmlElement node = Append(root, "Element");
                 node.SetAttribute("id", element.Id.ToString());
                 node.SetAttribute("class", element.GetType().Name);
-                node.SetAttribute("name", element.Name ?? "");
+                node.SetAttribute("name", element.OwnName ?? "");
                 if (element.Category != null)
                 {
                     node.SetAttribute("category", element.Category.Id.ToString());

@@ -176,5 +176,50 @@ namespace Revit2GFC.Tests
             "内墙200", "墙", "无材质墙200", "墙", "墙面20", "墙面", "M-巨", "门", "C1515", "窗", "600x600", "柱", "300x300", "柱",
             "给水管", "管道(水)", "DN100", "管道附件", "XBD", "设备(水)"
         };
+
+        /// <summary>
+        /// Three levels; straight grids A, 1, an arc grid R and a grid C of two segments; a straight
+        /// shear wall (200) with an opening (201) and an arc one (202) with an opening (203) on 1F;
+        /// a square slab (300) and one with an arc edge (301) on 2F; a brick wall (210) that nothing
+        /// maps; a slab drawn as a family (299).
+        /// </summary>
+        public const string Building2 = @"
+<Element id='1' class='Level' name='1F' elevation='0'/>
+<Element id='2' class='Level' name='2F' elevation='3000'/>
+<Element id='3' class='Level' name='3F' elevation='6000'/>
+<Element id='100' class='Grid' name='A' curve='0,-1000,0 0,7000,0'/>
+<Element id='101' class='Grid' name='1' curve='-1000,0,0 13000,0,0'/>
+<Element id='102' class='Grid' name='R' curve='12000,0,0 6000,6000,0 10242.640687,4242.640687,0'/>
+<Element id='105' class='Grid' name='C' curve='-1000,7000,0 3000,7000,0'/>
+<Element id='106' class='Grid' name='C' curve='3000,7000,0 5000,9000,0'/>
+<Element id='104' class='MultiSegmentGrid' name='C' grids='105 106'/>
+<Element id='10' class='WallType' category='-2000011' name='剪力墙200' width='200'/>
+<Element id='11' class='WallType' category='-2000011' name='砌体墙240' width='240'/>
+<Element id='200' class='Wall' category='-2000011' type='10' level='1' curve='0,0,0 6000,0,0' height='3000'>
+  <Parameter name='水平分布筋' type='String'>C10@200</Parameter>
+  <Parameter name='竖直分布筋' type='String'>C12@200,C10@200</Parameter>
+  <Parameter name='拉筋' type='String'>A6@600</Parameter>
+</Element>
+<Element id='201' class='Opening' category='-2000999' name='洞口' host='200' path='2000,0,0 3000,0,0'>
+  <Parameter name='底部偏移' type='Double' unit='mm'>0</Parameter>
+  <Parameter name='顶部偏移' type='Double' unit='mm'>-900</Parameter>
+</Element>
+<Element id='202' class='Wall' category='-2000011' type='10' level='1' curve='12000,0,0 6000,6000,0 10242.640687,4242.640687,0' height='3000'/>
+<Element id='203' class='Opening' category='-2000999' name='洞口' host='202' path='11795.554957,1552.914271,0 10242.640687,4242.640687,0 11196.152423,3000,0'>
+  <Parameter name='底部偏移' type='Double' unit='mm'>900</Parameter>
+  <Parameter name='顶部偏移' type='Double' unit='mm'>-600</Parameter>
+</Element>
+<Element id='210' class='Wall' category='-2000011' type='11' level='1' curve='0,6000,0 6000,6000,0' height='3000'/>
+<Element id='300' class='Floor' category='-2000032' name='现浇板120' level='2' boundary='0,0,0 6000,0,0;6000,0,0 6000,6000,0;6000,6000,0 0,6000,0;0,6000,0 0,0,0'>
+  <Parameter name='厚度' builtIn='FLOOR_ATTR_THICKNESS_PARAM' type='Double' unit='mm'>120</Parameter>
+</Element>
+<Element id='301' class='Floor' category='-2000032' name='现浇板120' level='2' boundary='6000,0,0 12000,0,0;12000,0,0 6000,6000,0 10242.640687,4242.640687,0;6000,6000,0 6000,0,0'>
+  <Parameter name='厚度' builtIn='FLOOR_ATTR_THICKNESS_PARAM' type='Double' unit='mm'>120</Parameter>
+</Element>
+<Element id='297' class='Family' name='板族'/>
+<Element id='298' class='FamilySymbol' category='-2000032' name='预制板' family='297'/>
+<Element id='299' class='FamilyInstance' category='-2000032' type='298' level='2' point='3000,3000,3000'/>";
+
+        public static readonly string[] Building2Types = { "剪力墙200", "剪力墙", "洞口", "墙洞", "现浇板120", "现浇板", "预制板", "现浇板" };
     }
 }

@@ -176,8 +176,8 @@ namespace RevitExport.GARTADOR
                 IList<Element> ele = fec.ToElements();
                 List<Element> lsGrid = new List<Element>(ele);
 
-                // Multi-segment grids are not Grid elements, so their member grids are collected
-                // separately and added to the same list.
+                // Multi-segment grids are not Grid elements; their member grids are added to the
+                // same list unless the grid filter has collected them already.
                 fec = new FilteredElementCollector(m_RvtDoc);
                 var eles = fec.OfClass(typeof(MultiSegmentGrid)).ToElements();
                 foreach (Element obj in eles)
@@ -189,7 +189,8 @@ namespace RevitExport.GARTADOR
                         foreach (ElementId gridId in gridIds)
                         {
                             var core = obj.Document.GetElement(gridId);
-                            lsGrid.Add(core);
+                            if (!lsGrid.Exists(e => e.Id == core.Id))
+                                lsGrid.Add(core);
                         }
                     }
                 }

@@ -74,16 +74,14 @@ namespace RevitExport.GARTADOR
                 else if (m_LocalCurve is Arc)
                 {
                     var arc = m_LocalCurve as Arc;
-                    // Rebuilt through start, end and centre so the radius and arc type describe
-                    // the shortened mid-line span, not the full edge arc.
-                    var tempArc = Arc.Create(startPoint,endPoint,arc.Center);
+                    // Rebuilt through start, end and its mid point so the radius and arc type
+                    // describe the shortened mid-line span, not the full edge arc.
+                    var tempArc = Arc.Create(startPoint,endPoint,arc.Evaluate(0.5, true));
                     shape = new GArcShape();
                     var arc2D = new ZenbeZa.Geometry.GArc2D();
                     arc2D.StarPoint = new ZenbeZa.GModel.Geometry.Point2D(startPoint.X * 304.8, startPoint.Y * 304.8);
                     arc2D.EndPoint = new ZenbeZa.GModel.Geometry.Point2D(endPoint.X * 304.8, endPoint.Y * 304.8);
-                    // Radius is passed on in feet, while the end points above are scaled to
-                    // millimetres.
-                    arc2D.Radius = tempArc.Radius;
+                    arc2D.Radius = tempArc.Radius * 304.8;
                     arc2D.ArcType = GeometryUtil.GetArcType(tempArc);
                     shape.SetCurve(arc2D);
                 }
@@ -185,7 +183,7 @@ namespace RevitExport.GARTADOR
                         else if(wallCurve is Arc)
                         {
                             var arc = wallCurve as Arc;
-                            m_LocalCurve = Arc.Create(realStartPoint, realEndPoint, arc.Center);
+                            m_LocalCurve = Arc.Create(realStartPoint, realEndPoint, (hotCurveA.Evaluate(0.5, true) + hotCurveB.Evaluate(0.5, true)) / 2);
                             break;
                         }
                         // A wall curve that is neither line nor arc still ends the search, leaving

@@ -24,7 +24,7 @@ namespace RevitGeometryUtil
         }
 
         /// <summary>
-        /// 直线方向平行（同向或反向）；圆弧同心；其他为false
+        /// 直线方向平行（同向或反向）；圆弧在平面上同心；其他为false
         /// </summary>
         public static bool IsParallel(Curve first, Curve second)
         {
@@ -36,7 +36,7 @@ namespace RevitGeometryUtil
                 return cross.GetLength() < 1e-6;
             }
             Arc arc1 = first as Arc, arc2 = second as Arc;
-            return arc1 != null && arc2 != null && arc1.Center.IsAlmostEqualTo(arc2.Center, 1e-6);
+            return arc1 != null && arc2 != null && new XYZ(arc1.Center.X - arc2.Center.X, arc1.Center.Y - arc2.Center.Y, 0).GetLength() < 1e-6;
         }
 
         /// <summary>

@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using ModelCheck;
+using R2GCommon;
+using Revit2GFCControls;
+using Revit2GFCModel;
+using Revit2GFCModel.ExportGFC;
+using RevitExport;
+using RevitExport.GQI;
+using Xunit;
+
+namespace Revit2GFC.Tests
+{
+    public class RevitExportTests
+    {
+        private readonly Document m_Doc = TestModel.Open(TestModel.Building2);
+
+        public RevitExportTests()
+        {
+            TestModel.MapTypes(m_Doc, TestModel.Building2Types);
+        }
+
+        /// <summary>Runs the export command and gives the GFC file it writes.</summary>
+        private XmlDocument Export()
+        {
+            string message = "";
+            Assert.Equal(Result.Succeeded, new ExportGFCCommand().Execute(new ExternalCommandData(new UIApplication(m_Doc)), ref message, new ElementSet()));
+            XmlDocument gfc = new XmlDocument();
+            gfc.Load(Path.ChangeExtension(m_Doc.PathName, ".gfc"));
+            return gfc;
+        }
+
+        private static string Props(XmlNode node, string name)
+        {
+            return string.Join(" ", node.SelectNodes(name).Cast<XmlElement>().Select(p => p.GetAttribute("Name") + "=" + p.GetAttribute("Value")));
+        }
+
+        [Fact]
+        public void ExportsStoreysAndTheProjectHeader()
+        {
+            GFloorManager storeys = new RevitGFCModel(m_Doc).GFloorManager;
+            storeys.Read(m_Doc);
+            storeys.GetElementSetNode("现浇板", 2).UpdateProperty("Sfrc", "35");
+            storeys.GetElementSetNode("柱", 2).UpdateProperty("ProLayerThickne", "30");
+            storeys.Save(m_Doc);
+            new ProjectInfoStorager(m_Doc).WriteData(new Dictionary<string, string>
+            {
+                { "ProjectName", "办公楼" }, { "EavesHeight", "24.5" }, { "StructureType", "2" }, { "AseismicGrade", "3" }, { "ProtectedIntensity", "7" }
+            });
+
+            XmlDocument gfc = Export();
+            XmlElement[] floors = gfc.SelectNodes("/File/Floor").Cast<XmlElement>().ToArray();
+            Assert.Equal(new[] { "3F", "2F", "1F" }, floors.Select(f => f.GetAttribute("Description")));
+            Assert.Equal("Order=2 Height=3 StdFloorCount=1 StructuralElevation=3 ProtectiveThickness=0,15|15,20|17,20|19,15|25,30 ConcreteGrade=0,3|15,3|17,3|19,4|25,3",
+                Props(floors[1], "EntProp"));
+            Assert.Equal("ProtectiveThickness=0,15|15,20|17,20|19,15|25,20 ConcreteGrade=0,3|15,3|17,3|19,3|25,3",
+                string.Join(" ", Props(floors[2], "EntProp").Split(' ').Skip(4)));
+            XmlElement project = (XmlElement)gfc.SelectSingleNode("/File/ProjInfo");
+            Assert.Equal("办公楼", project.GetAttribute("Description"));
+            Assert.Equal("EavesHeight=24.5 StructureType=2 AseismicGrade=3 ProtectedIntensity=7 StructuralElevation=0 EntProtectiveThickness=0,15|15,20|17,20|19,15|25,20",
+                Props(project, "InfoValue"));
+        }
+
+        [Fact]
+        public void TakesTheProjectDefaultsWhenNoneAreStored()
+        {
+            XmlElement project = (XmlElement)Export().SelectSingleNode("/File/ProjInfo");
+            Assert.Equal(m_Doc.Title, project.GetAttribute("Description"));
+            Assert.StartsWith("EavesHeight=30 StructureType=0 AseismicGrade=1 ProtectedIntensity=3", Props(project, "InfoValue"));
+        }
+
+        [Fact]
+        public void ExportsGridsAsAssistAxesOnTheFirstStorey()
+        {
+            XmlNode firstStorey = Export().SelectSingleNode("/File/Floor[@Description='1F']");
+            Assert.Equal("辅轴", ((XmlElement)firstStorey.SelectSingleNode("Ent[@ElementTypeID='75']")).GetAttribute("Description"));
+            // each segment of the grid C once
+            Assert.Equal(new[] { "A 0.0,-1000.0;0.0,7000.0", "1 -1000.0,0.0;13000.0,0.0", "R 12000.0,0.0;6000.0,6000.0;6000.0;1",
+                    "C -1000.0,7000.0;3000.0,7000.0", "C 3000.0,7000.0;5000.0,9000.0" },
+                firstStorey.SelectNodes("Edo[EdoProp/@Name='Info']").Cast<XmlNode>().Select(e =>
+                    e.SelectSingleNode("EdoProp[@Name='Info']/@Value").Value + " " + e.SelectSingleNode("EdoProp[@Name='Shape']/@Value").Value));
+        }
+
+        [Fact]
+        public void ExportsWallsWithTheirOpeningsAndSlabs()
+        {
+            XmlNode firstStorey = Export().SelectSingleNode("/File/Floor[@Description='1F']");
+            XmlElement wall = (XmlElement)firstStorey.SelectSingleNode("Ent[@Description='剪力墙200']");
+            Assert.Equal("Thickness=200 StartPtTopElev=3.00 StartPtBottomElev=0.00 EndPtTopElev=3.00 EndPtBottomElev=0.00 " +
+                "HoriDistributionBar=(2)C10@200 VertDistributionBar=(1)C12@200+(1)C10@200 TieBar=A6@600*600 AseismaticLevel=-1 GARTADORConcGradeID=3",
+                Props(wall, "EntProp"));
+            // the arc wall has no bars, so it is a second wall element
+            Assert.Equal(new[] { "200 Line=0.0,0.0;6000.0,0.0 AxisOffset=100.00", "202 Line=12000.0,0.0;6000.0,6000.0;6000.0;1 AxisOffset=100.00" },
+                new[] { "200", "202" }.Select(id => id + " " + Props(firstStorey.SelectSingleNode("Edo[@RevitID='" + id + "']"), "EdoProp")));
+            Assert.Equal("剪力墙200_1", ((XmlElement)firstStorey.SelectSingleNode("Ent[@ElementID=../Edo[@RevitID='202']/@EntID]")).GetAttribute("Description"));
+
+            // the opening in the arc wall follows the wall's middle line, 30 degrees of a 6000 radius
+            Assert.Equal(new[] { "洞口 OpeningWidth=1000 OpeningHeight=2100 AboveFloorHeight=0", "洞口_1 OpeningWidth=3142 OpeningHeight=1500 AboveFloorHeight=900" },
+                firstStorey.SelectNodes("Ent[@ElementTypeID='7']").Cast<XmlElement>().Select(e => e.GetAttribute("Description") + " " + string.Join(" ", Props(e, "EntProp").Split(' ').Take(3))));
+            Assert.Equal(new[] { "3000.0,0.0;2000.0,0.0", "10242.6,4242.6;11795.6,1552.9;6000.0;2" },
+                new[] { "201", "203" }.Select(id => firstStorey.SelectSingleNode("Edo[@RevitID='" + id + "']/EdoProp[@Name='Line']/@Value").Value));
+
+            XmlElement slab = (XmlElement)firstStorey.SelectSingleNode("Ent[@ElementTypeID='19']");
+            Assert.Equal("Thickness=120 TopElev=3.00 AseismaticLevel=-1 GARTADORConcGradeID=3", Props(slab, "EntProp"));
+            Assert.Equal(new[] { "0.0,0.0;6000.0,0.0|6000.0,0.0;6000.0,6000.0|6000.0,6000.0;0.0,6000.0|0.0,6000.0;0.0,0.0",
+                    "6000.0,0.0;12000.0,0.0|12000.0,0.0;6000.0,6000.0;6000.0;1|6000.0,6000.0;6000.0,0.0" },
+                new[] { "300", "301" }.Select(id => firstStorey.SelectSingleNode("Edo[@RevitID='" + id + "']/EdoProp[@Name='Poly']/@Value").Value));
+        }
+
+        [Fact]
+        public void ReportsUnmappedAndFailedElementsAndGoesOn()
+        {
+            XmlDocument gfc = Export();
+
+            Assert.Equal(new[] { "210 未映射构件 RevitID:210(砌体墙240)由于未匹配正确的算量构件，导出失败", "299 构件形体不符合转换要求" },
+                ResourceManager.ExportModel().Total.Select(r => r.CurElement + " " + r.Content + (r.CurElement == 210 ? " " + r.Descript : "")));
+            Assert.Equal(new Dictionary<string, int> { { "未映射构件", 1 }, { "剪力墙", 2 }, { "墙洞", 2 }, { "现浇板", 3 } }, ExportReportUtil.GLDTypeCounts);
+            Assert.Null(gfc.SelectSingleNode("//Edo[@RevitID='210' or @RevitID='299']"));
+            Assert.NotNull(gfc.SelectSingleNode("//Edo[@RevitID='301']"));
+        }
+
+        [Fact]
+        public void GroupsGridsIntoAxisSystems()
+        {
+            Document doc = TestModel.Open(@"
+<Element id='1' class='Grid' name='1' curve='0,-1000,0 0,13000,0'/>
+<Element id='2' class='Grid' name='2' curve='6000,-1000,0 6000,13000,0'/>
+<Element id='3' class='Grid' name='3' curve='12000,-1000,0 12000,13000,0'/>
+<Element id='4' class='Grid' name='A' curve='-1000,0,0 13000,0,0'/>
+<Element id='5' class='Grid' name='B' curve='-1000,6000,0 13000,6000,0'/>
+<Element id='11' class='Grid' name='R2' curve='39000,0,0 30000,9000,0 36363.961031,6363.961031,0'/>
+<Element id='12' class='Grid' name='R1' curve='36000,0,0 30000,6000,0 34242.640687,4242.640687,0'/>
+<Element id='14' class='Grid' name='L1' curve='30000,0,0 43000,0,0'/>
+<Element id='15' class='Grid' name='L2' curve='30000,0,0 39192.388155,9192.388155,0'/>
+<Element id='16' class='Grid' name='L3' curve='30000,0,0 30000,13000,0'/>
+<Element id='17' class='Grid' name='X' curve='50000,0,0 60000,0,0'/>");
+            GfcAxisExporter exporter = new GfcAxisExporter(new FilteredElementCollector(doc).OfClass(typeof(Grid)).ToList());
+            exporter.AnalysisPolarAxisGridRawData();
+            exporter.AnalysisLineAxisGridRawData();
+
+            // arcs in order of radius, crossed by the lines from their centre; parallel lines crossed by parallel lines
+            Assert.Equal(new[] { "R1,R2/L1,L2,L3" }, Axes(exporter, "m_polarAxisArray"));
+            Assert.Equal(new[] { "1,2,3/A,B" }, Axes(exporter, "m_lineAxisArray"));
+        }
+
+        private static IEnumerable<string> Axes(GfcAxisExporter exporter, string field)
+        {
+            var axes = (List<GfcAxis>)typeof(GfcAxisExporter).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(exporter);
+            return axes.Select(a => string.Join(",", a.GetParalleGrids().Select(g => g.Name)) + "/" + string.Join(",", a.GetIntersectionGrids().Select(g => g.Name)));
+        }
+    }
+}
