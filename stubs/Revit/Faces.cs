@@ -67,7 +67,7 @@ namespace Autodesk.Revit.DB
                 Curve[] loop = { bottom, Line.CreateBound(b, top.GetEndPoint(0)), top, Line.CreateBound(top.GetEndPoint(1), a) };
                 if (curve is Arc)
                 {
-                    faces.Add(new CylindricalFace(loop, curve.Length * height, bottom.Tessellate().Concat(top.Tessellate()).ToList()));
+                    faces.Add(new CylindricalFace(loop, curve.Length * height, bottom.Tessellate().Concat(top.Tessellate()).ToList(), ((Arc)curve).Radius));
                 }
                 else
                 {
@@ -138,9 +138,18 @@ namespace Autodesk.Revit.DB
     /// <summary>The side of a cylinder: the face swept by an arc of the profile.</summary>
     public class CylindricalFace : Face
     {
-        internal CylindricalFace(IList<Curve> loop, double area, List<XYZ> meshVertices)
+        private readonly double m_Radius;
+
+        internal CylindricalFace(IList<Curve> loop, double area, List<XYZ> meshVertices, double radius)
             : base(loop, area, meshVertices)
         {
+            m_Radius = radius;
+        }
+
+        /// <summary>The radius as a vector: along X for index 0, along Y for index 1.</summary>
+        public XYZ get_Radius(int index)
+        {
+            return index == 0 ? new XYZ(m_Radius, 0, 0) : new XYZ(0, m_Radius, 0);
         }
     }
 

@@ -25,17 +25,12 @@ namespace Revit2GFC.Tests
             TestModel.MapTypes(m_Doc, TestModel.Building2Types);
         }
 
-        /// <summary>Runs the export command and gives the GFC file it writes.</summary>
         private XmlDocument Export()
         {
-            string message = "";
-            Assert.Equal(Result.Succeeded, new ExportGFCCommand().Execute(new ExternalCommandData(new UIApplication(m_Doc)), ref message, new ElementSet()));
-            XmlDocument gfc = new XmlDocument();
-            gfc.Load(Path.ChangeExtension(m_Doc.PathName, ".gfc"));
-            return gfc;
+            return TestModel.Export(m_Doc);
         }
 
-        private static string Props(XmlNode node, string name)
+        internal static string Props(XmlNode node, string name)
         {
             return string.Join(" ", node.SelectNodes(name).Cast<XmlElement>().Select(p => p.GetAttribute("Name") + "=" + p.GetAttribute("Value")));
         }

@@ -2,9 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using R2GCommon;
+using RevitExport;
+using Xunit;
 
 namespace Revit2GFC.Tests
 {
@@ -54,6 +58,16 @@ namespace Revit2GFC.Tests
             {
                 map[key].Add(value);
             }
+        }
+
+        /// <summary>Runs the export command on the model and gives the GFC file it writes.</summary>
+        public static XmlDocument Export(Document doc)
+        {
+            string message = "";
+            Assert.Equal(Result.Succeeded, new ExportGFCCommand().Execute(new ExternalCommandData(new UIApplication(doc)), ref message, new ElementSet()));
+            XmlDocument gfc = new XmlDocument();
+            gfc.Load(Path.ChangeExtension(doc.PathName, ".gfc"));
+            return gfc;
         }
 
         public static Document Reopen(Document doc)
@@ -221,5 +235,81 @@ namespace Revit2GFC.Tests
 <Element id='299' class='FamilyInstance' category='-2000032' type='298' level='2' point='3000,3000,3000'/>";
 
         public static readonly string[] Building2Types = { "剪力墙200", "剪力墙", "洞口", "墙洞", "现浇板120", "现浇板", "预制板", "现浇板" };
+
+        /// <summary>
+        /// Columns on 1F (0 to 3000): KZ1 (500x500) with its section drawn in plan view 90 at
+        /// (20000,0) beside the section marker 80: eight bars, an outer hoop of four lines and two
+        /// ties; round KZ2 (d 600); KZ3 (400x600) with its bars in its parameters only; KZ1 again,
+        /// and KZ1 turned by 90 degrees; one column each mapped to 框支柱, 暗柱 and 端柱; two
+        /// columns of type 500x500 with no name.
+        /// </summary>
+        public static readonly string Columns = @"
+<Element id='1' class='Level' name='1F' elevation='0'/>
+<Element id='2' class='Level' name='2F' elevation='3000'/>
+<Element id='90' class='ViewPlan' name='截面详图'/>
+<Element id='80' class='DirectShape' category='-2000151' name='柱截面' boundary='19750,-250,0 20250,-250,0;20250,-250,0 20250,250,0;20250,250,0 19750,250,0;19750,250,0 19750,-250,0' height='100'>
+  <Parameter name='柱名' type='String'>KZ1</Parameter>
+  <Parameter name='角筋/全部纵筋' type='String'>8C25</Parameter>
+  <Parameter name='B边箍筋' type='String'>C10@100(4)</Parameter>
+</Element>
+<Element id='401' class='DetailCurve' category='-2000051' view='90' curve='19750,-250,0 20250,-250,0'/>
+<Element id='402' class='DetailCurve' category='-2000051' view='90' curve='20250,-250,0 20250,250,0'/>
+<Element id='403' class='DetailCurve' category='-2000051' view='90' curve='20250,250,0 19750,250,0'/>
+<Element id='404' class='DetailCurve' category='-2000051' view='90' curve='19750,250,0 19750,-250,0'/>
+<Element id='410' class='DetailCurve' category='-2000051' view='90' curve='19812.5,-200,0 19812.5,-200,0 19787.5,-200,0'/>
+<Element id='411' class='DetailCurve' category='-2000051' view='90' curve='20012.5,-200,0 20012.5,-200,0 19987.5,-200,0'/>
+<Element id='412' class='DetailCurve' category='-2000051' view='90' curve='20212.5,-200,0 20212.5,-200,0 20187.5,-200,0'/>
+<Element id='413' class='DetailCurve' category='-2000051' view='90' curve='20212.5,0,0 20212.5,0,0 20187.5,0,0'/>
+<Element id='414' class='DetailCurve' category='-2000051' view='90' curve='20212.5,200,0 20212.5,200,0 20187.5,200,0'/>
+<Element id='415' class='DetailCurve' category='-2000051' view='90' curve='20012.5,200,0 20012.5,200,0 19987.5,200,0'/>
+<Element id='416' class='DetailCurve' category='-2000051' view='90' curve='19812.5,200,0 19812.5,200,0 19787.5,200,0'/>
+<Element id='417' class='DetailCurve' category='-2000051' view='90' curve='19812.5,0,0 19812.5,0,0 19787.5,0,0'/>
+<Element id='420' class='DetailCurve' category='-2000051' view='90' curve='19785,-215,0 20215,-215,0'/>
+<Element id='421' class='DetailCurve' category='-2000051' view='90' curve='20215,-215,0 20215,215,0'/>
+<Element id='422' class='DetailCurve' category='-2000051' view='90' curve='20215,215,0 19785,215,0'/>
+<Element id='423' class='DetailCurve' category='-2000051' view='90' curve='19785,215,0 19785,-215,0'/>
+<Element id='430' class='DetailCurve' category='-2000051' view='90' curve='20000,-215,0 20000,215,0'/>
+<Element id='440' class='DetailCurve' category='-2000051' view='90' curve='19785,0,0 20215,0,0'/>
+<Element id='30' class='Family' name='混凝土柱'/>
+<Element id='31' class='FamilySymbol' category='-2001330' name='500x500' family='30'>
+  <Parameter name='b' type='Double' unit='mm'>500</Parameter>
+  <Parameter name='h' type='Double' unit='mm'>500</Parameter>
+</Element>
+<Element id='32' class='FamilySymbol' category='-2001330' name='D600' family='30'>
+  <Parameter name='d' type='Double' unit='mm'>600</Parameter>
+</Element>
+<Element id='33' class='FamilySymbol' category='-2001330' name='400x600' family='30'>
+  <Parameter name='b' type='Double' unit='mm'>400</Parameter>
+  <Parameter name='h' type='Double' unit='mm'>600</Parameter>
+</Element>" + Column(41, 31, "0,0,0", 0, "KZ1", "", "", "8C25", "C10@100(4)", "")
+            + Column(42, 32, "10000,0,0", 0, "KZ2", "", "", "10C20", "C10@100(4)", "")
+            + Column(43, 33, "20000,10000,0", 0, "KZ3", "2C20", "2C18", "4C25", "C10@100(4)", "C10@100(4)")
+            + Column(44, 31, "6000,0,0", 0, "KZ1", "", "", "8C25", "C10@100(4)", "")
+            + Column(45, 31, "6000,6000,0", 90, "KZ1", "", "", "8C25", "C10@100(4)", "")
+            + Column(46, 33, "30000,0,0", 0, "KZZ1", "2C20", "2C18", "4C25", "C10@100(4)", "C10@100(4)")
+            + Column(47, 33, "30000,6000,0", 0, "AZ1", "2C20", "2C18", "4C25", "C10@100(4)", "C10@100(4)")
+            + Column(48, 33, "30000,12000,0", 0, "DZ1", "2C20", "2C18", "4C25", "C10@100(4)", "C10@100(4)")
+            + Column(49, 31, "0,12000,0", 0, "", "", "", "", "", "").Replace("<Parameter name='柱名' type='String'></Parameter>", "")
+            + Column(50, 31, "6000,12000,0", 0, "", "", "", "", "", "").Replace("<Parameter name='柱名' type='String'></Parameter>", "");
+
+        public static readonly string[] ColumnTypes = { "KZ1", "框架柱", "500x500", "框架柱", "KZ2", "框架柱", "KZ3", "框架柱", "KZZ1", "框支柱", "AZ1", "暗柱", "DZ1", "端柱" };
+
+        /// <summary>A column from 1F to 2F with its name and bar notation.</summary>
+        public static string Column(int id, int type, string point, int rotation, string name, string xBars, string yBars, string allBars, string bHoops, string hHoops)
+        {
+            return string.Format(@"
+<Element id='{0}' class='FamilyInstance' category='-2001330' type='{1}' level='1' point='{2}' rotation='{3}'>
+  <Parameter name='柱名' type='String'>{4}</Parameter>
+  <Parameter name='X向纵筋/分布筋' type='String'>{5}</Parameter>
+  <Parameter name='Y向纵筋/固定筋' type='String'>{6}</Parameter>
+  <Parameter name='角筋/全部纵筋' type='String'>{7}</Parameter>
+  <Parameter name='B边箍筋' type='String'>{8}</Parameter>
+  <Parameter name='H边箍筋' type='String'>{9}</Parameter>
+  <Parameter name='底部标高' builtIn='FAMILY_BASE_LEVEL_PARAM' type='ElementId'>1</Parameter>
+  <Parameter name='底部偏移' builtIn='FAMILY_BASE_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>0</Parameter>
+  <Parameter name='顶部标高' builtIn='FAMILY_TOP_LEVEL_PARAM' type='ElementId'>2</Parameter>
+  <Parameter name='顶部偏移' builtIn='FAMILY_TOP_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>0</Parameter>
+</Element>", id, type, point, rotation, name, xBars, yBars, allBars, bHoops, hHoops);
+        }
     }
 }

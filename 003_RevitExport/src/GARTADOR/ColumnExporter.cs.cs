@@ -114,16 +114,15 @@ namespace RevitExport.GARTADOR
                 // 箍筋在四个角点，或者中间位置
                 if (tptList.Count <= 4)
                 {
+                    // One hoop through every enclosed point.
                     HoopBar hoopBar = new HoopBar();
-                    // One HoopBar object is reused for every enclosed point, so it is added once
-                    // per point and its ID ends as the last one assigned.
+                    hoopBar.ID = id++;
+                    hoopBar.BarInfo = hoopBarInfo;
                     foreach (XYZ pt in tptList)
                     {
-                        hoopBar.ID = id++;
-                        hoopBar.BarInfo = hoopBarInfo;
                         hoopBar.Pts.Add(pt_id[pt]);
-                        retVal.Add(hoopBar);
                     }
+                    retVal.Add(hoopBar);
                 }
                 else
                 {
@@ -722,9 +721,8 @@ namespace RevitExport.GARTADOR
                     }
                     if (string.IsNullOrEmpty(yzdValue))
                     {
-                        // Without a parameter the radius is worked out from the face area: for an
-                        // area A, sqrt(A/2) in feet, times 304.8, then halved.
-                        width = Convert.ToInt32((Math.Sqrt(cylindricalFace.Area / 2)) * 304.8 / 2);
+                        // Without a parameter the radius is read from the face.
+                        width = Convert.ToInt32(cylindricalFace.get_Radius(0).GetLength() * 304.8);
                     }
                     else
                     {
@@ -757,7 +755,7 @@ namespace RevitExport.GARTADOR
                                     var vector1 = lineObj.GetEndPoint(1) - lineObj.GetEndPoint(0);
                                     double angle1 = vector1.AngleTo(XYZ.BasisX);
                                     double angle2 = vector1.Negate().AngleTo(XYZ.BasisX);
-                                    if ((angle1 < Math.PI / 4) || (angle2 < Math.PI / 4))
+                                    if (((angle1 < Math.PI / 4) || (angle2 < Math.PI / 4)) && !isFind)
                                     {
                                         width = Convert.ToInt32(lineObj.Length * 304.8);
 
@@ -906,6 +904,7 @@ namespace RevitExport.GARTADOR
                 element.SectionHeight = height;
                 element.SectionInfo = sectionInfo;
                 element.Description = Revit2GFCCore.RevitController.ElementType(elem).Name;
+                element.OriginName = element.Description;
                 // Sections are matched by the element type name, not by the column name parameter
                 // used to build m_sectionMap.
                 if (m_sectionMap.Keys.Contains(element.Description))

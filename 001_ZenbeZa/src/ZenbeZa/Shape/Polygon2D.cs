@@ -33,6 +33,19 @@ namespace ZenbeZa.Shape
         }
 
         /// <summary>
+        /// 与IsAlmostEquals相同：比较的是形状而不是对象
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return IsAlmostEquals(obj as Polygon2D);
+        }
+
+        public override int GetHashCode()
+        {
+            return Vertexs.Count;
+        }
+
+        /// <summary>
         /// 绕原点逆时针旋转（弧度）后的多边形
         /// </summary>
         public Polygon2D Rotate(double angle)
