@@ -311,5 +311,58 @@ namespace Revit2GFC.Tests
   <Parameter name='顶部偏移' builtIn='FAMILY_TOP_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>0</Parameter>
 </Element>", id, type, point, rotation, name, xBars, yBars, allBars, bHoops, hHoops);
         }
+
+        /// <summary>
+        /// Beams at 2F (3000) over 1F: KL1 in three spans (span numbers 0, 1, 2) on four 500x500
+        /// columns along y = 0; L1 with no span data between two 200 walls at y = 10000; single
+        /// beams of the other types the manager picks at y = 20000..50000; an arc beam; coupling
+        /// beams LL1 (300x600) and LL2 (no width) in a shear wall at y = 60000.
+        /// </summary>
+        public static readonly string Beams = @"
+<Element id='1' class='Level' name='1F' elevation='0'/>
+<Element id='2' class='Level' name='2F' elevation='3000'/>
+<Element id='10' class='WallType' category='-2000011' name='剪力墙200' width='200'>
+  <Parameter name='厚度' type='Double' unit='mm'>200</Parameter>
+</Element>
+<Element id='11' class='Wall' category='-2000011' type='10' level='1' curve='0,9000,0 0,11000,0' height='3000'/>
+<Element id='12' class='Wall' category='-2000011' type='10' level='1' curve='6000,9000,0 6000,11000,0' height='3000'/>
+<Element id='13' class='Wall' category='-2000011' type='10' level='1' curve='0,60000,0 6000,60000,0' height='3000'/>
+<Element id='30' class='Family' name='混凝土柱'/>
+<Element id='31' class='FamilySymbol' category='-2001330' name='500x500' family='30'>
+  <Parameter name='b' type='Double' unit='mm'>500</Parameter>
+  <Parameter name='h' type='Double' unit='mm'>500</Parameter>
+</Element>" + Column(41, 31, "0,0,0", 0, "KZ1", "", "", "", "", "") + Column(42, 31, "6000,0,0", 0, "KZ1", "", "", "", "", "")
+            + Column(43, 31, "12000,0,0", 0, "KZ1", "", "", "", "", "") + Column(44, 31, "18000,0,0", 0, "KZ1", "", "", "", "", "") + @"
+<Element id='50' class='Family' name='混凝土梁'/>
+<Element id='51' class='FamilySymbol' category='-2001320' name='300x600' family='50'>
+  <Parameter name='b' type='Double' unit='mm'>300</Parameter>
+  <Parameter name='h' type='Double' unit='mm'>600</Parameter>
+</Element>
+<Element id='52' class='FamilySymbol' category='-2001320' name='连梁' family='50'/>"
+            + Beam(61, "0,0,3000 6000,0,3000", "KL1", 0, "<Parameter name='通长负筋' type='String'>2C25</Parameter><Parameter name='入支座梁下筋' type='String'>4C22</Parameter><Parameter name='左支座负筋' type='String'>4C25</Parameter><Parameter name='右支座负筋' type='String'>4C25</Parameter><Parameter name='架立筋' type='String'>2C12</Parameter><Parameter name='箍筋' type='String'>C8@100/200(2)</Parameter><Parameter name='腰筋' type='String'>G4\uE00212</Parameter>")
+            + Beam(62, "6000,0,3000 12000,0,3000", "KL1", 1, "<Parameter name='通长负筋' type='String'>2C25</Parameter><Parameter name='入支座梁下筋' type='String'>3C22</Parameter><Parameter name='右支座负筋' type='String'>4C25</Parameter><Parameter name='架立筋' type='String'>2C12</Parameter>")
+            + Beam(63, "12000,0,3000 18000,0,3000", "KL1", 2, "<Parameter name='通长负筋' type='String'>2C25</Parameter><Parameter name='入支座梁下筋' type='String'>12C22</Parameter><Parameter name='右支座负筋' type='String'>4C25</Parameter>")
+            + Beam(64, "0,10000,3000 6000,10000,3000", "L1", -1, "")
+            + Beam(65, "0,20000,3000 6000,20000,3000", "WKL1", -1, "")
+            + Beam(66, "0,30000,3000 6000,30000,3000", "KZL1", -1, "")
+            + Beam(67, "0,40000,3000 6000,40000,3000", "JZL1", -1, "")
+            + Beam(68, "0,50000,3000 6000,50000,3000 3000,50878.679656,3000", "L2", -1, "")
+            + Beam(70, "2000,60000,3000 3000,60000,3000", "LL1", -1, "<Parameter name='通长负筋' type='String'>2C20</Parameter><Parameter name='入支座梁下筋' type='String'>2C20</Parameter><Parameter name='腰筋' type='String'>C12@200</Parameter><Parameter name='箍筋' type='String'>A10@100</Parameter>")
+            + Beam(71, "4000,60000,3000 5000,60000,3000", "LL2", -1, "").Replace("type='51'", "type='52'");
+
+        public static readonly string[] BeamTypes = { "KL1", "框架梁", "L1", "非框架梁", "WKL1", "屋面框架梁", "KZL1", "框支梁", "JZL1", "井字梁", "L2", "非框架梁", "LL1", "连梁", "LL2", "连梁", "KZ1", "框架柱", "剪力墙200", "剪力墙" };
+
+        /// <summary>A 300x600 beam along the curve, centred on it, with its name, span number (when not -1) and further parameters.</summary>
+        public static string Beam(int id, string curve, string name, int spanNo, string parameters)
+        {
+            string span = spanNo < 0 ? "" : "<Entity schema='2f1b3c4d-5e6f-4a0b-9c8d-7e6f5a4b3c2d' name='NORRATROBeams'><Field name='SpanNo' type='System.String'>" + spanNo + "</Field></Entity>";
+            return string.Format(@"
+<Element id='{0}' class='FamilyInstance' category='-2001320' type='51' level='2' curve='{1}'>
+  <Parameter name='梁名' type='String'>{2}</Parameter>
+  <Parameter name='y轴对正' builtIn='Y_JUSTIFICATION' type='Integer'>1</Parameter>
+  <Parameter name='y轴偏移值' builtIn='Y_OFFSET_VALUE' type='Double' unit='mm'>0</Parameter>
+  {3}{4}
+</Element>", id, curve, name, parameters, span);
+        }
     }
 }

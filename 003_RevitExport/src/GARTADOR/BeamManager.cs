@@ -104,8 +104,6 @@ namespace RevitExport.GARTADOR
                         BeamUnit unit = new BeamUnit();
                         unit.SpanElements.AddRange(span);                        
                         unit.Sort();
-                        // Only chains get a type from the map; step 2 units keep BeamUnit's
-                        // default type.
                         unit.BeamType = dicBeam2Type[unit.GetFirstSpan()];
                         Units.Add(unit);
                     }
@@ -128,6 +126,7 @@ namespace RevitExport.GARTADOR
                     unit.SpanElements.Add(beam);
 
                     unit.Sort();
+                    unit.BeamType = dicBeam2Type[beam];
                     Units.Add(unit);
                 }
             }

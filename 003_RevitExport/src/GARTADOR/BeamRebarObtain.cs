@@ -18,10 +18,10 @@ namespace RevitExport.GARTADOR
         /// </summary>
         private const char WSPACE = '\uE002';
         /// <summary>
-        /// Matches a letter followed by digits. It picks out the bar grade and diameter part of a
-        /// notation.
+        /// Matches a grade letter (or the grade glyph) followed by digits. It picks out the bar
+        /// grade and diameter part of a notation.
         /// </summary>
-        private const string REBARLEVEL = @"\w\d+";
+        private const string REBARLEVEL = @"[A-Za-z\uE002]\d+";
         /// <summary>
         /// Matches digits followed by a word character. It picks out the bar count before the
         /// grade.
@@ -75,19 +75,17 @@ namespace RevitExport.GARTADOR
                         {
                             continue;
                         }
-                        // Strings are immutable and these results are discarded, so the value
-                        // returned is arrays[0] unchanged.
-                        result.Trim();
-                        result.Trim(WSPACE);
-                        result.Replace(WSPACE, 'C');
-                        result.Replace(' ', 'C');
-                        return arrays[0];
+                        result = result.Trim();
+                        result = result.Trim(WSPACE);
+                        result = result.Replace(WSPACE, 'C');
+                        result = result.Replace(' ', 'C');
+                        return result.Split(';')[0];
                     }
                     else if (result.Contains("+"))
                     {
-                        result.Trim();
-                        result.Replace(WSPACE, 'C');
-                        result.Replace(' ', 'C');
+                        result = result.Trim();
+                        result = result.Replace(WSPACE, 'C');
+                        result = result.Replace(' ', 'C');
                     }
                 }
             }
@@ -166,14 +164,13 @@ namespace RevitExport.GARTADOR
                 if (!string.IsNullOrEmpty(result))
                 {
                     var centerRebar = "";
-                    // The continue is the loop's last statement, so centerRebar ends up as the
-                    // last element's value, even if that value is empty.
+                    // The first span with a support bar gives it.
                     foreach (var item in elements)
                     {
                         centerRebar = item.GetParaValueByName(CENTERREBAR, true);
-                        if (string.IsNullOrEmpty(centerRebar))
+                        if (!string.IsNullOrEmpty(centerRebar))
                         {
-                            continue;
+                            break;
                         }
                     }
                     if (!string.IsNullOrEmpty(centerRebar))
@@ -212,11 +209,11 @@ namespace RevitExport.GARTADOR
                         {
                             continue;
                         }
-                        result.Trim();
-                        result.Trim(WSPACE);
-                        result.Replace(WSPACE, 'C');
-                        result.Replace(' ', 'C');
-                        return arrays[1];
+                        result = result.Trim();
+                        result = result.Trim(WSPACE);
+                        result = result.Replace(WSPACE, 'C');
+                        result = result.Replace(' ', 'C');
+                        return result.Split(';')[1];
                     }
                     else if (result.Contains("+"))
                     {
@@ -313,10 +310,10 @@ namespace RevitExport.GARTADOR
                 }
                 if (!string.IsNullOrEmpty(result))
                 {
-                    result.Trim();
-                    result.Trim(WSPACE);
-                    result.Replace(WSPACE, 'C');
-                    result.Replace(' ', 'C');
+                    result = result.Trim();
+                    result = result.Trim(WSPACE);
+                    result = result.Replace(WSPACE, 'C');
+                    result = result.Replace(' ', 'C');
                     return result;
                 }
             }
@@ -328,10 +325,10 @@ namespace RevitExport.GARTADOR
                     result = item.GetParaValueByName(SIDEREBAR, true);
                     if (!string.IsNullOrEmpty(result))
                     {
-                        result.Trim();
-                        result.Trim(WSPACE);
-                        result.Replace(WSPACE, 'C');
-                        result.Replace(' ', 'C');
+                        result = result.Trim();
+                        result = result.Trim(WSPACE);
+                        result = result.Replace(WSPACE, 'C');
+                        result = result.Replace(' ', 'C');
                         return result;
                     }
                 }
@@ -349,10 +346,10 @@ namespace RevitExport.GARTADOR
                 result = item.GetParaValueByName(F_HOOPREBAR, true);
                 if (!string.IsNullOrEmpty(result))
                 {
-                    result.Trim();
-                    result.Trim(WSPACE);
-                    result.Replace(WSPACE, 'C');
-                    result.Replace(' ', 'C');
+                    result = result.Trim();
+                    result = result.Trim(WSPACE);
+                    result = result.Replace(WSPACE, 'C');
+                    result = result.Replace(' ', 'C');
                     return result;
                 }
             }
@@ -361,10 +358,10 @@ namespace RevitExport.GARTADOR
                 result = item.GetParaValueByName(HOOPREBAR, true);
                 if (!string.IsNullOrEmpty(result))
                 {
-                    result.Trim();
-                    result.Trim(WSPACE);
-                    result.Replace(WSPACE, 'C');
-                    result.Replace(' ', 'C');
+                    result = result.Trim();
+                    result = result.Trim(WSPACE);
+                    result = result.Replace(WSPACE, 'C');
+                    result = result.Replace(' ', 'C');
                     return result;
                 }
             }
@@ -411,11 +408,10 @@ namespace RevitExport.GARTADOR
             {
                 result = element.GetParaValueByName(f_Name, true);
             }
-            // These calls discard their results, so the value comes back exactly as read.
-            result.Trim();
-            result.Trim(WSPACE);
-            result.Replace(WSPACE, 'C');
-            result.Replace(' ', 'C');
+            result = result.Trim();
+            result = result.Trim(WSPACE);
+            result = result.Replace(WSPACE, 'C');
+            result = result.Replace(' ', 'C');
             // May return null if neither parameter yields a value; the shown code does not handle
             // that case.
             return result;

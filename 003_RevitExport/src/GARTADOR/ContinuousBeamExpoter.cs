@@ -141,6 +141,7 @@ namespace RevitExport.GARTADOR
                 if (string.IsNullOrEmpty(strBeamB))
                 {
                     gContinuousBeam.SectionWidth = 100;
+                    this.dOffSet = 50;
                 }
                 else
                 {
