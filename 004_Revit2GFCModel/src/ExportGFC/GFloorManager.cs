@@ -410,13 +410,13 @@ namespace Revit2GFCModel.ExportGFC
         {
             Clear();
             FirstGFloor = null;
+            JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
             if (m_DefaultElementSet == null)
             {
                 string path = Path.Combine(Path.GetDirectoryName(typeof(GFloorManager).Assembly.Location), "DefaultElementSet.json");
-                InitDefaltElementSetInfo(new JavaScriptSerializer().Deserialize<List<ElementSetNode>>(File.ReadAllText(path)));
+                InitDefaltElementSetInfo(jsSerializer.Deserialize<List<ElementSetNode>>(File.ReadAllText(path)));
             }
 
-            JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
             string strRFloorJson = new RFloorStorager(doc).ReadData();
             if (string.IsNullOrEmpty(strRFloorJson))
             {

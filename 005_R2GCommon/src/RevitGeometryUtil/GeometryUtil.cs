@@ -31,9 +31,7 @@ namespace RevitGeometryUtil
             Line line1 = first as Line, line2 = second as Line;
             if (line1 != null && line2 != null)
             {
-                XYZ a = line1.Direction, b = line2.Direction;
-                XYZ cross = new XYZ(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
-                return cross.GetLength() < 1e-6;
+                return IsParallel(line1.Direction, line2.Direction);
             }
             Arc arc1 = first as Arc, arc2 = second as Arc;
             return arc1 != null && arc2 != null && new XYZ(arc1.Center.X - arc2.Center.X, arc1.Center.Y - arc2.Center.Y, 0).GetLength() < 1e-6;
@@ -131,8 +129,7 @@ namespace RevitGeometryUtil
         {
             XYZ w = first.GetEndPoint(0) - second.Origin;
             XYZ d = second.Direction;
-            double along = w.X * d.X + w.Y * d.Y + w.Z * d.Z;
-            return (w - d * along).GetLength();
+            return (w - d * w.DotProduct(d)).GetLength();
         }
     }
 }
