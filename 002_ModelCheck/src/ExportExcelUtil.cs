@@ -154,11 +154,11 @@ namespace ModelCheck
                         value = value.ToString().Equals("Auto") ? "自动修复" : "手动修复";
                         break;
                     case "Ignore":
-                        // Compared with the exact string "TRUE". Any other text shows as 否.
-                        value = value.ToString().Equals("TRUE") ? "是" : "否";
+                        // A true value (a bool prints as "True") shows as 是; any other shows as 否.
+                        value = value.ToString().Equals("TRUE", StringComparison.OrdinalIgnoreCase) ? "是" : "否";
                         break;
                     case "Perfect":
-                        value = value.ToString().Equals("TRUE") ? "是" : "否";
+                        value = value.ToString().Equals("TRUE", StringComparison.OrdinalIgnoreCase) ? "是" : "否";
                         break;
                     default:
                         return false;

@@ -1,4 +1,5 @@
 // Stand-in for Revit's API (Autodesk.Revit.DB): not Revit, only what the add-in calls.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,11 +23,19 @@ namespace Autodesk.Revit.DB
             }
         }
 
+        /// <summary>The box of the pipe's body: grown by the radius across its axis only, so it ends at the end faces.</summary>
         internal override BoundingBoxXYZ ComputeBoundingBox()
         {
-            IList<XYZ> points = ((LocationCurve)Location).Curve.Tessellate();
+            Curve curve = ((LocationCurve)Location).Curve;
+            IList<XYZ> points = curve.Tessellate();
+            XYZ d = (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize();
             double r = Diameter / 2;
-            return BoxAround(points, r, points.Min(p => p.Z) - r, points.Max(p => p.Z) + r);
+            XYZ pad = new XYZ(r * Math.Sqrt(d.Y * d.Y + d.Z * d.Z), r * Math.Sqrt(d.X * d.X + d.Z * d.Z), r * Math.Sqrt(d.X * d.X + d.Y * d.Y));
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(points.Min(p => p.X) - pad.X, points.Min(p => p.Y) - pad.Y, points.Min(p => p.Z) - pad.Z),
+                Max = new XYZ(points.Max(p => p.X) + pad.X, points.Max(p => p.Y) + pad.Y, points.Max(p => p.Z) + pad.Z)
+            };
         }
     }
 

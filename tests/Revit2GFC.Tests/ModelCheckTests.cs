@@ -99,10 +99,10 @@ namespace Revit2GFC.Tests
                 OverrideGraphicSettings shown = view.GetElementOverrides(new ElementId(id));
                 Assert.Equal(new object[] { (byte)255, (byte)0, (byte)0, 6 }, new object[] { shown.ProjectionFillColor.Red, shown.ProjectionFillColor.Green, shown.ProjectionFillColor.Blue, shown.ProjectionFillPatternId.IntegerValue });
             }
-            // the pipes (0..10000 mm along x, 100 mm thick) and half a foot around them
+            // the pipes (0..10000 mm along x, boxes ending at their end faces) and half a foot around them
             BoundingBoxXYZ box = view.GetSectionBox();
-            Assert.Equal(-50 / 304.8 - 0.5, box.Min.X, 9);
-            Assert.Equal(10050 / 304.8 + 0.5, box.Max.X, 9);
+            Assert.Equal(-0.5, box.Min.X, 9);
+            Assert.Equal(10000 / 304.8 + 0.5, box.Max.X, 9);
 
             overlap.Perfect = true;
             Assert.True(CheckResultController.Resume(model, overlap));

@@ -84,7 +84,8 @@ namespace Revit2GFC.Tests
         [Fact]
         public void ExportsWallsWithTheirOpeningsAndSlabs()
         {
-            XmlNode firstStorey = Export().SelectSingleNode("/File/Floor[@Description='1F']");
+            XmlDocument gfc = Export();
+            XmlNode firstStorey = gfc.SelectSingleNode("/File/Floor[@Description='1F']");
             XmlElement wall = (XmlElement)firstStorey.SelectSingleNode("Ent[@Description='剪力墙200']");
             Assert.Equal("Thickness=200 StartPtTopElev=3.00 StartPtBottomElev=0.00 EndPtTopElev=3.00 EndPtBottomElev=0.00 " +
                 "HoriDistributionBar=(2)C10@200 VertDistributionBar=(1)C12@200+(1)C10@200 TieBar=A6@600*600 AseismaticLevel=-1 GARTADORConcGradeID=3",
@@ -99,6 +100,9 @@ namespace Revit2GFC.Tests
                 firstStorey.SelectNodes("Ent[@ElementTypeID='7']").Cast<XmlElement>().Select(e => e.GetAttribute("Description") + " " + string.Join(" ", Props(e, "EntProp").Split(' ').Take(3))));
             Assert.Equal(new[] { "3000.0,0.0;2000.0,0.0", "10242.6,4242.6;11795.6,1552.9;6000.0;2" },
                 new[] { "201", "203" }.Select(id => firstStorey.SelectSingleNode("Edo[@RevitID='" + id + "']/EdoProp[@Name='Line']/@Value").Value));
+            // on an upper storey the sill is taken above that storey's floor
+            Assert.Equal("OpeningWidth=1000 OpeningHeight=1500 AboveFloorHeight=600",
+                string.Join(" ", Props(gfc.SelectSingleNode("/File/Floor[@Description='2F']/Ent[@ElementTypeID='7']"), "EntProp").Split(' ').Take(3)));
 
             XmlElement slab = (XmlElement)firstStorey.SelectSingleNode("Ent[@ElementTypeID='19']");
             Assert.Equal("Thickness=120 TopElev=3.00 AseismaticLevel=-1 GARTADORConcGradeID=3", Props(slab, "EntProp"));
@@ -114,7 +118,7 @@ namespace Revit2GFC.Tests
 
             Assert.Equal(new[] { "210 未映射构件 RevitID:210(砌体墙240)由于未匹配正确的算量构件，导出失败", "299 构件形体不符合转换要求" },
                 ResourceManager.ExportModel().Total.Select(r => r.CurElement + " " + r.Content + (r.CurElement == 210 ? " " + r.Descript : "")));
-            Assert.Equal(new Dictionary<string, int> { { "未映射构件", 1 }, { "剪力墙", 2 }, { "墙洞", 2 }, { "现浇板", 3 } }, ExportReportUtil.GLDTypeCounts);
+            Assert.Equal(new Dictionary<string, int> { { "未映射构件", 1 }, { "剪力墙", 3 }, { "墙洞", 3 }, { "现浇板", 3 } }, ExportReportUtil.GLDTypeCounts);
             Assert.Null(gfc.SelectSingleNode("//Edo[@RevitID='210' or @RevitID='299']"));
             Assert.NotNull(gfc.SelectSingleNode("//Edo[@RevitID='301']"));
         }

@@ -194,7 +194,8 @@ namespace Revit2GFC.Tests
         /// <summary>
         /// Three levels; straight grids A, 1, an arc grid R and a grid C of two segments; a straight
         /// shear wall (200) with an opening (201) and an arc one (202) with an opening (203) on 1F;
-        /// a square slab (300) and one with an arc edge (301) on 2F; a brick wall (210) that nothing
+        /// a shear wall (204) with an opening (205) 600 above its floor, a square slab (300) and one
+        /// with an arc edge (301) on 2F; a brick wall (210) that nothing
         /// maps; a slab drawn as a family (299).
         /// </summary>
         public const string Building2 = @"
@@ -224,6 +225,11 @@ namespace Revit2GFC.Tests
   <Parameter name='顶部偏移' type='Double' unit='mm'>-600</Parameter>
 </Element>
 <Element id='210' class='Wall' category='-2000011' type='11' level='1' curve='0,6000,0 6000,6000,0' height='3000'/>
+<Element id='204' class='Wall' category='-2000011' type='10' level='2' curve='0,-3000,3000 6000,-3000,3000' height='3000'/>
+<Element id='205' class='Opening' category='-2000999' name='洞口' host='204' path='2000,-3000,3000 3000,-3000,3000'>
+  <Parameter name='底部偏移' type='Double' unit='mm'>600</Parameter>
+  <Parameter name='顶部偏移' type='Double' unit='mm'>-900</Parameter>
+</Element>
 <Element id='300' class='Floor' category='-2000032' name='现浇板120' level='2' boundary='0,0,0 6000,0,0;6000,0,0 6000,6000,0;6000,6000,0 0,6000,0;0,6000,0 0,0,0'>
   <Parameter name='厚度' builtIn='FLOOR_ATTR_THICKNESS_PARAM' type='Double' unit='mm'>120</Parameter>
 </Element>

@@ -274,7 +274,7 @@ namespace RevitExport.GARTADOR
                         // ignored.
                         var topValue = Math.Abs(paramTop.AsDouble()) * 304.8;
                         var bottomValue = Math.Abs(paramBottom.AsDouble()) * 304.8;
-                        wallOpeningElem.AboveFloorHeight = Convert.ToInt32(startHeigh * 1000+bottomValue);
+                        wallOpeningElem.AboveFloorHeight = Convert.ToInt32((startHeigh - gFloor.StructuralElevation) * 1000+bottomValue);
                         // Example: a 3000 mm span with 500 mm top and 200 mm bottom offsets gives
                         // a 2300 mm opening.
                         wallOpeningElem.OpeningHeight = Convert.ToInt32(height - topValue - bottomValue);
