@@ -54,7 +54,7 @@ namespace Revit2GFCModel
         {
             get { return m_CheckModelData; }
         }
-        private List<Element> m_AllElement;
+        private List<Element> m_AllElement = new List<Element>();
 
         public List<Element> AllElement
         {
@@ -66,8 +66,8 @@ namespace Revit2GFCModel
         
         #region ///
         /// <summary>
-        /// Creates no data: instances made this way see whatever the last document-based instance
-        /// built, or null.
+        /// Creates no shared data: instances made this way see whatever the last document-based
+        /// instance built, or null; their own element list starts empty.
         /// </summary>
         public RevitGFCModel()
         {

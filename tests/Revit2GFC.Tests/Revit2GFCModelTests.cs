@@ -33,6 +33,9 @@ namespace Revit2GFC.Tests
             Assert.True(model.exportData.isElementExport(new ElementId(22)));
             Assert.False(model.exportData.isElementExport(m_Doc.GetElement(new ElementId(23))));
             Assert.Equal(new[] { "KZ1_&21" }, model.exportData.exportElements.Keys);
+            // an instance made without a document clears the shared data
+            new RevitGFCModel().Clear();
+            Assert.Empty(model.exportData.allElements);
         }
 
         [Fact]
@@ -76,6 +79,7 @@ namespace Revit2GFC.Tests
             Assert.Equal("1F", manager.FindGFloor(3.0, true).Description);
             Assert.Equal("1F", manager.FindGFloor(-1).Description);
             Assert.Equal("屋面", manager.FindGFloor(5.0, false, 0, true).Description);
+            Assert.Equal("屋面", manager.FindGFloor(8.0, false, 0, true).Description);
 
             manager.GetElementSetNode("柱", 2).UpdateProperty("Sfrc", "40");
             ElementSetNode slab = new ElementSetNode();

@@ -515,7 +515,8 @@ namespace Revit2GFCModel.ExportGFC
                 }
             }
 
-            return GFloors[GFloors.Count-1];
+            // 高于最高层范围的构件归最高层，其余归最低层
+            return elevation > GFloors[0].StructuralElevation ? GFloors[0] : GFloors[GFloors.Count-1];
         }
         #endregion
     }
