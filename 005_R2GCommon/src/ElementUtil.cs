@@ -11,7 +11,8 @@ namespace R2GCommon
        /// <summary>
        /// Looks for the parameter on the instance first and then on its type, matching the name
        /// case-insensitively by default; the first match wins. Returns false when the element, its
-       /// type or the parameter cannot be found, or when the storage kind cannot be set from text.
+       /// type or the parameter cannot be found, when the storage kind cannot be set from text, or
+       /// when the text does not parse as a number for a numeric parameter.
        /// </summary>
        static public bool SetParaValue(Element element, string name, string sValue, bool ignoreCase = true)
         {
@@ -66,9 +67,11 @@ namespace R2GCommon
                         switch(name)
                         {
                             default:  //除了特殊情况外，属性设置的时候，一定是根据项目主单位，不用转化成内部单位
-                                // A failed parse leaves d at 0, so unparsable text writes zero and
-                                // the method still returns true.
-                                double.TryParse(sValue, out d);
+                                // Unparsable text writes nothing and returns false.
+                                if (!double.TryParse(sValue, out d))
+                                {
+                                    return false;
+                                }
                                 break;
                         }
                         para.Set(d);
@@ -77,8 +80,11 @@ namespace R2GCommon
                 case StorageType.Integer:
                     {
                         int iTemp = 0;
-                        // As with doubles, text that does not parse writes 0.
-                        int.TryParse(sValue, out iTemp);
+                        // As with doubles, text that does not parse writes nothing.
+                        if (!int.TryParse(sValue, out iTemp))
+                        {
+                            return false;
+                        }
                         para.Set(iTemp);
                     }
                     break;

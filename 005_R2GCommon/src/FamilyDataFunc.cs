@@ -49,8 +49,7 @@ namespace R2GCommon
         }
         /// <summary>
         /// Returns null for a null element; the init call runs before that check. An element that
-        /// fits no branch keeps the default values, but its Category is still read below, so a
-        /// category-less element fails there.
+        /// fits no branch keeps the default values; one without a category gets them too.
         /// </summary>
         public static FamilyData GetCategoryAndElementType(Element element)
         {
@@ -159,8 +158,8 @@ namespace R2GCommon
             }
 
             //针对视图专有构件进行特殊处理
-            else if (element.Category.Id.IntegerValue == -2000120 ||
-                              element.Category.Id.IntegerValue == -2000180)
+            else if (element.Category != null && (element.Category.Id.IntegerValue == -2000120 ||
+                              element.Category.Id.IntegerValue == -2000180))
             {
                 data.FamilyName = element.Category.Name;
                 data.FamilyId = element.Category.Id.IntegerValue;
@@ -180,7 +179,7 @@ namespace R2GCommon
             }
 
             // The override runs after every branch, so it replaces any type name set above.
-            if (m_CategoryNameMapping.ContainsKey(element.Category.Id.IntegerValue))
+            if (element.Category != null && m_CategoryNameMapping.ContainsKey(element.Category.Id.IntegerValue))
             {
                 string strParaName = m_CategoryNameMapping[element.Category.Id.IntegerValue];
                 Parameter para = MultiVersionFunctions.GetElementParameter(element, strParaName);

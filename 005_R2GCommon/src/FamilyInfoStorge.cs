@@ -199,7 +199,7 @@ namespace R2GCommon
         {
             if (strIn == null || strIn == "")
             {
-                return null;
+                return new List<FamilyTag>();
             }
             IList<FamilyTag> tagList = new List<FamilyTag>();
 

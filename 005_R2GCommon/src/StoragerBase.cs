@@ -165,14 +165,14 @@ namespace R2GCommon
         protected T Read<T>()
         {
             // On read, this also creates the storage element when it is missing, so a read can
-            // modify the document. It returns default(T) when no schema or entity exists.
+            // modify the document. It returns default(T) when no schema or valid entity exists.
             DataStorage data = createDataStorage();
             Schema schema = Schema.Lookup(new Guid(guid));
             if (schema != null)
             {
                 Field field = schema.GetField(GetType().Name);
                 Entity entity = data.GetEntity(schema);
-                if ((field != null) && (entity != null))
+                if ((field != null) && (entity != null) && entity.IsValid())
                 {
                     return entity.Get<T>(field);
                 }

@@ -128,11 +128,11 @@ namespace Autodesk.Revit.DB
             return Category != null && !(this is ElementType);
         }
 
-        /// <summary>The entity stored for the schema, or null when none is.</summary>
+        /// <summary>The entity stored for the schema, or an invalid entity when none is.</summary>
         public Entity GetEntity(Schema schema)
         {
             Entity entity;
-            return Entities.TryGetValue(schema.GUID, out entity) ? entity : null;
+            return Entities.TryGetValue(schema.GUID, out entity) ? entity : new Entity();
         }
 
         public void SetEntity(Entity entity)

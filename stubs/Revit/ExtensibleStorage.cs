@@ -136,12 +136,22 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     {
         internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
+        /// <summary>An invalid entity: no schema, no values.</summary>
+        public Entity()
+        {
+        }
+
         public Entity(Schema schema)
         {
             Schema = schema;
         }
 
         public Schema Schema { get; private set; }
+
+        public bool IsValid()
+        {
+            return Schema != null;
+        }
 
         public void Set<T>(Field field, T value)
         {
@@ -153,6 +163,10 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         /// <summary>The stored value; an empty map or the default when the field was not set.</summary>
         public T Get<T>(Field field)
         {
+            if (!IsValid())
+            {
+                throw new InvalidOperationException("The entity is not valid.");
+            }
             object value;
             if (Values.TryGetValue(field.FieldName, out value))
             {

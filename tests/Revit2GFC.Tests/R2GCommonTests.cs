@@ -31,6 +31,8 @@ namespace Revit2GFC.Tests
             Assert.Equal("KL1_&31", FamilyDataFunc.GetSingleTag(E(32)));
             Assert.Equal("M0921_&41", FamilyDataFunc.GetSingleTag(E(42)));
             Assert.Null(FamilyDataFunc.GetCategoryAndElementType(null));
+            // a view has no category: it keeps the default data
+            Assert.Equal("", FamilyDataFunc.GetCategoryAndElementType(E(50)).CategoryName);
         }
 
         [Fact]
@@ -45,6 +47,7 @@ namespace Revit2GFC.Tests
 
             Assert.True(ElementUtil.SetParaValue(column, "柱名", "KZ2"));
             Assert.True(ElementUtil.SetParaValue(column, "b", "600"));
+            Assert.False(ElementUtil.SetParaValue(column, "b", "600mm"));
             Assert.False(ElementUtil.SetParaValue(column, "底部标高", "2"));
             Assert.Equal("KZ2", ElementUtil.GetParaValueByName(column, "柱名"));
             Assert.Equal("600", ElementUtil.GetParaValueByName(E(23), "b"));
@@ -107,6 +110,12 @@ namespace Revit2GFC.Tests
             new FamilyInfoStorge(reopened).Read(ref c2f, ref f2s, ref s2g);
             Assert.Equal(new[] { "W 10 剪力墙" }, s2g.Select(p => p.Key.Name + " " + p.Key.Id + " " + p.Value));
             Assert.Empty(c2f);
+
+            // a category with no families comes back with an empty list and can be written again
+            new FamilyInfoStorge(reopened).Write(new Dictionary<FamilyTag, IList<FamilyTag>> { { column, new List<FamilyTag>() } }, f2s, s2g);
+            new FamilyInfoStorge(reopened).Read(ref c2f, ref f2s, ref s2g);
+            new FamilyInfoStorge(reopened).Write(c2f, f2s, s2g);
+            Assert.Empty(c2f.Single().Value);
         }
 
         [Fact]
