@@ -112,6 +112,22 @@ namespace Revit2GFC.Tests
         }
 
         [Fact]
+        public void PutsAColumnBasedOnABandBoundaryOnTheStoreyAbove()
+        {
+            // storeys 3000 high; a column based 4500 up lies where the 2F band (1500..4500) meets the 3F band
+            Document doc = TestModel.Open(TestModel.Building2 + @"
+<Element id='4' class='Level' name='4F' elevation='9000'/>
+<Element id='30' class='Family' name='混凝土柱'/>
+<Element id='31' class='FamilySymbol' category='-2001330' name='400x600' family='30'>
+  <Parameter name='b' type='Double' unit='mm'>400</Parameter>
+  <Parameter name='h' type='Double' unit='mm'>600</Parameter>
+</Element>" + TestModel.Column(41, 31, "0,0,4500", 0, "KZ3", "2C20", "2C18", "4C25", "C10@100(4)", "C10@100(4)")
+                .Replace("BASE_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>0<", "BASE_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>4500<").Replace("TOP_LEVEL_PARAM' type='ElementId'>2<", "TOP_LEVEL_PARAM' type='ElementId'>3<"));
+            TestModel.MapTypes(doc, "KZ3", "框架柱");
+            Assert.NotNull(TestModel.Export(doc).SelectSingleNode("/File/Floor[@Description='3F']/Edo[@RevitID='41']"));
+        }
+
+        [Fact]
         public void ReportsUnmappedAndFailedElementsAndGoesOn()
         {
             XmlDocument gfc = Export();

@@ -60,15 +60,16 @@ namespace RevitExport.GARTADOR
             {
                 case StorageType.Double:
                     double dv = 0;
-                    // If the string does not parse, dv stays 0 and 0 is written, and the method
-                    // still returns true.
-                    double.TryParse(sValue, out dv);
+                    // A string that does not parse writes nothing and returns false.
+                    if (!double.TryParse(sValue, out dv))
+                        return false;
                     parameter.Set(dv);
                     break;
                 case StorageType.Integer:
                     int iv = 0;
-                    // As for doubles, a non-integer string writes 0.
-                    int.TryParse(sValue, out iv);
+                    // As for doubles, a non-integer string writes nothing.
+                    if (!int.TryParse(sValue, out iv))
+                        return false;
                     parameter.Set(iv);
                     break;
                 case StorageType.String:

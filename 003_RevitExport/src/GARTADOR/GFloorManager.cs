@@ -26,11 +26,13 @@ namespace RevitExport.GARTADOR
         }
 
         /// <summary>
-        /// Clears the list first, so repeated calls replace the storeys rather than adding to them.
+        /// Clears the list and the first storey first, so repeated calls replace the storeys rather
+        /// than adding to them.
         /// </summary>
         public void init(IEnumerable<floor.GFloor> curGFloors)
         {
             GFloors.Clear();
+            FirstGFloor = null;
 
             GFloor curFloor;
             foreach (floor.GFloor fl in curGFloors)
@@ -147,10 +149,11 @@ namespace RevitExport.GARTADOR
 
                 // Each storey's band is shifted down by height*factor. For example, level 3000
                 // with height 3000 and factor 0.5 covers 1500 up to 4500, inclusive at the bottom
-                // and exclusive at the top.
+                // and exclusive at the top (both within 1e-6), so an elevation on a band boundary
+                // belongs to the band above it.
                 double low = curFloor.StructuralElevation - curFloor.Height * factor;
                 double high = curFloor.StructuralElevation + curFloor.Height - curFloor.Height * factor;
-                if (elevation - low >= Math.Pow(10, -6) && high - elevation > Math.Pow(10, -6))
+                if (elevation - low > -Math.Pow(10, -6) && high - elevation > Math.Pow(10, -6))
                     return curFloor;
             }
 

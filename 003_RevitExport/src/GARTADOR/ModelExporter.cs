@@ -164,8 +164,8 @@ namespace RevitExport.GARTADOR
 
         /// <summary>
         /// Exports every grid, including the segments of multi-segment grids, as auxiliary axes on
-        /// the first storey. Any exception is swallowed, so a failure here leaves the axes partly
-        /// written and the export carries on.
+        /// the first storey. Any exception goes into the export report; the axes written before it
+        /// stay and the export carries on.
         /// </summary>
         private void ExportAssistAxis()
         {
@@ -261,6 +261,8 @@ namespace RevitExport.GARTADOR
             }
             catch (Exception e)
             {
+                // 辅轴导出失败记入导出报告
+                ExportReportUtil.AddResult(new CheckResult() { Content = "辅轴导出失败", GLDType = "辅轴", CanLocation = false, Descript = "辅轴导出失败：" + e.Message });
             }
         }
 
@@ -406,6 +408,8 @@ namespace RevitExport.GARTADOR
         public bool Export()
         {
                 Writer.Open(m_FileName, "", m_PuductName, m_IsBinary);
+            try
+            {
                 ExportProgressBar bar = ExportProgressBar.instanceSingle();
                 //以Revit主窗口为所有者显示进度条窗口
                 RevitWindow owner = new RevitWindow(Autodesk.Windows.ComponentManager.ApplicationWindow);
@@ -453,9 +457,12 @@ namespace RevitExport.GARTADOR
                 {
                     ExportReportUtil.AddGLDType(kvp.Key, kvp.Value);
                 }
-                // There is no try/finally, so an exception before this line leaves the progress
-                // bar singleton alive and the writer open.
+            }
+            finally
+            {
+                // 导出出错时也关闭并释放进度条；出错时不关闭写入器，不写出不完整的文件
                 ExportProgressBar.releaseSingle();
+            }
             return true;
         }
     }

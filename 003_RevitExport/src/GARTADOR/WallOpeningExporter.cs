@@ -16,11 +16,17 @@ namespace RevitExport.GARTADOR
     {
         /// <summary>
         /// Cached plan curve of the opening. getLocalCurve returns it as-is once set, so CreateEdo
-        /// and CreateElement share one computed curve.
+        /// and CreateElement share one computed curve; Initialize clears it before each opening.
         /// </summary>
         public Curve m_LocalCurve;
         public WallOpeningExporter(ModelExporter exporter) : base(exporter)
         {
+        }
+
+        public override void Initialize()
+        {
+            // 每个洞口导出前清空上一个洞口的中线
+            m_LocalCurve = null;
         }
 
         public override string GLDType
@@ -54,7 +60,7 @@ namespace RevitExport.GARTADOR
                 }
                 var edo = new ZenbeZa.GModel.Structure.GWallOpeningEdo(elem.Id.IntegerValue);
 
-              // A null result here makes the GetEndPoint calls below throw.
+              // getLocalCurve throws when it finds no centre line, so the curve is not null here.
               m_LocalCurve =  getLocalCurve(opening);
                      
 
@@ -163,7 +169,7 @@ namespace RevitExport.GARTADOR
 
                     }
                     // Needs both edges. If no face supplies a second edge, the cached curve stays
-                    // null.
+                    // null and getLocalCurve throws after the search.
                     if(hotCurveA != null && hotCurveB != null)
                     {
                         var startTopPoint = hotCurveA.GetEndPoint(0);
@@ -194,6 +200,9 @@ namespace RevitExport.GARTADOR
 
                 }
             }
+            // 未找到洞口中线时抛出，由ExportEx记为导出失败
+            if (m_LocalCurve == null)
+                throw new Exception("洞口未找到两条等高的平行边，无法获取洞口中线");
             return m_LocalCurve;
         }
 
@@ -249,10 +258,10 @@ namespace RevitExport.GARTADOR
                     paramBottom = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(elem, "底高度");
                     if (paramTop != null && paramBottom != null)
                     {
-                        wallOpeningElem.OpeningHeight = Convert.ToInt32(paramTop.AsDouble()*304.8);
-                        // Above-floor height here is top minus bottom, and opening height is the
-                        // raw top value.
-                        wallOpeningElem.AboveFloorHeight = Convert.ToInt32((paramTop.AsDouble()-paramBottom.AsDouble())*304.8);
+                        wallOpeningElem.OpeningHeight = Convert.ToInt32((paramTop.AsDouble()-paramBottom.AsDouble())*304.8);
+                        // Opening height is top minus bottom, and above-floor height is the bottom
+                        // (sill) height.
+                        wallOpeningElem.AboveFloorHeight = Convert.ToInt32(paramBottom.AsDouble()*304.8);
                     }
                 }
                 else

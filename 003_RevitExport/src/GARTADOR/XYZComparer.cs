@@ -42,8 +42,8 @@ namespace RevitExport.GARTADOR
     {
         public bool Equals(XYZ left, XYZ right)
         {
-            // Returns true when points are farther apart than Tolerance.
-            return left.DistanceTo(right) > this.Tolerance;
+            // Returns true when points are no farther apart than Tolerance.
+            return left.DistanceTo(right) <= this.Tolerance;
         }
 
         public int GetHashCode(XYZ obj)
