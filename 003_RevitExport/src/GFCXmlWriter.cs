@@ -70,12 +70,20 @@ namespace RevitExport
             var projAttrs = TypeDescriptor.GetProperties(proj, new Attribute[] { new GAttribute(ExportType.Attribute) });
             foreach (PropertyDescriptor projInfo in projAttrs)
             {
-                // Only properties exported with ExportType.Attribute
+                // Only properties exported with ExportType.Attribute; an unset (null) one is skipped
+                if (projInfo.GetValue(proj) == null)
+                {
+                    continue;
+                }
                 projElem.SetAttribute(projInfo.Name, projInfo.GetValue(proj).ToString());
             }
             var projParams = TypeDescriptor.GetProperties(proj, new Attribute[] { new GAttribute(ExportType.Parameter) });
             foreach (PropertyDescriptor projInfo in projParams)
             {
+                if (projInfo.GetValue(proj) == null)
+                {
+                    continue;
+                }
                 XmlElement infoValue = m_document.CreateElement("InfoValue");
                 infoValue.SetAttribute("Name", projInfo.Name);
                 infoValue.SetAttribute("Value", projInfo.GetValue(proj).ToString());
@@ -100,12 +108,20 @@ namespace RevitExport
             var floorAttrs = TypeDescriptor.GetProperties(floor, new Attribute[] { new GAttribute(ExportType.Attribute) });
             foreach (PropertyDescriptor info in floorAttrs)
             {
-                // Only properties exported with ExportType.Attribute
+                // Only properties exported with ExportType.Attribute; an unset (null) one is skipped
+                if (info.GetValue(floor) == null)
+                {
+                    continue;
+                }
                 floorElem.SetAttribute(info.Name, info.GetValue(floor).ToString());
             }
             var floorParams = TypeDescriptor.GetProperties(floor, new Attribute[] { new GAttribute(ExportType.Parameter) });
             foreach (PropertyDescriptor info in floorParams)
             {
+                if (info.GetValue(floor) == null)
+                {
+                    continue;
+                }
                 XmlElement entProp = m_document.CreateElement("EntProp");
                 entProp.SetAttribute("Name", info.Name);
                 entProp.SetAttribute("Value", info.GetValue(floor).ToString());

@@ -70,6 +70,22 @@ namespace Revit2GFC.Tests
         }
 
         [Fact]
+        public void SkipsAnUnsetStoreyOrProjectName()
+        {
+            new RFloorStorager(m_Doc).WriteData("[{\"id\":1,\"high\":0,\"elevation\":0,\"bottomHigh\":0,\"topHigh\":3,\"needexport\":true}," +
+                "{\"id\":2,\"highName\":\"2F\",\"high\":3,\"elevation\":3,\"bottomHigh\":3,\"topHigh\":6,\"needexport\":true}," +
+                "{\"id\":3,\"highName\":\"3F\",\"high\":6,\"elevation\":6,\"bottomHigh\":6,\"topHigh\":6,\"needexport\":true}]");
+            new ProjectInfoStorager(m_Doc).WriteData(new Dictionary<string, string>
+            {
+                { "ProjectName", null }, { "EavesHeight", "24.5" }, { "StructureType", "2" }, { "AseismicGrade", "3" }, { "ProtectedIntensity", "7" }
+            });
+
+            XmlDocument gfc = Export();
+            Assert.Equal(new[] { "3F", "2F", "" }, gfc.SelectNodes("/File/Floor").Cast<XmlElement>().Select(f => f.GetAttribute("Description")));
+            Assert.False(((XmlElement)gfc.SelectSingleNode("/File/ProjInfo")).HasAttribute("Description"));
+        }
+
+        [Fact]
         public void ExportsGridsAsAssistAxesOnTheFirstStorey()
         {
             XmlNode firstStorey = Export().SelectSingleNode("/File/Floor[@Description='1F']");
@@ -145,6 +161,46 @@ namespace Revit2GFC.Tests
             // arcs in order of radius, crossed by the lines from their centre; parallel lines crossed by parallel lines
             Assert.Equal(new[] { "R1,R2/L1,L2,L3" }, Axes(exporter, "m_polarAxisArray"));
             Assert.Equal(new[] { "1,2,3/A,B" }, Axes(exporter, "m_lineAxisArray"));
+        }
+
+        // 1 and 2 crossed by A and B
+        private const string Grids12AB = @"
+<Element id='1' class='Grid' name='1' curve='0,-1000,0 0,13000,0'/>
+<Element id='2' class='Grid' name='2' curve='6000,-1000,0 6000,13000,0'/>
+<Element id='4' class='Grid' name='A' curve='-1000,0,0 13000,0,0'/>
+<Element id='5' class='Grid' name='B' curve='-1000,6000,0 13000,6000,0'/>";
+
+        [Theory]
+        // parallel grids 1,2,3 crossed by A,B and by D alone; D2 crosses 2,3 only
+        [InlineData(Grids12AB + @"
+<Element id='3' class='Grid' name='3' curve='12000,-1000,0 12000,13000,0'/>
+<Element id='6' class='Grid' name='D' curve='-1000,9000,0 13000,12000,0'/>
+<Element id='7' class='Grid' name='D2' curve='2000,10000,0 16000,13000,0'/>", "", "1,2,3/A,B")]
+        // 1,2 cross A,B,C; the short 3 crosses only C, and E, which crosses 2,3 only
+        [InlineData(Grids12AB + @"
+<Element id='3' class='Grid' name='3' curve='12000,9000,0 12000,13000,0'/>
+<Element id='6' class='Grid' name='C' curve='-1000,12000,0 13000,12000,0'/>
+<Element id='7' class='Grid' name='E' curve='3000,10000,0 13000,10000,0'/>", "", "1,2/A,B,C")]
+        // the arc R3 misses L3, so it is a piece of its own; V1,V2 cross L1 and H, V3 only H
+        [InlineData(@"
+<Element id='11' class='Grid' name='R2' curve='39000,0,0 30000,9000,0 36363.961031,6363.961031,0'/>
+<Element id='12' class='Grid' name='R1' curve='36000,0,0 30000,6000,0 34242.640687,4242.640687,0'/>
+<Element id='13' class='Grid' name='R3' curve='42000,0,0 36000,10392.304845,0 40392.304845,6000,0'/>
+<Element id='14' class='Grid' name='L1' curve='30000,0,0 43000,0,0'/>
+<Element id='15' class='Grid' name='L2' curve='30000,0,0 39192.388155,9192.388155,0'/>
+<Element id='16' class='Grid' name='L3' curve='30000,0,0 30000,13000,0'/>
+<Element id='17' class='Grid' name='V1' curve='40000,-2000,0 40000,2000,0'/>
+<Element id='18' class='Grid' name='V2' curve='41000,-2000,0 41000,2000,0'/>
+<Element id='19' class='Grid' name='V3' curve='44000,-2000,0 44000,2000,0'/>
+<Element id='20' class='Grid' name='H' curve='30000,-1000,0 45000,-1000,0'/>", "R1,R2/L1,L2,L3", "")]
+        public void KeepsTheGridsOfAnAxisFromOtherAxes(string grids, string polar, string line)
+        {
+            GfcAxisExporter exporter = new GfcAxisExporter(new FilteredElementCollector(TestModel.Open(grids)).OfClass(typeof(Grid)).ToList());
+            exporter.AnalysisPolarAxisGridRawData();
+            exporter.AnalysisLineAxisGridRawData();
+
+            Assert.Equal(polar, string.Join(";", Axes(exporter, "m_polarAxisArray")));
+            Assert.Equal(line, string.Join(";", Axes(exporter, "m_lineAxisArray")));
         }
 
         private static IEnumerable<string> Axes(GfcAxisExporter exporter, string field)

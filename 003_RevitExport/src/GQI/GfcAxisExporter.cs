@@ -107,6 +107,15 @@ namespace RevitExport.GQI
                 for (int n = 0; n < axisList.Count; ++n)
                 {
                     m_lineAxisArray.Add(axisList[n]);   
+                    // A failing direction group or bucket releases the grids it shares with a
+                    // surviving axis, so each surviving axis claims its grids again.
+                    foreach (Grid gridClaim in axisList[n].GetParalleGrids().Concat(axisList[n].GetIntersectionGrids()))
+                    {
+                        if (m_oGridBufList.Exists(x => x.Id == gridClaim.Id) == false)
+                        {
+                            m_oGridBufList.Add(gridClaim);
+                        }
+                    }
                 }
                 
                 // A candidate that fails validation releases its grids, including the seed, so the
@@ -665,6 +674,20 @@ namespace RevitExport.GQI
                 if (isValidateAxis(axisTmp))
                 {
                     m_polarAxisArray.Add(axisTmp);
+                }
+            }
+
+            // A failing piece releases the intersection grids it shares with a valid piece, so
+            // each valid polar axis takes its grids out of m_gridList and claims them again.
+            foreach (GfcAxis axisTmp in m_polarAxisArray)
+            {
+                foreach (Grid gridClaim in axisTmp.GetParalleGrids().Concat(axisTmp.GetIntersectionGrids()))
+                {
+                    m_gridList.Remove(gridClaim);
+                    if (m_oGridBufList.Exists(x => x.Id == gridClaim.Id) == false)
+                    {
+                        m_oGridBufList.Add(gridClaim);
+                    }
                 }
             }
         }
