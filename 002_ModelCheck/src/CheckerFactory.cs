@@ -139,11 +139,11 @@ namespace ModelCheck
                     try
                     {
                         // Cancel is polled before every single checker call, so a long selection
-                        // can be stopped between elements or between checkers. The early return
-                        // skips closing the form and building and writing the model.
+                        // can be stopped between elements or between checkers. The form is still
+                        // closed and the results found so far built and written.
                         if (frm.DialogResult == System.Windows.Forms.DialogResult.Cancel)
                         {
-                            return;
+                            break;
                         }
                         var result = checker.Check(e);
                         if (result != null)
@@ -172,6 +172,10 @@ namespace ModelCheck
                     {
                         
                     }
+                }
+                if (frm.DialogResult == System.Windows.Forms.DialogResult.Cancel)
+                {
+                    break;
                 }
             }
             frm.Close();

@@ -69,6 +69,11 @@ namespace ModelCheck
             {
                 eleIDs.Add(ele.Id);
             }
+            // 没有该类型的构件时无主体可找,空的id集合不能构造收集器
+            if (eleIDs.Count == 0)
+            {
+                return new List<Element>();
+            }
 
             // 过滤几何包围盒
             BoundingBoxIsInsideFilter isInside = new BoundingBoxIsInsideFilter(bufferOutline, 0.1);
@@ -139,12 +144,14 @@ namespace ModelCheck
                 if (!GeometryUtil.IsParallel(curLine, goodLine))
                     continue;
 
-                // Each finish endpoint is projected onto the unbounded host line. Overlap along
-                // the wall needs only one endpoint to land inside the bounded host segment.
+                // Each finish endpoint is projected onto the unbounded host line. They overlap
+                // along the wall when one endpoint lands inside the bounded host segment, or when
+                // the finish runs past both ends of the host.
                 Line projectLine = Line.CreateUnbound(goodLine.Origin, goodLine.Direction);
                 double tmp0 = projectLine.Project(curLine.GetEndPoint(0)).Parameter;
                 double tmp1 = projectLine.Project(curLine.GetEndPoint(1)).Parameter;
-                if (goodLine.IsInside(tmp0) || goodLine.IsInside(tmp1))
+                if (goodLine.IsInside(tmp0) || goodLine.IsInside(tmp1)
+                    || (Math.Min(tmp0, tmp1) < 0 && Math.Max(tmp0, tmp1) > goodLine.Length))
                 {
                     goodWalls.Add(wall);
                 }
@@ -161,7 +168,7 @@ namespace ModelCheck
                 foreach(Wall good in goodWalls)
                 {
                     // The element is cast to Wall here; any element that is not a Wall reaches
-                    // canBeHost as null.
+                    // canBeHost as null and is rejected there.
                     if (canBeHost(element as Wall, good))
                     {
                         ok = true;
@@ -179,15 +186,15 @@ namespace ModelCheck
 
         /// <summary>
         /// Checks that the finish sits against the host. The centerline distance may not exceed the
-        /// half-width sum, and the thicker wall less the gap may not exceed the half-width sum
-        /// either, so the finish lies outside the host. With host 0.6 and surface 0.1: distance
-        /// 0.35 passes, since 0.6 - 0.35 = 0.25 is at most 0.05 + 0.3; distance 0.1 fails, since
-        /// 0.5 is greater than 0.35.
+        /// half-width sum (a flush finish passes within tolerance), and the thicker wall less the
+        /// gap may not exceed the half-width sum either, so the finish lies outside the host. With
+        /// host 0.6 and surface 0.1: distance 0.35 passes, since 0.6 - 0.35 = 0.25 is at most 0.05
+        /// + 0.3; distance 0.1 fails, since 0.5 is greater than 0.35.
         /// </summary>
         private bool canBeHost(Wall surface, Wall host)
         {
             double distance = GetDistanceBetweenWall(surface, host);
-            if (distance > (surface.Width+ host.Width) / 2)
+            if (surface == null || MathUtil.CompareValue(distance, (surface.Width+ host.Width) / 2) == 1)
                 return false;
 
             if (surface.Width > host.Width)
@@ -219,8 +226,8 @@ namespace ModelCheck
         }
 
         /// <summary>
-        /// A ceiling finish passes when some slab under it in plan overlaps it in height, meaning
-        /// the gap between their centers is smaller than half the sum of their depths.
+        /// A ceiling finish passes when some slab under it in plan overlaps or touches it in height,
+        /// meaning the gap between their centers is at most half the sum of their depths.
         /// </summary>
         private CheckResult FloorCheck(Element element)
         { 
@@ -268,7 +275,7 @@ namespace ModelCheck
                     double AsSepth = AsTopZ - AsBottomZ;
                     double AsCenterZ = (AsTopZ + AsBottomZ) / 2;
                     double HalfZ = Math.Abs(mCenterZ - AsCenterZ);
-                    if (HalfZ < (AsSepth + mDepth) / 2)
+                    if (MathUtil.IsLessAndEqual(HalfZ, (AsSepth + mDepth) / 2))
                     {
                         ok = true;
                         break;

@@ -31,9 +31,12 @@ namespace ModelCheck
                 return null;
             }
             WallType wallType = wall.WallType;
-            // Stacked and curtain wall types may have no compound structure, in which case cs is
-            // null here.
+            // Stacked and curtain wall types may have no compound structure, so no layer to check.
             CompoundStructure cs = wallType.GetCompoundStructure();
+            if (cs == null)
+            {
+                return null;
+            }
             // The first core layer is taken as the structural material; the other core layers are
             // not checked.
             int curId = cs.GetFirstCoreLayerIndex(); 

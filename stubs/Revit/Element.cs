@@ -71,6 +71,13 @@ namespace Autodesk.Revit.DB
             return TypeId;
         }
 
+        /// <summary>Gives the element another type; no new element is made.</summary>
+        public ElementId ChangeTypeId(ElementId typeId)
+        {
+            TypeId = typeId;
+            return ElementId.InvalidElementId;
+        }
+
         public Parameter get_Parameter(BuiltInParameter parameterId)
         {
             return ParameterList.FirstOrDefault(p => p.BuiltIn == parameterId && parameterId != BuiltInParameter.INVALID);

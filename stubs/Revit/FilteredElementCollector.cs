@@ -26,8 +26,13 @@ namespace Autodesk.Revit.DB
             m_Elements = document.Elements.Where(view.Shows);
         }
 
+        /// <summary>The elements of the ids; as in Revit, an empty set of ids is refused.</summary>
         public FilteredElementCollector(Document document, ICollection<ElementId> elementIds)
         {
+            if (elementIds.Count == 0)
+            {
+                throw new ArgumentException("elementIds was empty.");
+            }
             m_Elements = elementIds.Select(document.GetElement).Where(e => e != null).ToList();
         }
 

@@ -68,6 +68,7 @@ namespace Revit2GFC.Tests
             CheckResult door = model.Total.Single(r => r.CurElement == 30);
             CheckResult finish = model.Total.Single(r => r.CurElement == 22);
             CheckResult overlap = model.Total.Single(r => r.CurElement == 50);
+            CheckResult noMaterial = model.Total.Single(r => r.CurElement == 21);
 
             Assert.False(CheckResultController.Update(model, door));
             m_Doc.GetElement(new ElementId(36)).LookupParameter("宽度").Set(900 / 304.8);
@@ -75,6 +76,9 @@ namespace Revit2GFC.Tests
             m_Doc.Delete(new ElementId(22));
             Assert.True(CheckResultController.Update(model, finish));
             Assert.False(finish.CanLocation);
+            // a curtain type has no layers to lack a material
+            m_Doc.GetElement(new ElementId(21)).ChangeTypeId(new ElementId(13));
+            Assert.True(CheckResultController.Update(model, noMaterial));
 
             Assert.Equal(RepairState.Auto, overlap.State);
             Assert.True(CheckResultController.Repair(model, overlap));
@@ -140,6 +144,44 @@ namespace Revit2GFC.Tests
             new CheckerFactory(data, model, contents).Check();
             Assert.Contains(104, model.Total.Select(r => r.CurElement));
             Assert.Empty(model.IgnoreResults);
+        }
+
+        /// <summary>
+        /// Finishes by their hosts: wall finish 25 lies flush against wall 20 and runs past both its
+        /// ends, ceiling finish 26 touches the underside of slab 60, skirting 36 beside wall 20 is a
+        /// family, not a wall.
+        /// </summary>
+        private const string Finishes = @"
+<Element id='1' class='Level' name='1F' elevation='0'/>
+<Element id='2' class='Level' name='2F' elevation='3000'/>
+<Element id='12' class='WallType' category='-2000011' name='墙面20' width='20'/>
+<Element id='25' class='Wall' category='-2000011' type='12' level='1' curve='0,9890,0 6000,9890,0' height='3000'/>
+<Element id='26' class='Floor' category='-2000032' name='天棚20' level='2' offset='-120' boundary='1000,1000,0 5000,1000,0;5000,1000,0 5000,5000,0;5000,5000,0 1000,5000,0;1000,5000,0 1000,1000,0'>
+  <Parameter name='厚度' builtIn='FLOOR_ATTR_THICKNESS_PARAM' type='Double' unit='mm'>20</Parameter>
+</Element>
+<Element id='34' class='Family' name='踢脚线'/>
+<Element id='35' class='FamilySymbol' category='-2000151' name='踢脚100' family='34'>
+  <Parameter name='b' type='Double' unit='mm'>20</Parameter>
+  <Parameter name='h' type='Double' unit='mm'>100</Parameter>
+</Element>
+<Element id='36' class='FamilyInstance' category='-2000151' type='35' level='1' curve='1000,10110,100 5000,10110,100'/>";
+
+        private const string FinishHosts = @"
+<Element id='10' class='WallType' category='-2000011' name='内墙200' width='200'/>
+<Element id='20' class='Wall' category='-2000011' type='10' level='1' curve='1000,10000,0 5000,10000,0' height='3000'/>
+<Element id='60' class='Floor' category='-2000032' name='现浇板120' level='2' boundary='0,0,0 6000,0,0;6000,0,0 6000,6000,0;6000,6000,0 0,6000,0;0,6000,0 0,0,0'>
+  <Parameter name='厚度' builtIn='FLOOR_ATTR_THICKNESS_PARAM' type='Double' unit='mm'>120</Parameter>
+</Element>";
+
+        [Theory]
+        [InlineData(FinishHosts, new[] { 36 })]
+        [InlineData("", new[] { 25, 26, 36 })]
+        public void FindsFinishesWithoutHost(string hosts, int[] hostless)
+        {
+            m_Doc = TestModel.Open(Finishes + hosts);
+            TestModel.MapTypes(m_Doc, "内墙200", "墙", "现浇板120", "现浇板", "墙面20", "墙面", "天棚20", "天棚", "踢脚100", "踢脚");
+            CheckResultModel model = RunCheckCommand();
+            Assert.Equal(hostless, model.Total.Where(r => r.CheckKind == CheckKind.SurfaceAndStructureLayer).Select(r => r.CurElement).OrderBy(id => id));
         }
 
         [Fact]

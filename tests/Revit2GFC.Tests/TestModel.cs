@@ -122,7 +122,8 @@ namespace Revit2GFC.Tests
         /// the door's type is 120000 wide; wall 21's type has no core material; finish wall 22
         /// stands alone; walls 23 and 24 overlap in part; column 41 stands inside column 40;
         /// window 31 has no host; pipe 51 lies on pipe 50; valve 61 on pipe 52 lacks 公称直径;
-        /// valve 62 has no pipe; pump 70's connector meets no pipe.
+        /// valve 62 has no pipe; pump 70's connector meets no pipe; the curtain type of wall 26 has
+        /// no layers.
         /// </summary>
         public const string Faults = @"
 <Element id='1' class='Level' name='1F' elevation='0'/>
@@ -133,12 +134,14 @@ namespace Revit2GFC.Tests
 <Element id='10' class='WallType' category='-2000011' name='内墙200' width='200' layers='200:5*'/>
 <Element id='11' class='WallType' category='-2000011' name='无材质墙200' width='200' layers='200:-1*'/>
 <Element id='12' class='WallType' category='-2000011' name='墙面20' width='20' layers='20:5*'/>
+<Element id='13' class='WallType' category='-2000011' name='幕墙' kind='Curtain' width='100'/>
 <Element id='20' class='Wall' category='-2000011' type='10' level='1' curve='0,0,0 6000,0,0' height='3000'/>
 <Element id='21' class='Wall' category='-2000011' type='11' level='1' curve='0,10000,0 6000,10000,0' height='3000'/>
 <Element id='22' class='Wall' category='-2000011' type='12' level='1' curve='0,20000,0 6000,20000,0' height='3000'/>
 <Element id='23' class='Wall' category='-2000011' type='10' level='1' curve='0,30000,0 6000,30000,0' height='3000'/>
 <Element id='24' class='Wall' category='-2000011' type='10' level='1' curve='4000,30000,0 9000,30000,0' height='3000'/>
 <Element id='25' class='Wall' category='-2000011' type='12' level='1' curve='0,110,0 6000,110,0' height='3000'/>
+<Element id='26' class='Wall' category='-2000011' type='13' level='1' curve='0,-80000,0 6000,-80000,0' height='3000'/>
 <Element id='35' class='Family' name='单扇门'/>
 <Element id='36' class='FamilySymbol' category='-2000023' name='M-巨' family='35'>
   <Parameter name='宽度' builtIn='FAMILY_WIDTH_PARAM' type='Double' unit='mm'>120000</Parameter>
@@ -187,7 +190,7 @@ namespace Revit2GFC.Tests
         /// <summary>The GLD types of the types of <see cref="Faults"/>.</summary>
         public static readonly string[] FaultTypes =
         {
-            "内墙200", "墙", "无材质墙200", "墙", "墙面20", "墙面", "M-巨", "门", "C1515", "窗", "600x600", "柱", "300x300", "柱",
+            "内墙200", "墙", "无材质墙200", "墙", "墙面20", "墙面", "幕墙", "墙", "M-巨", "门", "C1515", "窗", "600x600", "柱", "300x300", "柱",
             "给水管", "管道(水)", "DN100", "管道附件", "XBD", "设备(水)"
         };
 

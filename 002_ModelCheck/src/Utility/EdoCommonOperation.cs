@@ -384,7 +384,7 @@ namespace ModelCheck.Utility
                         // returning to it.
                         foreach (var con in item.ConnectorManager.Connectors)
                         {
-                            flag = IterateConnector(con as Connector, ref hosts, ref attachments);
+                            flag = IterateConnector(con as Connector, ref hosts, ref attachments) || flag;
                         }
                     }
                 }
