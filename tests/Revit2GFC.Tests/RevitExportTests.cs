@@ -138,9 +138,14 @@ namespace Revit2GFC.Tests
   <Parameter name='b' type='Double' unit='mm'>400</Parameter>
   <Parameter name='h' type='Double' unit='mm'>600</Parameter>
 </Element>" + TestModel.Column(41, 31, "0,0,4500", 0, "KZ3", "2C20", "2C18", "4C25", "C10@100(4)", "C10@100(4)")
-                .Replace("BASE_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>0<", "BASE_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>4500<").Replace("TOP_LEVEL_PARAM' type='ElementId'>2<", "TOP_LEVEL_PARAM' type='ElementId'>3<"));
+                .Replace("BASE_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>0<", "BASE_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>4500<").Replace("TOP_LEVEL_PARAM' type='ElementId'>2<", "TOP_LEVEL_PARAM' type='ElementId'>3<")
+                // a column on the top level (4F, no storey above it) belongs to 4F
+                + TestModel.Column(42, 31, "5000,0,9000", 0, "KZ3", "2C20", "2C18", "4C25", "C10@100(4)", "C10@100(4)")
+                .Replace("BASE_LEVEL_PARAM' type='ElementId'>1<", "BASE_LEVEL_PARAM' type='ElementId'>4<").Replace("TOP_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>0<", "TOP_LEVEL_OFFSET_PARAM' type='Double' unit='mm'>9000<"));
             TestModel.MapTypes(doc, "KZ3", "框架柱");
-            Assert.NotNull(TestModel.Export(doc).SelectSingleNode("/File/Floor[@Description='3F']/Edo[@RevitID='41']"));
+            XmlDocument gfc = TestModel.Export(doc);
+            Assert.NotNull(gfc.SelectSingleNode("/File/Floor[@Description='3F']/Edo[@RevitID='41']"));
+            Assert.NotNull(gfc.SelectSingleNode("/File/Floor[@Description='4F']/Edo[@RevitID='42']"));
         }
 
         [Fact]

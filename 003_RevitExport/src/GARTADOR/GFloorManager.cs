@@ -157,8 +157,9 @@ namespace RevitExport.GARTADOR
                     return curFloor;
             }
 
-            // Points outside every band go to the lowest storey.
-            return GFloors[GFloors.Count - 1];
+            // Points at or above the highest storey's level go to it; other points outside every
+            // band go to the lowest storey.
+            return elevation - GFloors[0].StructuralElevation > -Math.Pow(10, -6) ? GFloors[0] : GFloors[GFloors.Count - 1];
         }
 
         int FloorComparison(GFloor left, GFloor right)

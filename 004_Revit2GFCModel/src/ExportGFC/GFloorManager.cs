@@ -509,14 +509,14 @@ namespace Revit2GFCModel.ExportGFC
                 GFloor oFloor = GFloors[index];
                 double lhValue = oFloor.StructuralElevation - oFloor.Height * factor;
                 double rhValue = oFloor.StructuralElevation + oFloor.Height - oFloor.Height*factor;
-                if (elevation - lhValue >= Math.Pow(10, -6) && rhValue - elevation > Math.Pow(10, -6))
+                if (elevation - lhValue > -Math.Pow(10, -6) && rhValue - elevation > Math.Pow(10, -6))
                 {
                     return oFloor;
                 }
             }
 
-            // 高于最高层范围的构件归最高层，其余归最低层
-            return elevation > GFloors[0].StructuralElevation ? GFloors[0] : GFloors[GFloors.Count-1];
+            // 不低于最高层标高的构件归最高层，其余归最低层
+            return elevation - GFloors[0].StructuralElevation > -Math.Pow(10, -6) ? GFloors[0] : GFloors[GFloors.Count-1];
         }
         #endregion
     }
