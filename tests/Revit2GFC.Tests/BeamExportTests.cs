@@ -50,6 +50,19 @@ namespace Revit2GFC.Tests
         }
 
         [Fact]
+        public void JoinsASpanDrawnBackwardsAndReadsItsBeamWideBars()
+        {
+            // KL1's middle span drawn from its far end; its first span alone holds the beam-wide top bar in '+' notation,
+            // and its stirrup's grade is the grade glyph
+            Document doc = TestModel.Open(TestModel.Beams.Replace("6000,0,3000 12000,0,3000", "12000,0,3000 6000,0,3000").Replace("C8@100", "\uE0028@100")
+                .Replace("<Parameter name='左支座负筋'", "<Parameter name='0' type='String'>2C28+(2C14)</Parameter><Parameter name='左支座负筋'"));
+            TestModel.MapTypes(doc, TestModel.BeamTypes);
+            string props = RevitExportTests.Props(TestModel.Export(doc).SelectSingleNode("/File/Floor[@Description='1F']/Ent[starts-with(@Description,'KL1')]"), "EntProp");
+            Assert.Contains("SpanCount=3 TopThroughBar=2C28+(2C14) ", props);
+            Assert.Contains("HoopBar=C8@100/200(2) ", props);
+        }
+
+        [Fact]
         public void ExportsSingleBeamsOfEachTypeWithWallsAsSupports()
         {
             Assert.Equal("ID=-1 SptType=25 SptLeft=100.00 SptRight=100.00 SptParam=0.00 | " +

@@ -141,8 +141,8 @@ namespace RevitExport.GARTADOR
         {
             setSpan.Add(beam);
             Curve curve = (beam.Location as LocationCurve).Curve;
-            // Arcs never join other pieces; the chain stops at an arc.
-            if (curve is Arc)
+            // Only lines join other pieces; the chain stops at an arc or any other curve.
+            if (!(curve is Line))
             {
                 return;
             }
@@ -163,9 +163,10 @@ namespace RevitExport.GARTADOR
                     if (curve2.GetType() != typeof(Line))
                         continue;
                     var startXYZ = (curve2 as Line).Direction;
-                    // Joins a neighbour only if almost parallel (under 5 degrees, 0.0873 rad) and
-                    // its span number is exactly one higher.
-                    if ((curve as Line).Direction.AngleTo(startXYZ) < 0.08726646259971647 && (BeamUtil.ReadSpanNo(elem) - beamNoSpan) == 1)//取5°
+                    // Joins a neighbour only if almost parallel (under 5 degrees, 0.0873 rad, either
+                    // way it is drawn) and its span number is exactly one higher.
+                    double dangle = (curve as Line).Direction.AngleTo(startXYZ);
+                    if (Math.Min(dangle, Math.PI - dangle) < 0.08726646259971647 && (BeamUtil.ReadSpanNo(elem) - beamNoSpan) == 1)//取5°
                     {
                         // Marked before recursing so a beam already joined in one chain is not
                         // picked up again.

@@ -65,8 +65,8 @@ namespace RevitExport.GARTADOR
                 if (!string.IsNullOrEmpty(result))
                 {
                     
-                    // A value without ';' or '+' falls through. The next element overwrites
-                    // result, so only the last element's value survives into the fallback check.
+                    // A value without ';' or '+' falls through, and the next element overwrites
+                    // result. A '+' value ends the search and is kept.
                     if (result.Contains(";"))
                     {
                         var arrays = result.Split(';');
@@ -86,6 +86,7 @@ namespace RevitExport.GARTADOR
                         result = result.Trim();
                         result = result.Replace(WSPACE, 'C');
                         result = result.Replace(' ', 'C');
+                        break;
                     }
                 }
             }
@@ -342,12 +343,13 @@ namespace RevitExport.GARTADOR
             var result = "";
             foreach (var item in elements)
             {
-                // A single beam-wide stirrup value is taken from the first element that has one.
+                // A single beam-wide stirrup value is taken from the first element that has one. A
+                // stirrup begins with its grade, so the grade glyph is trimmed from the end only.
                 result = item.GetParaValueByName(F_HOOPREBAR, true);
                 if (!string.IsNullOrEmpty(result))
                 {
                     result = result.Trim();
-                    result = result.Trim(WSPACE);
+                    result = result.TrimEnd(WSPACE);
                     result = result.Replace(WSPACE, 'C');
                     result = result.Replace(' ', 'C');
                     return result;
@@ -359,7 +361,7 @@ namespace RevitExport.GARTADOR
                 if (!string.IsNullOrEmpty(result))
                 {
                     result = result.Trim();
-                    result = result.Trim(WSPACE);
+                    result = result.TrimEnd(WSPACE);
                     result = result.Replace(WSPACE, 'C');
                     result = result.Replace(' ', 'C');
                     return result;

@@ -263,7 +263,7 @@ namespace RevitExport.GARTADOR
                                 tempInfo.Code = n;
                             }
                         }
-                        else if (k == list.Count - 1)
+                        if (k == list.Count - 1)
                         {
                             tempInfo = list[k];
                             if (!tempInfo.Right.HasSeat)

@@ -173,12 +173,12 @@ namespace RevitExport.GARTADOR
                 }
 
                 Curve tCurve = (element.Location as LocationCurve).Curve;
-                // Elevations convert feet to metres with 0.3048; start gets the lower end and end
-                // the higher, whatever the curve direction.
-                double topLineMinHeight = System.Math.Min(tCurve.GetEndPoint(0).Z, tCurve.GetEndPoint(1).Z) * 0.3048;
-                double topLineMaxHeight = System.Math.Max(tCurve.GetEndPoint(0).Z, tCurve.GetEndPoint(1).Z) * 0.3048;
-                gContinuousBeam.StartPtTopElev = topLineMinHeight;
-                gContinuousBeam.EndPtTopElev = topLineMaxHeight;
+                // Elevations convert feet to metres with 0.3048; start and end follow the curve's
+                // ends, as the plan line does.
+                double topLineStartHeight = tCurve.GetEndPoint(0).Z * 0.3048;
+                double topLineEndHeight = tCurve.GetEndPoint(1).Z * 0.3048;
+                gContinuousBeam.StartPtTopElev = topLineStartHeight;
+                gContinuousBeam.EndPtTopElev = topLineEndHeight;
 
                 gContinuousBeam.TopHoriBar = CheckTotalBar(ElementUtil.GetParaValueByName(element, SBZJ, true));
                 gContinuousBeam.BottomHoriBar = CheckTotalBar(ElementUtil.GetParaValueByName(element, XBZJ, true));

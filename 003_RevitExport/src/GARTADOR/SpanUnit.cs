@@ -162,7 +162,8 @@ namespace RevitExport.GARTADOR
                 listSeat.AddRange(setBeam);
             }
             // Orders supports by their point on the beam relative to LeftSt; only the first and
-            // last are kept.
+            // last are kept. Supports with no point on the beam are left out, as GetSeatInfo does.
+            listSeat.RemoveAll(e => GetAtLinePoint((Beam.Location as LocationCurve).Curve, e) == null);
             listSeat.Sort(SeatSort);
             if (listSeat.Count > 0)
             {
@@ -586,7 +587,7 @@ namespace RevitExport.GARTADOR
         public static IList<Element> DelSeatOverlap(IList<Element> argus)
         {
             IList<Element> argusreturn = new List<Element>();
-            if (argus.Count < 2)
+            if (argus.Count < 1)
             {
                 return argusreturn;
             }
