@@ -80,6 +80,10 @@ namespace Revit2GFC.Tests
             // inset by the cover, with the inner corner projected onto the opposite faces
             Assert.Equal(new[] { P(30, 30), P(170, 30), P(770, 30), P(770, 170), P(170, 170), P(170, 770), P(30, 770), P(30, 170) }, points);
 
+            // a short haunch in the inner corner is merged into the corner it cuts
+            var haunched = new List<Point3D> { P(0, 0), P(800, 0), P(800, 200), P(250, 200), P(200, 250), P(200, 800), P(0, 800) };
+            Assert.Equal(points, design.GetlongitudeBarPoint(30, 200, haunched));
+
             Assert.Throws<ArgumentException>(() => design.GetlongitudeBarPoint(30, 200, outline.Take(3).ToList()));
         }
 
@@ -114,10 +118,56 @@ namespace Revit2GFC.Tests
             Assert.Equal("300x600", BaseProfile.GetProfileStr(new RectangleProfile { B = 300, H = 600 }));
             Assert.Equal("300x600/400", BaseProfile.GetProfileStr(new VariableProfile { B = 300, BottomH = 600, TopH = 400 }));
             Assert.Equal("", BaseProfile.GetProfileStr(new BaseProfile()));
+            // h0 = h - c - dv - d/2 for one row, h - c - dv - d - max(d, 25)/2 for two
+            Assert.Equal(new[] { 557, 535 }, new[] { BaseProfile.GetH0(600, 1, 8, 20, 25), BaseProfile.GetH0(600, 2, 8, 20, 25) });
 
             Assert.Equal(BeamType.WKL, BeamTypeConvert.ToBeamType("屋面框架梁"));
             Assert.Equal(BeamType.KL, BeamTypeConvert.ToBeamType("连梁"));
             Assert.Equal("井字梁", BeamTypeConvert.ToString(BeamType.JZL));
+        }
+
+        [Fact]
+        public void RayCrossingAndPointOrder()
+        {
+            // a ray from (0,0) through (10,0) meets a circle beyond its end point; a segment does not
+            var line = new BeamLine(P(0, 0), P(10, 0));
+            List<Point3D> pts;
+            Assert.True(line.IntersectCircle(P(100, 0), 20, out pts, 1));
+            Assert.Equal(new[] { P(90, 0), P(110, 0) }, pts.OrderBy(p => p.X));
+            Assert.False(line.IntersectCircle(P(-100, 0), 20, out pts, 1));
+            Assert.False(line.IntersectCircle(P(100, 0), 20, out pts, 2));
+
+            // one turn round the centre for a room across the Y axis, given row by row, and for a 100 m hall
+            var room = new List<Point3D> { P(-1000, 2000), P(5000, 2000), P(-1000, -1000), P(5000, -1000) };
+            GraphicTools.ClockwiseSortPoints(room);
+            Assert.Equal(new[] { P(-1000, 2000), P(-1000, -1000), P(5000, -1000), P(5000, 2000) }, room);
+            var hall = new List<Point3D> { P(0, 0), P(100000, 0), P(100000, 60000), P(0, 60000) };
+            GraphicTools.ClockwiseSortPoints(hall);
+            Assert.Equal(new[] { P(0, 60000), P(0, 0), P(100000, 0), P(100000, 60000) }, hall);
+        }
+
+        [Fact]
+        public void StirrupLegsAndArrowHeads()
+        {
+            // the Y leg of a compound stirrup stays level at a 60 degree corner
+            var legs = new BimDrawRectangleHelper().GetDrawHexagonRectangleCompoundStirrup(new List<Point3D>(), new List<Point3D> { P(0, 100), P(300, 100) }, 8, 20, new List<int>(), new List<int> { 0 }, Math.PI / 3);
+            Assert.Equal(legs[2][0].Y, legs[3][0].Y, 9);
+
+            // arrow heads leave their leg at 30 degrees
+            var arrows = new BimDrawCircleHelper().GetArrowPoint(10, 4, 10, 0, new List<Point2D> { new Point2D(0, 0), new Point2D(0, 0) });
+            Assert.Equal(new[] { 18.660254038, 5 }, new[] { arrows[0][0].X, arrows[0][0].Y }.Select(v => Math.Round(v, 9)));
+            Assert.Equal(new[] { -18.660254038, 5 }, new[] { arrows[1][2].X, arrows[1][2].Y }.Select(v => Math.Round(v, 9)));
+        }
+
+        [Fact]
+        public void NewIdsAndEqualElements()
+        {
+            var loaded = new MyGuid("9000007");
+            Assert.NotEqual(loaded, MyGuid.NewGuid());
+
+            // elements that are equal hash alike, so a set keeps one
+            var set = new HashSet<GElement> { new GElement { OriginName = "KZ1", ElementID = 1 }, new GElement { OriginName = "KZ1", ElementID = 2 } };
+            Assert.Single(set);
         }
     }
 }

@@ -91,9 +91,7 @@ namespace ZenbeZa.CalculateHelper
             List<Point3D> pt3DList = ConvertPointType(pt2DList);
 
             #region 返回数据内容
-            // stirruptWidth / 2 is integer division, so an odd width is truncated. For radius 300,
-            // cover 25 and width 9 the hoop radius is 300 - 25 - 4 = 271, not 270.5.
-            double stirrupRadiu = radiu - cover - stirruptWidth / 2;
+            double stirrupRadiu = radiu - cover - stirruptWidth / 2.0;
             outStirrupt = GetOutPutStirruptInfo(pt3DList, stirrupRadiu, stirrupBar);
             #endregion
         }

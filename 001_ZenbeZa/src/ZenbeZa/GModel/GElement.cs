@@ -266,9 +266,9 @@ namespace ZenbeZa.GModel
 
         public override int GetHashCode()
         {
-            // Equals compares values but the hash is the reference hash, so equal elements can
-            // hash differently in dictionaries and sets.
-            return base.GetHashCode();
+            // Equals compares values, so the hash takes the type and OriginName that equal
+            // elements share.
+            return GetType().GetHashCode() ^ (OriginName ?? string.Empty).GetHashCode();
         }
     }
 

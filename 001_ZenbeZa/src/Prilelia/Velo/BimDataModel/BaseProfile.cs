@@ -130,9 +130,9 @@ namespace Prilelia.Velo.BimDataModel
                 // With two or more rows the gap between rows is at least 25 even for thinner bars.
                 bottomReinLayerSpace = System.Math.Max(bottomReinLayerSpace, 25);
             }
-            // Example: h=600, cover 25, stirrup 8, bar 20, one row: 600-(25+8+20+10) = 537.
+            // Example: h=600, cover 25, stirrup 8, bar 20, one row: 600-(25+8+10) = 557.
             // Integer division drops the half of odd values.
-            int h0 = h - (cover + stirrupBarDiameter + longitudeBarDiameter + bottomReinLayerSpace / 2);
+            int h0 = h - (cover + stirrupBarDiameter + (reinRowCount > 1 ? longitudeBarDiameter : 0) + bottomReinLayerSpace / 2);
 
             return h0;
         }

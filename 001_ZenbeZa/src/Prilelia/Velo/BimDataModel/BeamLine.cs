@@ -338,9 +338,10 @@ namespace Prilelia.Velo.BimDataModel
             else
             {
                 // Bounding-box test with no tolerance, so rounding can drop a point lying exactly
-                // on an endpoint.
-                bool isBetweenX1 = (intersectPt1.X - this.StartPoint.X) * (intersectPt1.X - this.EndPoint.X) <= 0;
-                bool isBetweenY1 = (intersectPt1.Y - this.StartPoint.Y) * (intersectPt1.Y - this.EndPoint.Y) <= 0;
+                // on an endpoint. A ray (type 1) only needs the point on the end point's side of
+                // the start point.
+                bool isBetweenX1 = (intersectPt1.X - this.StartPoint.X) * ((type == 1 ? this.StartPoint.X : intersectPt1.X) - this.EndPoint.X) <= 0;
+                bool isBetweenY1 = (intersectPt1.Y - this.StartPoint.Y) * ((type == 1 ? this.StartPoint.Y : intersectPt1.Y) - this.EndPoint.Y) <= 0;
                 if (isBetweenX1 && isBetweenY1)
                 {
                     intersectPts.Add(intersectPt1);
@@ -348,8 +349,8 @@ namespace Prilelia.Velo.BimDataModel
                     isIntersect = true;
                 }
 
-                bool isBetweenX2 = (intersectPt2.X - this.StartPoint.X) * (intersectPt2.X - this.EndPoint.X) <= 0;
-                bool isBetweenY2 = (intersectPt2.Y - this.StartPoint.Y) * (intersectPt2.Y - this.EndPoint.Y) <= 0;
+                bool isBetweenX2 = (intersectPt2.X - this.StartPoint.X) * ((type == 1 ? this.StartPoint.X : intersectPt2.X) - this.EndPoint.X) <= 0;
+                bool isBetweenY2 = (intersectPt2.Y - this.StartPoint.Y) * ((type == 1 ? this.StartPoint.Y : intersectPt2.Y) - this.EndPoint.Y) <= 0;
                 if (isBetweenX2 && isBetweenY2)
                 {
                     intersectPts.Add(intersectPt2);

@@ -148,7 +148,7 @@ namespace Prilelia.Velo.BimDataModel
             Point2D arrowMidPt = new Point2D(arrowStartPt.X + arrowLength, arrowStartPt.Y);
             Point2D arrowEndPt = new Point2D(arrowMidPt.X + arrowLength, arrowMidPt.Y);
             Vector2D arrowVector = arrowEndPt - arrowMidPt;
-            Point2D arrowEndN = arrowMidPt + arrowVector.GetNormal().RotationVector(30) * arrowLength;
+            Point2D arrowEndN = arrowMidPt + arrowVector.GetNormal().RotationVector(Math.PI / 6) * arrowLength;
             eachArrowPoint.Add(arrowEndN);
             eachArrowPoint.Add(arrowStartPt);
             eachArrowPoint.Add(arrowPt);
@@ -162,7 +162,7 @@ namespace Prilelia.Velo.BimDataModel
             Point2D arrowMidPt1 = new Point2D(eachArrowPoint1[1].X - arrowLength, eachArrowPoint1[1].Y);
             Point2D arrowEndPt1 = new Point2D(arrowMidPt1.X - arrowLength, arrowMidPt1.Y);
             Vector2D arrowVector1 = arrowEndPt1 - arrowMidPt1;
-            Point2D arrowEndN1 = arrowMidPt1 + arrowVector1.GetNormal().RotationVector(-30) * arrowLength;
+            Point2D arrowEndN1 = arrowMidPt1 + arrowVector1.GetNormal().RotationVector(-Math.PI / 6) * arrowLength;
             eachArrowPoint1.Add(arrowEndN1);
             arrowPoint[1] = eachArrowPoint1;
             return arrowPoint;

@@ -809,12 +809,12 @@ namespace Prilelia.Velo.BimDataModel
 				Point3D point3DstartY = new Point3D();
 				Point3D point3DendY = new Point3D();
 				// The Y legs follow the same pattern, using the complementary half-angle (PI -
-				// angle)/2 for the horizontal offset.
+				// angle)/2 for both offsets.
 				if (yIndex.Count % 2 == 0)
 				{
 					if (i % 2 == 0)
 					{
-						point3DstartY = new Point3D(yOrdinateCenterPoint3DCol[yIndex[i]].X - collimate * Math.Tan((Math.PI - angle) / 2), yOrdinateCenterPoint3DCol[yIndex[i]].Y - collimate * Math.Tan(angle / 2), yOrdinateCenterPoint3DCol[yIndex[i]].Z);
+						point3DstartY = new Point3D(yOrdinateCenterPoint3DCol[yIndex[i]].X - collimate * Math.Tan((Math.PI - angle) / 2), yOrdinateCenterPoint3DCol[yIndex[i]].Y - collimate * Math.Tan((Math.PI - angle) / 2), yOrdinateCenterPoint3DCol[yIndex[i]].Z);
 						point3DendY = new Point3D(yOrdinateCenterPoint3DCol[yIndex[i] + yNum / 2].X + collimate * Math.Tan((Math.PI - angle) / 2), yOrdinateCenterPoint3DCol[yIndex[i] + yNum / 2].Y - collimate * Math.Tan((Math.PI - angle) / 2), yOrdinateCenterPoint3DCol[yIndex[i] + yNum / 2].Z);
 					}
 					else
@@ -827,7 +827,7 @@ namespace Prilelia.Velo.BimDataModel
 				{
 					if ((i % 2 == 0 && i <= yIndex.Count / 2) || (i % 2 != 0 && i > yIndex.Count / 2))
 					{
-						point3DstartY = new Point3D(yOrdinateCenterPoint3DCol[yIndex[i]].X - collimate * Math.Tan((Math.PI - angle) / 2), yOrdinateCenterPoint3DCol[yIndex[i]].Y - collimate * Math.Tan(angle / 2), yOrdinateCenterPoint3DCol[yIndex[i]].Z);
+						point3DstartY = new Point3D(yOrdinateCenterPoint3DCol[yIndex[i]].X - collimate * Math.Tan((Math.PI - angle) / 2), yOrdinateCenterPoint3DCol[yIndex[i]].Y - collimate * Math.Tan((Math.PI - angle) / 2), yOrdinateCenterPoint3DCol[yIndex[i]].Z);
 						point3DendY = new Point3D(yOrdinateCenterPoint3DCol[yIndex[i] + yNum / 2].X + collimate * Math.Tan((Math.PI - angle) / 2), yOrdinateCenterPoint3DCol[yIndex[i] + yNum / 2].Y - collimate * Math.Tan((Math.PI - angle) / 2), yOrdinateCenterPoint3DCol[yIndex[i] + yNum / 2].Z);
 					}
 					else if ((i % 2 != 0 && i <= yIndex.Count / 2) || (i % 2 == 0 && i > yIndex.Count / 2))

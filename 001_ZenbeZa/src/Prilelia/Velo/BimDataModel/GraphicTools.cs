@@ -171,16 +171,18 @@ namespace Prilelia.Velo.BimDataModel
 
         private static bool PointCmp(Point3D a, Point3D b, Point3D center)
         {
-            // Points with X >= 0 are ordered against points with X < 0 by the sign of X alone,
-            // before any angle about the centre is used.
-            if (a.X >= 0 && b.X < 0)
+            // Points right of the centre are ordered against points left of it by that side
+            // alone, before any angle about the centre is used.
+            if (a.X - center.X >= 0 && b.X - center.X < 0)
                 return true;
-            if (a.X == 0 && b.X == 0)
+            if (a.X - center.X < 0 && b.X - center.X >= 0)
+                return false;
+            if (a.X - center.X == 0 && b.X - center.X == 0)
                 return a.Y > b.Y;
 
-            // The cross product is truncated to an int, so values between -1 and 1 count as
-            // collinear and fall through to the distance test.
-            int det = Convert.ToInt32((a.X - center.X) * (b.Y - center.Y) - (b.X - center.X) * (a.Y - center.Y));
+            // The cross product is rounded to a whole number, so values between -0.5 and 0.5
+            // count as collinear and fall through to the distance test.
+            long det = Convert.ToInt64((a.X - center.X) * (b.Y - center.Y) - (b.X - center.X) * (a.Y - center.Y));
             if (det < 0)
                 return true;
             if (det > 0)
@@ -206,10 +208,8 @@ namespace Prilelia.Velo.BimDataModel
                 y += vPoints[i].Y;
             }
 
-            // The sum is cast to int before dividing, so the centre is truncated to whole units
-            // (for example, a sum of 7.9 over 2 points gives 3).
-            center.X = (int)x / vPoints.Count;
-            center.Y = (int)y / vPoints.Count;
+            center.X = x / vPoints.Count;
+            center.Y = y / vPoints.Count;
 
             //冒泡排序
             for (int i = 0; i < vPoints.Count - 1; i++)

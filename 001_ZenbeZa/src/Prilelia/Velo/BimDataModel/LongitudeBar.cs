@@ -279,9 +279,9 @@ namespace Prilelia.Velo.BimDataModel
                                                   cutRowOneNumer > 0 ? String.Format("(-{0})", cutRowOneNumer) : "");
                     }
                 }
-                else if (RowOneNumber > 0 && !isTopRein && CutRowOneNumber > 0)
+                else if (RowOneNumber > 0 && !isTopRein && CutRowOneNumber + CutRowOneNumber2 > 0)
                 {
-                    rowString = String.Format("(-{0})", CutRowOneNumber);
+                    rowString = String.Format("(-{0})", CutRowOneNumber + CutRowOneNumber2);
                 }
 
                 if (RowThreeNumber > 0)

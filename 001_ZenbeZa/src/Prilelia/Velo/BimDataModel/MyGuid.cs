@@ -59,16 +59,16 @@ namespace Prilelia.Velo.BimDataModel
         }
 
         /// <summary>
-        /// Returns the current maximum and then increments it. After loading "7", the next call
-        /// yields "7" again, because the maximum is not exceeded first.
+        /// Increments the current maximum and returns it, so after loading "7" the next call
+        /// yields "8".
         /// </summary>
         public static MyGuid NewGuid()
         {
             lock(locker)
             {
                 MyGuid g = new MyGuid();
-                uint num = MaxNumber;
                 MaxNumber++;
+                uint num = MaxNumber;
                 g.id = num.ToString();
                 return g;
             }           

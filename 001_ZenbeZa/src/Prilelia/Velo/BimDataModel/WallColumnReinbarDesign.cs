@@ -783,7 +783,7 @@ namespace Prilelia.Velo.BimDataModel
                     Point3D i_pt3 = wallvectexs[index3];
                     // When the middle edge of four consecutive vertices is shorter than 80, its
                     // two ends are replaced by the crossing of the two neighbouring edges, but
-                    // only when that crossing is not in or on the outline.
+                    // only when that crossing is in or on the outline.
                     if (i_pt1.DistanceTo(i_pt2) < 80)            //间距小80
                     {
                         BeamLine squeezeLine = new BeamLine(i_pt, i_pt1);
@@ -791,7 +791,7 @@ namespace Prilelia.Velo.BimDataModel
                         Point3D squeezedPt;
                         if (squeezeLine.IsIntersect(squeezedLine, out squeezedPt))     //相交得交点
                         {
-                            if (!GraphicTools.PointInFenceContainLine(squeezedPt, wallvectexs))     //交点必须在围成的区域内(墙主边上或区域内)
+                            if (GraphicTools.PointInFenceContainLine(squeezedPt, wallvectexs))     //交点必须在围成的区域内(墙主边上或区域内)
                             {
                                 // Remove drops the first equal point, and the list shrinks while
                                 // the loop keeps going, so later indices shift by one.
