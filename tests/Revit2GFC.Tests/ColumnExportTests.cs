@@ -11,17 +11,17 @@ namespace Revit2GFC.Tests
 {
     public class ColumnExportTests
     {
-        private readonly Document m_Doc = TestModel.Open(TestModel.Columns);
-        private readonly XmlNode m_Storey;
+        private XmlNode m_Storey = Export(TestModel.Open(TestModel.Columns));
 
-        public ColumnExportTests()
+        /// <summary>Maps the column types, sets the wall columns' grade on 1F, exports and gives 1F.</summary>
+        private static XmlNode Export(Document doc)
         {
-            TestModel.MapTypes(m_Doc, TestModel.ColumnTypes);
-            GFloorManager storeys = new RevitGFCModel(m_Doc).GFloorManager;
-            storeys.Read(m_Doc);
+            TestModel.MapTypes(doc, TestModel.ColumnTypes);
+            GFloorManager storeys = new RevitGFCModel(doc).GFloorManager;
+            storeys.Read(doc);
             storeys.GetElementSetNode("墙柱", 1).UpdateProperty("Sfrc", "40");
-            storeys.Save(m_Doc);
-            m_Storey = TestModel.Export(m_Doc).SelectSingleNode("/File/Floor[@Description='1F']");
+            storeys.Save(doc);
+            return TestModel.Export(doc).SelectSingleNode("/File/Floor[@Description='1F']");
         }
 
         private XmlElement Column(string name)
@@ -75,11 +75,52 @@ namespace Revit2GFC.Tests
         }
 
         [Fact]
+        public void ReadsEachDrawnSectionFromOneViewAndGoesOnToTheNext()
+        {
+            // plan view 91 holds a copy of one of KZ1's bars; KZ3's section (81) is drawn after KZ1's
+            m_Storey = Export(TestModel.Open(TestModel.Columns + @"
+<Element id='91' class='ViewPlan' name='截面详图 副本1'/>
+<Element id='450' class='DetailCurve' category='-2000051' view='91' curve='19812.5,-200,0 19812.5,-200,0 19787.5,-200,0'/>
+<Element id='81' class='DirectShape' category='-2000151' name='柱截面' boundary='21800,-300,0 22200,-300,0;22200,-300,0 22200,300,0;22200,300,0 21800,300,0;21800,300,0 21800,-300,0' height='100'>
+  <Parameter name='柱名' type='String'>KZ3</Parameter>
+  <Parameter name='角筋/全部纵筋' type='String'>4C25</Parameter>
+  <Parameter name='B边箍筋' type='String'>C10@100(2)</Parameter>
+</Element>
+<Element id='451' class='DetailCurve' category='-2000051' view='90' curve='21862.5,-250,0 21862.5,-250,0 21837.5,-250,0'/>
+<Element id='452' class='DetailCurve' category='-2000051' view='90' curve='22162.5,-250,0 22162.5,-250,0 22137.5,-250,0'/>
+<Element id='453' class='DetailCurve' category='-2000051' view='90' curve='22162.5,250,0 22162.5,250,0 22137.5,250,0'/>
+<Element id='454' class='DetailCurve' category='-2000051' view='90' curve='21862.5,250,0 21862.5,250,0 21837.5,250,0'/>"));
+            Assert.Equal(11, Column("KZ1").SelectNodes("BarSectionInfo/*").Count);
+            Assert.Equal("1:C25@-150.0,-250.0 2:C25@150.0,-250.0 3:C25@150.0,250.0 4:C25@-150.0,250.0", Bars(Column("KZ3")));
+        }
+
+        [Fact]
+        public void ReadsColumnsWhoseParametersAreMissingOrHaveNoValue()
+        {
+            // round KZ2 without its hoop parameter and with no value in its vertical-bar one: the round hoop
+            // alone; KZZ1 with no value in its name
+            string kz2 = TestModel.Column(42, 32, "10000,0,0", 0, "KZ2", "", "", "10C20", "C10@100(4)", "");
+            Document doc = TestModel.Open(TestModel.Columns.Replace(kz2, kz2.Replace("<Parameter name='B边箍筋' type='String'>C10@100(4)</Parameter>", "")));
+            doc.GetElement(new ElementId(42)).LookupParameter("角筋/全部纵筋").Set((string)null);
+            doc.GetElement(new ElementId(46)).LookupParameter("柱名").Set((string)null);
+            m_Storey = Export(doc);
+            Assert.Equal("1:C22@100@269", Bars(Column("KZ2")));
+        }
+
+        [Fact]
         public void WritesIdenticalColumnsOnce()
         {
             Assert.Equal("41:0.0,0.0/0.00 44:6000.0,0.0/0.00 45:6000.0,6000.0/1.57", Edos(Column("KZ1")));
             Assert.Equal("49:0.0,12000.0/0.00 50:6000.0,12000.0/0.00", Edos(Column("500x500")));
             Assert.Null(m_Storey.SelectSingleNode("Ent[starts-with(@Description,'KZ1_') or starts-with(@Description,'500x500_')]"));
+        }
+
+        [Fact]
+        public void TurnsAColumnTurnedClockwiseTheOtherWay()
+        {
+            // KZ1 turned by 90 degrees (45) lies at π/2, one turned by -90 degrees (51) at 3π/2
+            m_Storey = Export(TestModel.Open(TestModel.Columns + TestModel.Column(51, 31, "12000,6000,0", -90, "KZ1", "", "", "8C25", "C10@100(4)", "")));
+            Assert.EndsWith("45:6000.0,6000.0/1.57 51:12000.0,6000.0/4.71", Edos(Column("KZ1")));
         }
 
         [Fact]

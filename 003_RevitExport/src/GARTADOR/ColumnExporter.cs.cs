@@ -251,14 +251,13 @@ namespace RevitExport.GARTADOR
                     {
                         string zmValue = paraZM.AsString();
                         // Only the first element with a given column name supplies the section;
-                        // later ones with the same name are skipped.
-                        if (!m_sectionMap.Keys.Contains(zmValue))
+                        // later ones with the same name, and those with no name, are skipped.
+                        if (zmValue != null && !m_sectionMap.Keys.Contains(zmValue))
                         {
                             #region 截面未加入集合
                           
-                            // Every plan view is searched. If a second view also holds curves for
-                            // the same name, Add throws, and the catch below ends the whole
-                            // DirectShape pass.
+                            // Plan views are searched in turn; the first whose curves give bars
+                            // supplies the section.
                             foreach (var view in viewPlanList)
                             {
                                 #region 获取视图中柱子的截面信息
@@ -293,7 +292,7 @@ namespace RevitExport.GARTADOR
                                     int hoopBarDiameter = 0;
                                     #region 纵筋钢筋配置
                                     var qbzjParam = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(item, QBZJ);
-                                    string qbzjValue = qbzjParam.AsString();
+                                    string qbzjValue = qbzjParam == null ? null : qbzjParam.AsString();
                                     //角筋/全部纵筋
                                     if (!string.IsNullOrEmpty(qbzjValue))
                                     {
@@ -307,7 +306,7 @@ namespace RevitExport.GARTADOR
 
                                     #region 箍筋钢筋配置
                                     var hoopBarParam = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(item, BHoopBar);
-                                    string hoopBarValue = hoopBarParam.AsString();
+                                    string hoopBarValue = hoopBarParam == null ? null : hoopBarParam.AsString();
                                     if (!string.IsNullOrEmpty(hoopBarValue))
                                     {
                                         //解析钢筋信息
@@ -320,6 +319,7 @@ namespace RevitExport.GARTADOR
                                     if (rebarInfo != null)
                                     {
                                         m_sectionMap.Add(zmValue, rebarInfo);
+                                        break;
                                     }
 
                                 }
@@ -331,9 +331,16 @@ namespace RevitExport.GARTADOR
             }
             catch (Exception ex)
             {
-                // Any failure in the DirectShape pass is swallowed here, so the structural column
-                // pass below always runs.
+                // A failure in the DirectShape pass goes to the export report; the structural
+                // column pass below still runs.
                 string md = ex.Message;
+                Revit2GFCControls.ExportReportUtil.AddResult(new ModelCheck.CheckResult()
+                {
+                    Content = "柱截面详图读取失败",
+                    GLDType = GLDType,
+                    CanLocation = false,
+                    Descript = md,
+                });
             }
 
 
@@ -349,7 +356,7 @@ namespace RevitExport.GARTADOR
                 if (paraZM != null)
                 {
                     string zmValue = paraZM.AsString();
-                    if (!m_sectionMap.Keys.Contains(zmValue))
+                    if (zmValue != null && !m_sectionMap.Keys.Contains(zmValue))
                     {
                         #region 截面未加入集合,获取柱子的详图梁
                         List<OutPutOrdinateInfo> rebarList = new List<OutPutOrdinateInfo>();
@@ -386,7 +393,7 @@ namespace RevitExport.GARTADOR
                             #region 矩形柱配筋信息
                             //X向纵筋/分布筋
                             var xVertBaParam = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(item, XVertBar);
-                            string xVertBaValue = xVertBaParam.AsString();
+                            string xVertBaValue = xVertBaParam == null ? null : xVertBaParam.AsString();
                             if (!string.IsNullOrEmpty(xVertBaValue))
                             {
                                 BarInfoReader.Parse(xVertBaValue, ref xNum, ref vertBarDiameter, ref curveGrade, ref vertBarStyle);
@@ -397,7 +404,7 @@ namespace RevitExport.GARTADOR
 
                             //Y向纵筋/固定筋
                             var yVertBaParam = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(item, YVertBar);
-                            string yVertBaValue = yVertBaParam.AsString();
+                            string yVertBaValue = yVertBaParam == null ? null : yVertBaParam.AsString();
                             if (!string.IsNullOrEmpty(yVertBaValue))
                             {
                                 BarInfoReader.Parse(yVertBaValue, ref yNum, ref vetBarDiameterT, ref vertBarGrade, ref vertBarStyle);
@@ -408,7 +415,7 @@ namespace RevitExport.GARTADOR
 
                             //角筋/全部纵筋
                             var qbzjParam = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(item, QBZJ);
-                            string qbzjValue = qbzjParam.AsString();
+                            string qbzjValue = qbzjParam == null ? null : qbzjParam.AsString();
                             if (!string.IsNullOrEmpty(qbzjValue))
                             {
                                 // The corner bar parse writes into the same diameter and grade
@@ -422,7 +429,7 @@ namespace RevitExport.GARTADOR
 
                             //B边箍筋
                             var bHoopParam = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(item, BHoopBar);
-                            string bHoopValue = bHoopParam.AsString();
+                            string bHoopValue = bHoopParam == null ? null : bHoopParam.AsString();
                             if (!string.IsNullOrEmpty(bHoopValue))
                             {
                                 BarInfoReader.Parse(bHoopValue, ref bNum, ref hoopBarDiameter, ref curveGrade, ref vertBarStyle);
@@ -430,7 +437,7 @@ namespace RevitExport.GARTADOR
 
                             //H边箍筋
                             var hHoopParam = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(item, HHoopBar);
-                            string hHoopValue = hHoopParam.AsString();
+                            string hHoopValue = hHoopParam == null ? null : hHoopParam.AsString();
                             if (!string.IsNullOrEmpty(hHoopValue))
                             {
                                 BarInfoReader.Parse(hHoopValue, ref hNum, ref hoopBarDiameter, ref curveGrade, ref vertBarStyle);
@@ -485,17 +492,16 @@ namespace RevitExport.GARTADOR
                             int qbzjNum = 0;
                             string vertExtra = "";
                             var qbzjParam = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(item, QBZJ);
-                            string qbzjValue = qbzjParam.AsString();
+                            string qbzjValue = qbzjParam == null ? "" : (qbzjParam.AsString() ?? "");
                             // The full vertical-bar value may list several groups joined by '+';
-                            // their counts are added together. Since xNum is added even for an
-                            // empty segment, a trailing '+' adds the previous count a second time.
+                            // their counts are added together.
                             foreach (var item2 in qbzjValue.Split('+'))
                             {
                                 if (!string.IsNullOrEmpty(item2))
                                 {
                                     BarInfoReader.Parse(item2, ref xNum, ref vertBarDiameter, ref curveGrade, ref vertBarStyle);
+                                    qbzjNum += xNum;
                                 }
-                                qbzjNum += xNum;
                             }
                             // Only the grade and diameter of the last group are kept for every
                             // bar.
@@ -504,7 +510,7 @@ namespace RevitExport.GARTADOR
                             int hNum1 = 0;
                             //B边箍筋
                             var bHoopParam = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(item, BHoopBar);
-                            string bHoopValue = bHoopParam.AsString();
+                            string bHoopValue = bHoopParam == null ? "" : (bHoopParam.AsString() ?? "");
                             foreach (var item2 in bHoopValue.Split('+'))
                             {
                                 if (!string.IsNullOrEmpty(item2))
@@ -641,10 +647,15 @@ namespace RevitExport.GARTADOR
                 {
                     var insElem = elem as FamilyInstance;
                     Transform tt = insElem.GetTotalTransform();
-                    // The rotation comes from the instance X axis, and AngleTo gives 0 to π with
-                    // no sign, so clockwise and anticlockwise turns give the same value. For a
-                    // FamilyInstance this overwrites the angle set in CreateElement.
+                    // The rotation comes from the instance X axis, anticlockwise from 0 to 2π.
+                    // AngleTo gives 0 to π with no sign, so when the X axis points below the
+                    // model's X axis by more than rounding (a clockwise turn) the angle is taken
+                    // from 2π. For a FamilyInstance this overwrites the angle set in CreateElement.
                     m_angel = tt.BasisX.AngleTo(XYZ.BasisX);
+                    if (tt.BasisX.Y < -1e-06)
+                    {
+                        m_angel = Math.PI * 2 - m_angel;
+                    }
 
                 }
                 // The mirror flag is the one left by the last CreateElement call, so it must run
