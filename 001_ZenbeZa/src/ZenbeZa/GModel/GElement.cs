@@ -11,7 +11,7 @@ namespace ZenbeZa.GModel
     public class GAttribute : Attribute
     {
         /// <summary>
-        /// The value is stored but no shown member reads it.
+        /// Read by Attribute.Equals, which TypeDescriptor filters use to select members by export type.
         /// </summary>
         private ExportType ExportType;
         /// <summary>
