@@ -240,8 +240,8 @@ namespace ZenbeZa.GModel
             {
                 if (propDescriptor.Name == "ElementID" || propDescriptor.Name == "Description") continue;
                 Object value = propDescriptor.GetValue(elem);
-                Object value2 = propDescriptor.GetValue(this);
-                if (!value.Equals(value2))
+                Object thisValue = propDescriptor.GetValue(this);
+                if (!value.Equals(thisValue))
                 {
                     return false;
                 }
@@ -250,11 +250,11 @@ namespace ZenbeZa.GModel
             foreach (PropertyDescriptor propDescriptor in TypeDescriptor.GetProperties(elem, new Attribute[] { new GAttribute(ExportType.Parameter) }))
             {
                 Object value = propDescriptor.GetValue(elem);
-                Object value2 = propDescriptor.GetValue(this);
+                Object thisValue = propDescriptor.GetValue(this);
                 // Parameter properties treat null on both sides as equal.
-                if (value != null || value2 != null)
+                if (value != null || thisValue != null)
                 {
-                    if (!object.Equals(value, value2))
+                    if (!object.Equals(value, thisValue))
                     {
                         return false;
                     }
