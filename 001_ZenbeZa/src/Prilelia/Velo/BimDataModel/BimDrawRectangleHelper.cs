@@ -921,18 +921,18 @@ namespace Prilelia.Velo.BimDataModel
 		{
 			List<Point3D> dHexagonStirrupPoints = new List<Point3D>();
 			// Picks the top and bottom vertex about a third of the way along. For example, 6 upper
-			// points give index 1 and 7 give index 2. The lower list must have at least num1 + 1
+			// points give index 1 and 7 give index 2. The lower list must have at least thirdIndex + 1
 			// points.
-			int num1 = upperPoint.Count % 3 == 0 ? (upperPoint.Count / 3 - 1) : (upperPoint.Count / 3);
+			int thirdIndex = upperPoint.Count % 3 == 0 ? (upperPoint.Count / 3 - 1) : (upperPoint.Count / 3);
 			// The left and right vertices use the middle index, for example 2 for a count of 5 or
-			// 4. The mirror index Count - 1 - num2 gives the second vertex on each side.
-			int num2 = leftPoint.Count / 2;
-			dHexagonStirrupPoints.Add(lowerPoint[num1]);
-			dHexagonStirrupPoints.Add(rightPoint[num2]);
-			dHexagonStirrupPoints.Add(rightPoint[rightPoint.Count - 1 - num2]);
-			dHexagonStirrupPoints.Add(upperPoint[num1]);
-			dHexagonStirrupPoints.Add(leftPoint[leftPoint.Count - 1 - num2]);
-			dHexagonStirrupPoints.Add(leftPoint[num2]);
+			// 4. The mirror index Count - 1 - middleIndex gives the second vertex on each side.
+			int middleIndex = leftPoint.Count / 2;
+			dHexagonStirrupPoints.Add(lowerPoint[thirdIndex]);
+			dHexagonStirrupPoints.Add(rightPoint[middleIndex]);
+			dHexagonStirrupPoints.Add(rightPoint[rightPoint.Count - 1 - middleIndex]);
+			dHexagonStirrupPoints.Add(upperPoint[thirdIndex]);
+			dHexagonStirrupPoints.Add(leftPoint[leftPoint.Count - 1 - middleIndex]);
+			dHexagonStirrupPoints.Add(leftPoint[middleIndex]);
 
 
 			return dHexagonStirrupPoints;
@@ -951,14 +951,14 @@ namespace Prilelia.Velo.BimDataModel
 			List<Point3D> hexagonStirruplPoints = new List<Point3D>();
 			// Uses the same one-third rule, but takes vertices from both ends of the upper and
 			// lower lists and only the middle of the left and right lists.
-			int num1 = upperPoint.Count % 3 == 0 ? (upperPoint.Count / 3 - 1) : (upperPoint.Count / 3);
-			int num2 = leftPoint.Count / 2;
-			hexagonStirruplPoints.Add(lowerPoint[lowerPoint.Count - 1 - num1]);
-			hexagonStirruplPoints.Add(rightPoint[num2]);
-			hexagonStirruplPoints.Add(upperPoint[upperPoint.Count - 1 - num1]);
-			hexagonStirruplPoints.Add(upperPoint[num1]);
-			hexagonStirruplPoints.Add(leftPoint[num2]);
-			hexagonStirruplPoints.Add(lowerPoint[num1]);
+			int thirdIndex = upperPoint.Count % 3 == 0 ? (upperPoint.Count / 3 - 1) : (upperPoint.Count / 3);
+			int middleIndex = leftPoint.Count / 2;
+			hexagonStirruplPoints.Add(lowerPoint[lowerPoint.Count - 1 - thirdIndex]);
+			hexagonStirruplPoints.Add(rightPoint[middleIndex]);
+			hexagonStirruplPoints.Add(upperPoint[upperPoint.Count - 1 - thirdIndex]);
+			hexagonStirruplPoints.Add(upperPoint[thirdIndex]);
+			hexagonStirruplPoints.Add(leftPoint[middleIndex]);
+			hexagonStirruplPoints.Add(lowerPoint[thirdIndex]);
 
 			return hexagonStirruplPoints;
 		}
