@@ -1045,10 +1045,10 @@ namespace Prilelia.Velo.BimDataModel
 			yIndexLst = new List<int>();
 			int x_iNum = xIndexCount;
 			int y_iNum = yIndexCount;
-			int Temp = -1;
-			int result;
-			int Temp1 = -1;
-			int result1;
+			int lastXPick = -1;
+			int xPick;
+			int lastYPick = -1;
+			int yPick;
 			int xNum = xCenterNum;
 			int yNum = yCenterNum;
 			xIndexLst.Clear();
@@ -1062,27 +1062,27 @@ namespace Prilelia.Velo.BimDataModel
 				// boundary rather than past it.
 				if ((xCenterNum % (xIndexCount + 1)) == 0)
 				{
-					result = (xCenterNum / (xIndexCount + 1)) + Temp;
-					xIndexLst.Add(result);
+					xPick = (xCenterNum / (xIndexCount + 1)) + lastXPick;
+					xIndexLst.Add(xPick);
 				}
 				else
 				{
-					result = (xCenterNum / (xIndexCount + 1)) + 1 + Temp;
-					xIndexLst.Add(result);
+					xPick = (xCenterNum / (xIndexCount + 1)) + 1 + lastXPick;
+					xIndexLst.Add(xPick);
 				}
-				Temp = result;
-				int resultother = xNum - 1 - result;
+				lastXPick = xPick;
+				int mirrorPick = xNum - 1 - xPick;
 				// A pick that is its own mirror image, which is the middle mark, is added only
 				// once. Its mirror is also skipped once the requested count is reached.
-				if (result != resultother && xIndexLst.Count < x_iNum)
+				if (xPick != mirrorPick && xIndexLst.Count < x_iNum)
 				{
-					xIndexLst.Add(resultother);
+					xIndexLst.Add(mirrorPick);
 				}
 
 				xIndexCount = xIndexCount - 2;
 				// Recomputes the count still unused between the two picks from the full total, so
 				// rounding from earlier steps does not build up.
-				xCenterNum = xNum - ((result + 1) * 2);//避免计算误差，一定要算两边
+				xCenterNum = xNum - ((xPick + 1) * 2);//避免计算误差，一定要算两边
 			}
 			if (xIndexLst.Count > x_iNum)
 			{
@@ -1093,23 +1093,23 @@ namespace Prilelia.Velo.BimDataModel
 			{
 				if ((yCenterNum % (yIndexCount + 1)) == 0)
 				{
-					result1 = (yCenterNum / (yIndexCount + 1)) + Temp1;
-					yIndexLst.Add(result1);
+					yPick = (yCenterNum / (yIndexCount + 1)) + lastYPick;
+					yIndexLst.Add(yPick);
 				}
 				else
 				{
-					result1 = (yCenterNum / (yIndexCount + 1)) + 1 + Temp1;
-					yIndexLst.Add(result1);
+					yPick = (yCenterNum / (yIndexCount + 1)) + 1 + lastYPick;
+					yIndexLst.Add(yPick);
 				}
-				Temp1 = result1;
-				int resultother = yNum - 1 - result1;
-				if (resultother != result1 && yIndexLst.Count < y_iNum)
+				lastYPick = yPick;
+				int mirrorPick = yNum - 1 - yPick;
+				if (mirrorPick != yPick && yIndexLst.Count < y_iNum)
 				{
-					yIndexLst.Add(resultother);
+					yIndexLst.Add(mirrorPick);
 				}
 
 				yIndexCount = yIndexCount - 2;
-				yCenterNum = yNum - ((result1 + 1) * 2);//避免计算误差，一定要算两边
+				yCenterNum = yNum - ((yPick + 1) * 2);//避免计算误差，一定要算两边
 			}
 			if (yIndexLst.Count > y_iNum)
 			{
