@@ -337,7 +337,7 @@ namespace Prilelia.Velo.BimDataModel
 			//两个标注的中心的距离
 			double distaceOrdinateCenter = ordinatePointCenter3dCol[3].Y - ordinatePointCenter3dCol[0].Y;
 			//等分距离
-			double xDistance = distaceOrdinateCenter / (yNum + 1);
+			double yDistance = distaceOrdinateCenter / (yNum + 1);
 			Point3D point3dstart, point3dend;
 
 			List<List<Point3D>> point3DCol4 = new List<List<Point3D>>();
@@ -347,7 +347,7 @@ namespace Prilelia.Velo.BimDataModel
 			for (int i = 0; i < yNum; i++)
 			{
 				List<Point3D> point3dArr6 = new List<Point3D>();
-				point3dstart = new Point3D(leftCenter.X - ordinateWidth / 2, leftCenter.Y + xDistance, leftCenter.Z);
+				point3dstart = new Point3D(leftCenter.X - ordinateWidth / 2, leftCenter.Y + yDistance, leftCenter.Z);
 				point3dend = new Point3D(point3dstart.X + ordinateWidth, point3dstart.Y, point3dstart.Z);
 				leftCenter = new Point3D((point3dstart.X + point3dend.X) / 2, point3dstart.Y, point3dstart.Z);
 				point3dArr6.Add(point3dstart);
@@ -356,7 +356,7 @@ namespace Prilelia.Velo.BimDataModel
 
 
 				List<Point3D> point3dArr7 = new List<Point3D>();
-				point3dstart = new Point3D(rightCenter.X - ordinateWidth / 2, rightCenter.Y + xDistance, rightCenter.Z);
+				point3dstart = new Point3D(rightCenter.X - ordinateWidth / 2, rightCenter.Y + yDistance, rightCenter.Z);
 				point3dend = new Point3D(point3dstart.X + ordinateWidth, point3dstart.Y, point3dstart.Z);
 				rightCenter = new Point3D((point3dstart.X + point3dend.X) / 2, point3dstart.Y, point3dstart.Z);
 				point3dArr7.Add(point3dstart);
