@@ -855,7 +855,7 @@ namespace Prilelia.Velo.BimDataModel
 			List<Point3D> pointCol = new List<Point3D>();
 			double collimat = verticalReinWidth + stirrupReinWidth / 2;
 			Point3D point3dstart = new Point3D();
-			Point3D point3arrowdistancedend = new Point3D();
+			Point3D point3dend = new Point3D();
 			Point3D point3dstart1 = new Point3D();
 			Point3D point3dstart2 = new Point3D();
 			// Moves the hook start away from the corner along each leg. Here angle is the full
@@ -863,14 +863,14 @@ namespace Prilelia.Velo.BimDataModel
 			// cot(PI/2 - angle/4).
 			double gap = collimat * (1 / Math.Tan(angle / 2) + 1 / Math.Tan(Math.PI / 2 - angle / 4));
 			point3dstart = new Point3D(basePoint.X + gap, basePoint.Y, basePoint.Z);
-			point3arrowdistancedend = new Point3D(point3dstart.X + arrowLength * Math.Cos(angle / 2), point3dstart.Y + arrowLength * Math.Sin(angle / 2), point3dstart.Z);
+			point3dend = new Point3D(point3dstart.X + arrowLength * Math.Cos(angle / 2), point3dstart.Y + arrowLength * Math.Sin(angle / 2), point3dstart.Z);
 			// The second leg point lies along the direction PI - angle from the base point, at the
 			// same gap as the first.
 			point3dstart1 = new Point3D(basePoint.X - gap * Math.Cos(Math.PI - angle), basePoint.Y + gap * Math.Sin(Math.PI - angle), basePoint.Z);
 			point3dstart2 = new Point3D(point3dstart1.X + arrowLength * Math.Cos(angle / 2), point3dstart1.Y + arrowLength * Math.Sin(angle / 2), point3dstart1.Z);
 			// The order is hook end, leg point, corner, leg point, hook end, which matches
 			// GetArrowPointCollection.
-			return new List<Point3D> { point3arrowdistancedend, point3dstart, basePoint, point3dstart1, point3dstart2 };
+			return new List<Point3D> { point3dend, point3dstart, basePoint, point3dstart1, point3dstart2 };
 		}
 		#endregion
 
