@@ -177,13 +177,13 @@ namespace Prilelia.Velo.BimDataModel
 
 			// Projects the 45-degree hook length onto each axis. For example, arrowLength 10 gives
 			// 7.07 along X and 7.07 along Y.
-			double ArrowLength = arrowLength * Math.Sqrt(2) / 2;
+			double arrowProjection = arrowLength * Math.Sqrt(2) / 2;
 
 			Point3D point3dStirrup1 = new Point3D(rightPoint.X - arrowdistance, rightPoint.Y, rightPoint.Z);
 			Point3D point3dStirrup2 = new Point3D(rightPoint.X, rightPoint.Y - arrowdistance, rightPoint.Z);
 
-			Point3D stirrup13 = new Point3D(rightPoint.X - ArrowLength - arrowdistance, rightPoint.Y - ArrowLength, rightPoint.Z);
-			Point3D stirrup14 = new Point3D(rightPoint.X - ArrowLength, rightPoint.Y - ArrowLength - arrowdistance, rightPoint.Z);
+			Point3D stirrup13 = new Point3D(rightPoint.X - arrowProjection - arrowdistance, rightPoint.Y - arrowProjection, rightPoint.Z);
+			Point3D stirrup14 = new Point3D(rightPoint.X - arrowProjection, rightPoint.Y - arrowProjection - arrowdistance, rightPoint.Z);
 
 			pointCol.Add(stirrup13);
 			pointCol.Add(point3dStirrup1);
