@@ -285,40 +285,40 @@ namespace Prilelia.Velo.BimDataModel
 			double xDistance = distaceOrdinateCenter / (xNum + 1);
 			Point3D point3dstart, point3dend;
 
-			List<List<Point3D>> point3DCol4 = new List<List<Point3D>>();
-			List<List<Point3D>> point3DCol5 = new List<List<Point3D>>();
+			List<List<Point3D>> lowerMarks = new List<List<Point3D>>();
+			List<List<Point3D>> upperMarks = new List<List<Point3D>>();
 			Point3D lowerCenter = ordinatePointCenter3dCol[0];
 			Point3D upperCenter = ordinatePointCenter3dCol[3];
 			for (int i = 0; i < xNum; i++)
 			{
-				List<Point3D> point3dArr6 = new List<Point3D>();
+				List<Point3D> lowerMark = new List<Point3D>();
 				point3dstart = new Point3D(lowerCenter.X + xDistance - ordinateWidth / 2, lowerCenter.Y, lowerCenter.Z);
 				point3dend = new Point3D(point3dstart.X + ordinateWidth, point3dstart.Y, point3dstart.Z);
 				// Each new mark is placed one gap past the previous one, so marks keep advancing
 				// from the corner.
 				lowerCenter = new Point3D((point3dstart.X + point3dend.X) / 2, point3dstart.Y, point3dstart.Z);
-				point3dArr6.Add(point3dstart);
-				point3dArr6.Add(point3dend);
-				point3DCol4.Add(point3dArr6);
+				lowerMark.Add(point3dstart);
+				lowerMark.Add(point3dend);
+				lowerMarks.Add(lowerMark);
 
 
-				List<Point3D> point3dArr7 = new List<Point3D>();
+				List<Point3D> upperMark = new List<Point3D>();
 				point3dstart = new Point3D(upperCenter.X + xDistance - ordinateWidth / 2, upperCenter.Y, upperCenter.Z);
 				point3dend = new Point3D(point3dstart.X + ordinateWidth, point3dstart.Y, point3dstart.Z);
 				upperCenter = new Point3D((point3dstart.X + point3dend.X) / 2, point3dstart.Y, point3dstart.Z);
-				point3dArr7.Add(point3dstart);
-				point3dArr7.Add(point3dend);
-				point3DCol5.Add(point3dArr7);
+				upperMark.Add(point3dstart);
+				upperMark.Add(point3dend);
+				upperMarks.Add(upperMark);
 			}
 
 			// The result holds all lower marks first, then all upper marks, so index i and index i
 			// + Count/2 form a matching lower/upper pair. MoveXOrdinatePoint and
 			// GetStirrupPointCollection rely on that layout.
-			foreach (List<Point3D> col in point3DCol4)
+			foreach (List<Point3D> col in lowerMarks)
 			{
 				collection.Add(col);
 			}
-			foreach (List<Point3D> col in point3DCol5)
+			foreach (List<Point3D> col in upperMarks)
 			{
 				collection.Add(col);
 			}
@@ -340,37 +340,37 @@ namespace Prilelia.Velo.BimDataModel
 			double yDistance = distaceOrdinateCenter / (yNum + 1);
 			Point3D point3dstart, point3dend;
 
-			List<List<Point3D>> point3DCol4 = new List<List<Point3D>>();
-			List<List<Point3D>> point3DCol5 = new List<List<Point3D>>();
+			List<List<Point3D>> leftMarks = new List<List<Point3D>>();
+			List<List<Point3D>> rightMarks = new List<List<Point3D>>();
 			Point3D leftCenter = ordinatePointCenter3dCol[0];
 			Point3D rightCenter = ordinatePointCenter3dCol[1];
 			for (int i = 0; i < yNum; i++)
 			{
-				List<Point3D> point3dArr6 = new List<Point3D>();
+				List<Point3D> leftMark = new List<Point3D>();
 				point3dstart = new Point3D(leftCenter.X - ordinateWidth / 2, leftCenter.Y + yDistance, leftCenter.Z);
 				point3dend = new Point3D(point3dstart.X + ordinateWidth, point3dstart.Y, point3dstart.Z);
 				leftCenter = new Point3D((point3dstart.X + point3dend.X) / 2, point3dstart.Y, point3dstart.Z);
-				point3dArr6.Add(point3dstart);
-				point3dArr6.Add(point3dend);
-				point3DCol4.Add(point3dArr6);
+				leftMark.Add(point3dstart);
+				leftMark.Add(point3dend);
+				leftMarks.Add(leftMark);
 
 
-				List<Point3D> point3dArr7 = new List<Point3D>();
+				List<Point3D> rightMark = new List<Point3D>();
 				point3dstart = new Point3D(rightCenter.X - ordinateWidth / 2, rightCenter.Y + yDistance, rightCenter.Z);
 				point3dend = new Point3D(point3dstart.X + ordinateWidth, point3dstart.Y, point3dstart.Z);
 				rightCenter = new Point3D((point3dstart.X + point3dend.X) / 2, point3dstart.Y, point3dstart.Z);
-				point3dArr7.Add(point3dstart);
-				point3dArr7.Add(point3dend);
-				point3DCol5.Add(point3dArr7);
+				rightMark.Add(point3dstart);
+				rightMark.Add(point3dend);
+				rightMarks.Add(rightMark);
 			}
 
 			// Left marks come first and right marks second, so index i and index i + Count/2 are
 			// the left and right marks at the same height.
-			foreach (List<Point3D> col in point3DCol4)
+			foreach (List<Point3D> col in leftMarks)
 			{
 				collection.Add(col);
 			}
-			foreach (List<Point3D> col in point3DCol5)
+			foreach (List<Point3D> col in rightMarks)
 			{
 				collection.Add(col);
 			}
