@@ -618,7 +618,7 @@ namespace Prilelia.Velo.BimDataModel
                 vectorReorigin = new Vector3D(0, vector.Y, vector.Z);
             }
             vectorReorigin.Normalize();
-            vectorReorigin = vectorReorigin.RotationVector(1.5707963267948966);
+            vectorReorigin = vectorReorigin.RotationVector(Math.PI / 2);
             // The perpendicular is flipped to point toward +Y; the result is true when the vector
             // points opposite to that normalised direction.
             if (vectorReorigin.Y < 0)
@@ -626,7 +626,7 @@ namespace Prilelia.Velo.BimDataModel
                 vectorReorigin *= -1;
             }
             var checkVector = new Vector3D(vectorReorigin.X, vectorReorigin.Y, vectorReorigin.Z);
-            checkVector = checkVector.RotationVector(-1.5707963267948966);
+            checkVector = checkVector.RotationVector(-Math.PI / 2);
             return Vector3D.DotProduct(vector, checkVector) < 0;
         }
 
