@@ -153,8 +153,8 @@ namespace Prilelia.Velo.BimDataModel
         public static List<Point3D> Anticlockwise(List<Point3D> pointList)
         {
             var pointListNew = ClearPoints(pointList);
-            bool isClockwise = IsAnticlockwise(pointListNew);
-            if (isClockwise == false)
+            bool isAnticlockwise = IsAnticlockwise(pointListNew);
+            if (isAnticlockwise == false)
             {
                 var newList = new List<Point3D>();
                 for (int i = pointListNew.Count - 1; i >= 0; i--)
