@@ -606,14 +606,14 @@ namespace Prilelia.Velo.BimDataModel
             var vectorLongitude = new Vector3D(vector.X, vector.Y, vector.Z);
             vectorLongitude.Normalize();
             var vectorReorigin = new Vector3D(vectorLongitude.X, vectorLongitude.Y, vectorLongitude.Z);
-            var angel = Vector3D.AngleBetween(new Vector3D(1, 0, 0), vectorReorigin);
-            var angel1 = Vector3D.AngleBetween(new Vector3D(0, 1, 0), vectorReorigin);
+            var angleToX = Vector3D.AngleBetween(new Vector3D(1, 0, 0), vectorReorigin);
+            var angleToY = Vector3D.AngleBetween(new Vector3D(0, 1, 0), vectorReorigin);
             //垂直于Z的方向和水平方向在同一个方向上下来
-            if (angel < 3)
+            if (angleToX < 3)
             {
                 vectorReorigin = new Vector3D(vectorReorigin.X, 0, vector.Z);
             }
-            if (angel1 < 3)
+            if (angleToY < 3)
             {
                 vectorReorigin = new Vector3D(0, vector.Y, vector.Z);
             }
