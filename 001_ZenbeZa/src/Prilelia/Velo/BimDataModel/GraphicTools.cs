@@ -364,8 +364,7 @@ namespace Prilelia.Velo.BimDataModel
             }
             var p1 = new Point3D(xMin, yMin, zMin);
             var p2 = new Point3D(xMax, yMax, zMax);
-            var rectangle = new BoundingBox(p1, p2);
-            return rectangle;
+            return new BoundingBox(p1, p2);
         }
 
         /// <summary>
@@ -398,8 +397,7 @@ namespace Prilelia.Velo.BimDataModel
 
             var p1 = new Point3D(xMin, yMin, zMin);
             var p2 = new Point3D(xMax, yMax, zMax);
-            var rect = new BoundingBox(p1, p2);
-            return rect;
+            return new BoundingBox(p1, p2);
         }
 
         /// <summary>
