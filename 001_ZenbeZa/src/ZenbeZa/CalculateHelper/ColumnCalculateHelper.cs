@@ -50,15 +50,15 @@ namespace ZenbeZa.CalculateHelper
             List<int[]> indexXList = _circleHelper.GetIndexList(ordinateNum, xStirruptNum - 2, true);
             List<int[]> indexYList = _circleHelper.GetIndexList(ordinateNum, yStirruptNum - 2, false);
 
-            List<Point2D>[] centerPt1 = _circleHelper.GetStirrupCenterPtCol(ordinatePt, indexXList);
-            List<Point2D>[] centerPt2 = _circleHelper.GetStirrupCenterPtCol(ordinatePt, indexYList);
+            List<Point2D>[] xStirrupCenterPts = _circleHelper.GetStirrupCenterPtCol(ordinatePt, indexXList);
+            List<Point2D>[] yStirrupCenterPts = _circleHelper.GetStirrupCenterPtCol(ordinatePt, indexYList);
 
-            List<List<Point3D>> ptList = ConvertPointType(centerPt1);
+            List<List<Point3D>> ptList = ConvertPointType(xStirrupCenterPts);
             // double.MinValue marks a tie as a polyline with no arc radius; only the outer
             // circular hoop carries a real radius.
             stirruptPtList.AddRange(ConvertPointType(ptList, double.MinValue, stirrupBar));
 
-            ptList = ConvertPointType(centerPt2);
+            ptList = ConvertPointType(yStirrupCenterPts);
             stirruptPtList.AddRange(ConvertPointType(ptList, double.MinValue, stirrupBar));
         }
 
@@ -144,10 +144,10 @@ namespace ZenbeZa.CalculateHelper
         /// <summary>
         /// 将计算获取的点集合装换为输入输出的数据类型
         /// </summary>
-        public static List<OutPutOrdinateInfo> ConvertPointType(List<Point3D> centerOrdinate, LongitudeBar longitudeBar, bool c)
+        public static List<OutPutOrdinateInfo> ConvertPointType(List<Point3D> centerOrdinate, LongitudeBar longitudeBar, bool isCorner)
         {
             List<OutPutOrdinateInfo> ordinateCol = new List<OutPutOrdinateInfo>();
-            if (c)//处理四个角点
+            if (isCorner)//处理四个角点
             {
                 for (int i = 0; i < centerOrdinate.Count; i++)
                 {
@@ -298,11 +298,11 @@ namespace ZenbeZa.CalculateHelper
             // The outer hoop's points are rotated left by two so its start vertex lines up with
             // the tie orientation. This must stay after the corner bars are emitted, because it
             // reorders the shared list that fed them.
-            List<Point3D> tempL = stirruptPtList[0].PtList;
-            tempL.Add(tempL[0]);
-            tempL.RemoveAt(0);
-            tempL.Add(tempL[0]);
-            tempL.RemoveAt(0);
+            List<Point3D> outerHoopPts = stirruptPtList[0].PtList;
+            outerHoopPts.Add(outerHoopPts[0]);
+            outerHoopPts.RemoveAt(0);
+            outerHoopPts.Add(outerHoopPts[0]);
+            outerHoopPts.RemoveAt(0);
 
             stirruptPtList.AddRange(ConvertPointType(xHoopPtList, double.MinValue, stirrupBar));
             stirruptPtList.AddRange(ConvertPointType(yHoopPtList, double.MinValue, stirrupBar));
@@ -344,7 +344,7 @@ namespace ZenbeZa.CalculateHelper
             List<List<Point3D>> ptList = new List<List<Point3D>>();
             int num = ptCol.Count / 2;
             int count = (indexList.Count + 1) / 2;
-            int count1 = 0; 
+            int tieIndex = 0; 
             foreach (List<int> index in indexList)
             {
                 List<Point3D> curT = new List<Point3D>();
@@ -374,7 +374,7 @@ namespace ZenbeZa.CalculateHelper
                     // Ties past the first half (count is half the entries, rounded up) are rotated
                     // by two vertices. This mirrors their start point for the other half of the
                     // section; a single-point link is never rotated.
-                    if (count1 >= count)
+                    if (tieIndex >= count)
                     {
                         curT.Add(curT[0]);
                         curT.RemoveAt(0);
@@ -383,7 +383,7 @@ namespace ZenbeZa.CalculateHelper
                     }
                 }
                 ptList.Add(curT);
-                count1++;
+                tieIndex++;
             }
             return ptList;
         }
