@@ -137,8 +137,7 @@ namespace ZenbeZa.CalculateHelper
         /// </summary>
         public static Point3D ConvertPointType(Point3D point3d)
         {
-            Point3D pt3d = new Point3D(point3d.X, point3d.Y, point3d.Z);
-            return pt3d;
+            return new Point3D(point3d.X, point3d.Y, point3d.Z);
         }
 
         /// <summary>
@@ -393,13 +392,12 @@ namespace ZenbeZa.CalculateHelper
         /// </summary>
         public static OutPutStirruptInfo GetOutPutStirruptInfo(List<Point3D> stirruptPtList, double stirruptRadiu, StirrupBar stirrupBar)
         {
-            OutPutStirruptInfo outStirrupt = new OutPutStirruptInfo()
+            return new OutPutStirruptInfo()
             {
                 PtList = stirruptPtList,
                 Radius = stirruptRadiu,
                 BarInfo = new BarInfo(stirrupBar.BarGrade, stirrupBar.Diameter)
             };
-            return outStirrupt;
         }
         #endregion
     }
