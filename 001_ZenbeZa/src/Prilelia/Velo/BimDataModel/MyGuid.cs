@@ -68,8 +68,7 @@ namespace Prilelia.Velo.BimDataModel
             {
                 MyGuid g = new MyGuid();
                 MaxNumber++;
-                uint num = MaxNumber;
-                g.id = num.ToString();
+                g.id = MaxNumber.ToString();
                 return g;
             }           
         }
