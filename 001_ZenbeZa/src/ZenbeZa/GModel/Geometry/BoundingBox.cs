@@ -1,5 +1,3 @@
-using System;
-
 namespace ZenbeZa.GModel.Geometry
 {
     /// <summary>
@@ -23,10 +21,10 @@ namespace ZenbeZa.GModel.Geometry
             this.m_MaxPt = maxPt;
             // The X/Y limits are cached when constructed. Setting MinPt, MaxPt or CenterPt later
             // does not change what Contains tests.
-            this.m_MinX = Convert.ToDouble(minPt.X);
-            this.m_MinY = Convert.ToDouble(minPt.Y);
-            this.m_MaxX = Convert.ToDouble(maxPt.X);
-            this.m_MaxY = Convert.ToDouble(maxPt.Y);
+            this.m_MinX = minPt.X;
+            this.m_MinY = minPt.Y;
+            this.m_MaxX = maxPt.X;
+            this.m_MaxY = maxPt.Y;
             // The center is the midpoint of the two corners, e.g. (0,0,0) and (10,4,2) give
             // (5,2,1).
             this.m_CenterPt = new Point3D((maxPt.X + minPt.X) / 2, (maxPt.Y + minPt.Y) / 2, (maxPt.Z + minPt.Z) / 2);
