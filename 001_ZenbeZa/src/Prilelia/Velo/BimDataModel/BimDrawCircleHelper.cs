@@ -194,7 +194,7 @@ namespace Prilelia.Velo.BimDataModel
             }
             else if ((ordinateAmout / 8 - 1) % 2 == 0)
             {
-                Point3D nPt = _columnCenterPoint + vec1.GetNormal().RotationVector(Math.PI / (double)ordinateAmout) * newRadius;
+                Point3D nPt = _columnCenterPoint + vec1.GetNormal().RotationVector(Math.PI / ordinateAmout) * newRadius;
                 vec = nPt - _columnCenterPoint;
             }
             else
