@@ -346,11 +346,11 @@ namespace Prilelia.Velo.BimDataModel
             Vector2D n = vector.GetNormal();
             // This is the unit normal to the tie direction, scaled by the offset. startPt and
             // endPt must differ, or the direction has no length.
-            Vector2D j = n.RotationVector(Math.PI / 2) * dis;
-            Point2D sPt = startPt + j;
-            Point2D sPt1 = startPt - j;
-            Point2D ePt = endPt + j;
-            Point2D ePt1 = endPt - j;
+            Vector2D sideOffset = n.RotationVector(Math.PI / 2) * dis;
+            Point2D sPt = startPt + sideOffset;
+            Point2D sPt1 = startPt - sideOffset;
+            Point2D ePt = endPt + sideOffset;
+            Point2D ePt1 = endPt - sideOffset;
             Point2D ap = sPt + n * arrowLength;
             Point2D ap1 = ePt - n * arrowLength;
             // The order is a polyline: hook end, start side A, start side B, end side B, end side
