@@ -448,8 +448,8 @@ namespace Prilelia.Velo.BimDataModel
         private int GetStirrupBarLength(out List<BeamLine> stirrupBarLineCollection, int stirDiameter)
         {
             //根据箍筋每根箍筋的点集，把箍筋展开为线集
-            List<List<Point3D>> stirrupptms = new List<List<Point3D>>(_stirrupBarPoints);
-            List<BeamLine> stirrupBarLines = GetStirrupBarLine(stirrupptms);
+            List<List<Point3D>> stirrupBarPointsCopy = new List<List<Point3D>>(_stirrupBarPoints);
+            List<BeamLine> stirrupBarLines = GetStirrupBarLine(stirrupBarPointsCopy);
 
             //将展开的线集去重并添加保存到筛选后的线集
             stirrupBarLineCollection = AddToStirrupBarLineCollection(stirrupBarLines, new List<BeamLine>());
@@ -673,9 +673,9 @@ namespace Prilelia.Velo.BimDataModel
                 BeamLine beamLine = new BeamLine(pt1, pt2);
                 edgeBeamLines.Add(beamLine);
             }
-            foreach (BeamLine lines in edgeBeamLines)
+            foreach (BeamLine edgeLine in edgeBeamLines)
             {
-                List<Point3D> ptmList = new List<Point3D>();
+                List<Point3D> crossingPoints = new List<Point3D>();
 
                 
                 
@@ -683,31 +683,31 @@ namespace Prilelia.Velo.BimDataModel
                 foreach (BeamLine line in edgeBeamLines)
                 {
                     Point3D insertPoint3d = new Point3D();
-                    if (lines.IsEqual(line))                         //两条线不能重复
+                    if (edgeLine.IsEqual(line))                         //两条线不能重复
                     {
                         continue;
                     }
-                    bool isIntersect = line.IsIntersect(lines, out insertPoint3d,2);    //判断是否有交点
+                    bool isIntersect = line.IsIntersect(edgeLine, out insertPoint3d,2);    //判断是否有交点
                     // Crossings within 20 of any endpoint of either edge are ignored, so ordinary
                     // shared corners are not treated as extra bars.
                     if (isIntersect && 
-                        !insertPoint3d.CompareInRange(lines.StartPoint, 20) && 
-                        !insertPoint3d.CompareInRange(lines.EndPoint, 20) &&
+                        !insertPoint3d.CompareInRange(edgeLine.StartPoint, 20) && 
+                        !insertPoint3d.CompareInRange(edgeLine.EndPoint, 20) &&
                         !insertPoint3d.CompareInRange(line.StartPoint, 20) &&
                         !insertPoint3d.CompareInRange(line.EndPoint, 20) &&
                         IntersectLineInFence(line, insertPoint3d, longitudeBarFence))
                     {
-                        ptmList.Add(insertPoint3d);
+                        crossingPoints.Add(insertPoint3d);
                     }
                 }
-                Point3D pt1 = lines.StartPoint;
-                Point3D pt2 = lines.EndPoint;
+                Point3D pt1 = edgeLine.StartPoint;
+                Point3D pt2 = edgeLine.EndPoint;
                 // Sorting from the start point makes the crossings go onto the edge in order along
                 // it.
-                GraphicTools.SortPoints(ptmList, pt1);              //得到交点集
-                for (int i = 0; i < ptmList.Count; i++)             //将交点插入到围成的边上
+                GraphicTools.SortPoints(crossingPoints, pt1);              //得到交点集
+                for (int i = 0; i < crossingPoints.Count; i++)             //将交点插入到围成的边上
                 {
-                    Point3D pt = ptmList[i];
+                    Point3D pt = crossingPoints[i];
                     if (!longitudeBarPoint.Contains(pt))
                     {
                         int index = longitudeBarPoint.IndexOf(pt2);
@@ -729,12 +729,12 @@ namespace Prilelia.Velo.BimDataModel
 
         }
 
-        private bool IntersectLineInFence(BeamLine line,Point3D ptTemp, List<Point3D> longitudeBarFence)
+        private bool IntersectLineInFence(BeamLine line,Point3D crossingPoint, List<Point3D> longitudeBarFence)
         {
              Point3D sp = line.StartPoint;
              Point3D ep = line.EndPoint;
-             Vector3D v1 = ptTemp - sp;
-             Vector3D v2 = ptTemp - ep;
+             Vector3D v1 = crossingPoint - sp;
+             Vector3D v2 = crossingPoint - ep;
              Point3D basePt;
              // The side is measured from the endpoint nearer the crossing.
              if (v1.Length > v2.Length)
@@ -745,12 +745,12 @@ namespace Prilelia.Velo.BimDataModel
              {
                  basePt = sp;
              }
-             Vector3D baseVec = ptTemp - basePt;
+             Vector3D baseVec = crossingPoint - basePt;
              baseVec.Normalize();
              // Points 10 inward from the crossing and 10 along from the endpoint must both lie in
              // the fence, so the piece of the other edge up to the crossing stays inside the
              // outline.
-             Point3D testPt1 = ptTemp - baseVec * 10;
+             Point3D testPt1 = crossingPoint - baseVec * 10;
              Point3D testPt2 = basePt + baseVec * 10;
              bool isPt1TestOk = GraphicTools.PointInFence(testPt1,longitudeBarFence);
              bool isPt2TestOk = GraphicTools.PointInFence(testPt2, longitudeBarFence);
@@ -828,8 +828,8 @@ namespace Prilelia.Velo.BimDataModel
                 Point3D indexPoint = wallvectexs[i];
                 Point3D preIndexPoint = wallvectexs[preIndex];
                 Point3D nextIndexPoint = wallvectexs[nextIndex];
-                Point3D mdiPoint = GetCornerPoint(indexPoint, preIndexPoint, nextIndexPoint, cover);
-                wallColumnEgdePoint.Add(mdiPoint);
+                Point3D cornerPoint = GetCornerPoint(indexPoint, preIndexPoint, nextIndexPoint, cover);
+                wallColumnEgdePoint.Add(cornerPoint);
             }
             return wallColumnEgdePoint;
         }
