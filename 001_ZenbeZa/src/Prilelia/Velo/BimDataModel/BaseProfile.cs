@@ -62,7 +62,7 @@ namespace Prilelia.Velo.BimDataModel
         public static string GetProfileStr(BaseProfile profile)
         {
             string split = "x";
-            string split1 = "/";
+            string heightSplit = "/";
             string profileStr = string.Empty;
             int b = 0, h = 0, h1 = 0;
 
@@ -82,7 +82,7 @@ namespace Prilelia.Velo.BimDataModel
                 b = p.B;
                 h = p.BottomH;
                 h1 = p.TopH;
-                profileStr = string.Format("{0}{1}{2}{3}{4}", b, split, h, split1, h1);
+                profileStr = string.Format("{0}{1}{2}{3}{4}", b, split, h, heightSplit, h1);
             }
 
             return profileStr;
