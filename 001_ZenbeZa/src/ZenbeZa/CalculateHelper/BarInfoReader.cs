@@ -52,10 +52,10 @@ namespace ZenbeZa.CalculateHelper
                 barD = Convert.ToInt32(m2.Value.Substring(1, index - 1));
                 // barSpac is only overwritten when a spacing is present, and barNum is never set
                 // by this form.
-                string temp = m2.Value.Substring(index, m2.Value.Length - index);
-                if (!string.IsNullOrEmpty(temp))
+                string spacing = m2.Value.Substring(index, m2.Value.Length - index);
+                if (!string.IsNullOrEmpty(spacing))
                 {
-                    barSpac = temp;
+                    barSpac = spacing;
                 }
             }
         }
