@@ -71,11 +71,11 @@ namespace ZenbeZa.GModel
         /// <returns>梁类型</returns>
         public static BeamType ToBeamType(string strBeam)
         {
-            foreach (StructBeamType str in BeamTypeConvert.BeamTypeArrary)
+            foreach (StructBeamType entry in BeamTypeConvert.BeamTypeArrary)
             {
-                if (str.Text.Equals(strBeam))
+                if (entry.Text.Equals(strBeam))
                 {
-                    return str.BeamType;
+                    return entry.BeamType;
                 }
             }
             // Text that matches no entry falls back to KL. The match is ordinal and
@@ -87,11 +87,11 @@ namespace ZenbeZa.GModel
         /// </summary>
         public static string ToString(BeamType beamType)
         {
-            foreach (StructBeamType str in BeamTypeConvert.BeamTypeArrary)
+            foreach (StructBeamType entry in BeamTypeConvert.BeamTypeArrary)
             {
-                if (str.BeamType == beamType)
+                if (entry.BeamType == beamType)
                 {
-                    return str.Text;
+                    return entry.Text;
                 }
             }
             // A type with no entry falls back to the KL text.
