@@ -384,8 +384,7 @@ namespace Prilelia.Velo.BimDataModel
         {
             Point3D pedal = GetPedal(point);
             // Length is already non-negative, so Abs has no effect.
-            double dis = Math.Abs((pedal - point).Length);
-            return dis;
+            return Math.Abs((pedal - point).Length);
         }
 
         public Point3D GetPedal(Point3D point)

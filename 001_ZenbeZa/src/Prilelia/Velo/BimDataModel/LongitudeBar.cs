@@ -319,9 +319,8 @@ namespace Prilelia.Velo.BimDataModel
                 return String.Empty;
             }
             // Two size groups are joined with a plus sign before the row string.
-            string s = "+";
             return String.Format("{0}{1}{2}{3}",
-                                 ReinBarTools.GetLongitudeBarString(_number, _longitudeBarClass, _diameter), s,
+                                 ReinBarTools.GetLongitudeBarString(_number, _longitudeBarClass, _diameter), "+",
                                  ReinBarTools.GetLongitudeBarString(_number2, _longitudeBarClass, _diameter2), rowString);
         }
 
