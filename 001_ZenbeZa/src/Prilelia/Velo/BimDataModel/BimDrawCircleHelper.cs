@@ -313,9 +313,9 @@ namespace Prilelia.Velo.BimDataModel
         /// <returns>箍筋中心线两端点的二维数组坐标</returns>
         public List<Point2D>[] GetStirrupCenterPtCol(List<Point2D> ordinateCenterPtCol, List<int[]> indexList)
         {
-            int stirrupLength = indexList.Count;
-            List<Point2D>[] stirrupCenterPtCol = new List<Point2D>[stirrupLength];
-            for (int i = 0; i < stirrupLength; i++)
+            int stirrupCount = indexList.Count;
+            List<Point2D>[] stirrupCenterPtCol = new List<Point2D>[stirrupCount];
+            for (int i = 0; i < stirrupCount; i++)
             {
                 List<Point2D> eachCenterPt = new List<Point2D>();
                 // Indices come from GetIndexList and must be valid positions in
