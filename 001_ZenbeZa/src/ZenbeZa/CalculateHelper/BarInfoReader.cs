@@ -33,9 +33,9 @@ namespace ZenbeZa.CalculateHelper
             if (m1.Success)
             {
                 // 3A10
-                Regex tR = new Regex(@"(A|B|C)");
-                Match tM = tR.Match(m1.Value);
-                int index = m1.Value.IndexOf(tM.Value);
+                Regex gradeRegex = new Regex(@"(A|B|C)");
+                Match gradeMatch = gradeRegex.Match(m1.Value);
+                int index = m1.Value.IndexOf(gradeMatch.Value);
 
                 barGrade = m1.Value.Substring(index, 1); // 钢筋级别
                 barNum = Convert.ToInt32(m1.Value.Substring(0, index)); // 钢筋数量
