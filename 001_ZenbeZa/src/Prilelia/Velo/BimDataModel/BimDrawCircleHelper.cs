@@ -194,7 +194,7 @@ namespace Prilelia.Velo.BimDataModel
             }
             else if ((ordinateAmout / 8 - 1) % 2 == 0)
             {
-                Point3D nPt = _columnCenterPoint + vec1.GetNormal().RotationVector(Math.PI / (double)ordinateAmout) * newRadius;
+                Point3D nPt = _columnCenterPoint + vec1.GetNormal().RotationVector(Math.PI / ordinateAmout) * newRadius;
                 vec = nPt - _columnCenterPoint;
             }
             else
@@ -313,9 +313,9 @@ namespace Prilelia.Velo.BimDataModel
         /// <returns>箍筋中心线两端点的二维数组坐标</returns>
         public List<Point2D>[] GetStirrupCenterPtCol(List<Point2D> ordinateCenterPtCol, List<int[]> indexList)
         {
-            int stirrupLength = indexList.Count;
-            List<Point2D>[] stirrupCenterPtCol = new List<Point2D>[stirrupLength];
-            for (int i = 0; i < stirrupLength; i++)
+            int stirrupCount = indexList.Count;
+            List<Point2D>[] stirrupCenterPtCol = new List<Point2D>[stirrupCount];
+            for (int i = 0; i < stirrupCount; i++)
             {
                 List<Point2D> eachCenterPt = new List<Point2D>();
                 // Indices come from GetIndexList and must be valid positions in
@@ -346,11 +346,11 @@ namespace Prilelia.Velo.BimDataModel
             Vector2D n = vector.GetNormal();
             // This is the unit normal to the tie direction, scaled by the offset. startPt and
             // endPt must differ, or the direction has no length.
-            Vector2D j = n.RotationVector(Math.PI / 2) * dis;
-            Point2D sPt = startPt + j;
-            Point2D sPt1 = startPt - j;
-            Point2D ePt = endPt + j;
-            Point2D ePt1 = endPt - j;
+            Vector2D sideOffset = n.RotationVector(Math.PI / 2) * dis;
+            Point2D sPt = startPt + sideOffset;
+            Point2D sPt1 = startPt - sideOffset;
+            Point2D ePt = endPt + sideOffset;
+            Point2D ePt1 = endPt - sideOffset;
             Point2D ap = sPt + n * arrowLength;
             Point2D ap1 = ePt - n * arrowLength;
             // The order is a polyline: hook end, start side A, start side B, end side B, end side

@@ -177,13 +177,13 @@ namespace Prilelia.Velo.BimDataModel
 
 			// Projects the 45-degree hook length onto each axis. For example, arrowLength 10 gives
 			// 7.07 along X and 7.07 along Y.
-			double ArrowLength = arrowLength * Math.Sqrt(2) / 2;
+			double arrowProjection = arrowLength * Math.Sqrt(2) / 2;
 
 			Point3D point3dStirrup1 = new Point3D(rightPoint.X - arrowdistance, rightPoint.Y, rightPoint.Z);
 			Point3D point3dStirrup2 = new Point3D(rightPoint.X, rightPoint.Y - arrowdistance, rightPoint.Z);
 
-			Point3D stirrup13 = new Point3D(rightPoint.X - ArrowLength - arrowdistance, rightPoint.Y - ArrowLength, rightPoint.Z);
-			Point3D stirrup14 = new Point3D(rightPoint.X - ArrowLength, rightPoint.Y - ArrowLength - arrowdistance, rightPoint.Z);
+			Point3D stirrup13 = new Point3D(rightPoint.X - arrowProjection - arrowdistance, rightPoint.Y - arrowProjection, rightPoint.Z);
+			Point3D stirrup14 = new Point3D(rightPoint.X - arrowProjection, rightPoint.Y - arrowProjection - arrowdistance, rightPoint.Z);
 
 			pointCol.Add(stirrup13);
 			pointCol.Add(point3dStirrup1);
@@ -285,40 +285,40 @@ namespace Prilelia.Velo.BimDataModel
 			double xDistance = distaceOrdinateCenter / (xNum + 1);
 			Point3D point3dstart, point3dend;
 
-			List<List<Point3D>> point3DCol4 = new List<List<Point3D>>();
-			List<List<Point3D>> point3DCol5 = new List<List<Point3D>>();
+			List<List<Point3D>> lowerMarks = new List<List<Point3D>>();
+			List<List<Point3D>> upperMarks = new List<List<Point3D>>();
 			Point3D lowerCenter = ordinatePointCenter3dCol[0];
 			Point3D upperCenter = ordinatePointCenter3dCol[3];
 			for (int i = 0; i < xNum; i++)
 			{
-				List<Point3D> point3dArr6 = new List<Point3D>();
+				List<Point3D> lowerMark = new List<Point3D>();
 				point3dstart = new Point3D(lowerCenter.X + xDistance - ordinateWidth / 2, lowerCenter.Y, lowerCenter.Z);
 				point3dend = new Point3D(point3dstart.X + ordinateWidth, point3dstart.Y, point3dstart.Z);
 				// Each new mark is placed one gap past the previous one, so marks keep advancing
 				// from the corner.
 				lowerCenter = new Point3D((point3dstart.X + point3dend.X) / 2, point3dstart.Y, point3dstart.Z);
-				point3dArr6.Add(point3dstart);
-				point3dArr6.Add(point3dend);
-				point3DCol4.Add(point3dArr6);
+				lowerMark.Add(point3dstart);
+				lowerMark.Add(point3dend);
+				lowerMarks.Add(lowerMark);
 
 
-				List<Point3D> point3dArr7 = new List<Point3D>();
+				List<Point3D> upperMark = new List<Point3D>();
 				point3dstart = new Point3D(upperCenter.X + xDistance - ordinateWidth / 2, upperCenter.Y, upperCenter.Z);
 				point3dend = new Point3D(point3dstart.X + ordinateWidth, point3dstart.Y, point3dstart.Z);
 				upperCenter = new Point3D((point3dstart.X + point3dend.X) / 2, point3dstart.Y, point3dstart.Z);
-				point3dArr7.Add(point3dstart);
-				point3dArr7.Add(point3dend);
-				point3DCol5.Add(point3dArr7);
+				upperMark.Add(point3dstart);
+				upperMark.Add(point3dend);
+				upperMarks.Add(upperMark);
 			}
 
 			// The result holds all lower marks first, then all upper marks, so index i and index i
 			// + Count/2 form a matching lower/upper pair. MoveXOrdinatePoint and
 			// GetStirrupPointCollection rely on that layout.
-			foreach (List<Point3D> col in point3DCol4)
+			foreach (List<Point3D> col in lowerMarks)
 			{
 				collection.Add(col);
 			}
-			foreach (List<Point3D> col in point3DCol5)
+			foreach (List<Point3D> col in upperMarks)
 			{
 				collection.Add(col);
 			}
@@ -337,40 +337,40 @@ namespace Prilelia.Velo.BimDataModel
 			//两个标注的中心的距离
 			double distaceOrdinateCenter = ordinatePointCenter3dCol[3].Y - ordinatePointCenter3dCol[0].Y;
 			//等分距离
-			double xDistance = distaceOrdinateCenter / (yNum + 1);
+			double yDistance = distaceOrdinateCenter / (yNum + 1);
 			Point3D point3dstart, point3dend;
 
-			List<List<Point3D>> point3DCol4 = new List<List<Point3D>>();
-			List<List<Point3D>> point3DCol5 = new List<List<Point3D>>();
+			List<List<Point3D>> leftMarks = new List<List<Point3D>>();
+			List<List<Point3D>> rightMarks = new List<List<Point3D>>();
 			Point3D leftCenter = ordinatePointCenter3dCol[0];
 			Point3D rightCenter = ordinatePointCenter3dCol[1];
 			for (int i = 0; i < yNum; i++)
 			{
-				List<Point3D> point3dArr6 = new List<Point3D>();
-				point3dstart = new Point3D(leftCenter.X - ordinateWidth / 2, leftCenter.Y + xDistance, leftCenter.Z);
+				List<Point3D> leftMark = new List<Point3D>();
+				point3dstart = new Point3D(leftCenter.X - ordinateWidth / 2, leftCenter.Y + yDistance, leftCenter.Z);
 				point3dend = new Point3D(point3dstart.X + ordinateWidth, point3dstart.Y, point3dstart.Z);
 				leftCenter = new Point3D((point3dstart.X + point3dend.X) / 2, point3dstart.Y, point3dstart.Z);
-				point3dArr6.Add(point3dstart);
-				point3dArr6.Add(point3dend);
-				point3DCol4.Add(point3dArr6);
+				leftMark.Add(point3dstart);
+				leftMark.Add(point3dend);
+				leftMarks.Add(leftMark);
 
 
-				List<Point3D> point3dArr7 = new List<Point3D>();
-				point3dstart = new Point3D(rightCenter.X - ordinateWidth / 2, rightCenter.Y + xDistance, rightCenter.Z);
+				List<Point3D> rightMark = new List<Point3D>();
+				point3dstart = new Point3D(rightCenter.X - ordinateWidth / 2, rightCenter.Y + yDistance, rightCenter.Z);
 				point3dend = new Point3D(point3dstart.X + ordinateWidth, point3dstart.Y, point3dstart.Z);
 				rightCenter = new Point3D((point3dstart.X + point3dend.X) / 2, point3dstart.Y, point3dstart.Z);
-				point3dArr7.Add(point3dstart);
-				point3dArr7.Add(point3dend);
-				point3DCol5.Add(point3dArr7);
+				rightMark.Add(point3dstart);
+				rightMark.Add(point3dend);
+				rightMarks.Add(rightMark);
 			}
 
 			// Left marks come first and right marks second, so index i and index i + Count/2 are
 			// the left and right marks at the same height.
-			foreach (List<Point3D> col in point3DCol4)
+			foreach (List<Point3D> col in leftMarks)
 			{
 				collection.Add(col);
 			}
-			foreach (List<Point3D> col in point3DCol5)
+			foreach (List<Point3D> col in rightMarks)
 			{
 				collection.Add(col);
 			}
@@ -855,7 +855,7 @@ namespace Prilelia.Velo.BimDataModel
 			List<Point3D> pointCol = new List<Point3D>();
 			double collimat = verticalReinWidth + stirrupReinWidth / 2;
 			Point3D point3dstart = new Point3D();
-			Point3D point3arrowdistancedend = new Point3D();
+			Point3D point3dend = new Point3D();
 			Point3D point3dstart1 = new Point3D();
 			Point3D point3dstart2 = new Point3D();
 			// Moves the hook start away from the corner along each leg. Here angle is the full
@@ -863,14 +863,14 @@ namespace Prilelia.Velo.BimDataModel
 			// cot(PI/2 - angle/4).
 			double gap = collimat * (1 / Math.Tan(angle / 2) + 1 / Math.Tan(Math.PI / 2 - angle / 4));
 			point3dstart = new Point3D(basePoint.X + gap, basePoint.Y, basePoint.Z);
-			point3arrowdistancedend = new Point3D(point3dstart.X + arrowLength * Math.Cos(angle / 2), point3dstart.Y + arrowLength * Math.Sin(angle / 2), point3dstart.Z);
+			point3dend = new Point3D(point3dstart.X + arrowLength * Math.Cos(angle / 2), point3dstart.Y + arrowLength * Math.Sin(angle / 2), point3dstart.Z);
 			// The second leg point lies along the direction PI - angle from the base point, at the
 			// same gap as the first.
 			point3dstart1 = new Point3D(basePoint.X - gap * Math.Cos(Math.PI - angle), basePoint.Y + gap * Math.Sin(Math.PI - angle), basePoint.Z);
 			point3dstart2 = new Point3D(point3dstart1.X + arrowLength * Math.Cos(angle / 2), point3dstart1.Y + arrowLength * Math.Sin(angle / 2), point3dstart1.Z);
 			// The order is hook end, leg point, corner, leg point, hook end, which matches
 			// GetArrowPointCollection.
-			return new List<Point3D> { point3arrowdistancedend, point3dstart, basePoint, point3dstart1, point3dstart2 };
+			return new List<Point3D> { point3dend, point3dstart, basePoint, point3dstart1, point3dstart2 };
 		}
 		#endregion
 
@@ -921,18 +921,18 @@ namespace Prilelia.Velo.BimDataModel
 		{
 			List<Point3D> dHexagonStirrupPoints = new List<Point3D>();
 			// Picks the top and bottom vertex about a third of the way along. For example, 6 upper
-			// points give index 1 and 7 give index 2. The lower list must have at least num1 + 1
+			// points give index 1 and 7 give index 2. The lower list must have at least thirdIndex + 1
 			// points.
-			int num1 = upperPoint.Count % 3 == 0 ? (upperPoint.Count / 3 - 1) : (upperPoint.Count / 3);
+			int thirdIndex = upperPoint.Count % 3 == 0 ? (upperPoint.Count / 3 - 1) : (upperPoint.Count / 3);
 			// The left and right vertices use the middle index, for example 2 for a count of 5 or
-			// 4. The mirror index Count - 1 - num2 gives the second vertex on each side.
-			int num2 = leftPoint.Count / 2;
-			dHexagonStirrupPoints.Add(lowerPoint[num1]);
-			dHexagonStirrupPoints.Add(rightPoint[num2]);
-			dHexagonStirrupPoints.Add(rightPoint[rightPoint.Count - 1 - num2]);
-			dHexagonStirrupPoints.Add(upperPoint[num1]);
-			dHexagonStirrupPoints.Add(leftPoint[leftPoint.Count - 1 - num2]);
-			dHexagonStirrupPoints.Add(leftPoint[num2]);
+			// 4. The mirror index Count - 1 - middleIndex gives the second vertex on each side.
+			int middleIndex = leftPoint.Count / 2;
+			dHexagonStirrupPoints.Add(lowerPoint[thirdIndex]);
+			dHexagonStirrupPoints.Add(rightPoint[middleIndex]);
+			dHexagonStirrupPoints.Add(rightPoint[rightPoint.Count - 1 - middleIndex]);
+			dHexagonStirrupPoints.Add(upperPoint[thirdIndex]);
+			dHexagonStirrupPoints.Add(leftPoint[leftPoint.Count - 1 - middleIndex]);
+			dHexagonStirrupPoints.Add(leftPoint[middleIndex]);
 
 
 			return dHexagonStirrupPoints;
@@ -951,14 +951,14 @@ namespace Prilelia.Velo.BimDataModel
 			List<Point3D> hexagonStirruplPoints = new List<Point3D>();
 			// Uses the same one-third rule, but takes vertices from both ends of the upper and
 			// lower lists and only the middle of the left and right lists.
-			int num1 = upperPoint.Count % 3 == 0 ? (upperPoint.Count / 3 - 1) : (upperPoint.Count / 3);
-			int num2 = leftPoint.Count / 2;
-			hexagonStirruplPoints.Add(lowerPoint[lowerPoint.Count - 1 - num1]);
-			hexagonStirruplPoints.Add(rightPoint[num2]);
-			hexagonStirruplPoints.Add(upperPoint[upperPoint.Count - 1 - num1]);
-			hexagonStirruplPoints.Add(upperPoint[num1]);
-			hexagonStirruplPoints.Add(leftPoint[num2]);
-			hexagonStirruplPoints.Add(lowerPoint[num1]);
+			int thirdIndex = upperPoint.Count % 3 == 0 ? (upperPoint.Count / 3 - 1) : (upperPoint.Count / 3);
+			int middleIndex = leftPoint.Count / 2;
+			hexagonStirruplPoints.Add(lowerPoint[lowerPoint.Count - 1 - thirdIndex]);
+			hexagonStirruplPoints.Add(rightPoint[middleIndex]);
+			hexagonStirruplPoints.Add(upperPoint[upperPoint.Count - 1 - thirdIndex]);
+			hexagonStirruplPoints.Add(upperPoint[thirdIndex]);
+			hexagonStirruplPoints.Add(leftPoint[middleIndex]);
+			hexagonStirruplPoints.Add(lowerPoint[thirdIndex]);
 
 			return hexagonStirruplPoints;
 		}
@@ -1045,10 +1045,10 @@ namespace Prilelia.Velo.BimDataModel
 			yIndexLst = new List<int>();
 			int x_iNum = xIndexCount;
 			int y_iNum = yIndexCount;
-			int Temp = -1;
-			int result;
-			int Temp1 = -1;
-			int result1;
+			int lastXPick = -1;
+			int xPick;
+			int lastYPick = -1;
+			int yPick;
 			int xNum = xCenterNum;
 			int yNum = yCenterNum;
 			xIndexLst.Clear();
@@ -1062,27 +1062,27 @@ namespace Prilelia.Velo.BimDataModel
 				// boundary rather than past it.
 				if ((xCenterNum % (xIndexCount + 1)) == 0)
 				{
-					result = (xCenterNum / (xIndexCount + 1)) + Temp;
-					xIndexLst.Add(result);
+					xPick = (xCenterNum / (xIndexCount + 1)) + lastXPick;
+					xIndexLst.Add(xPick);
 				}
 				else
 				{
-					result = (xCenterNum / (xIndexCount + 1)) + 1 + Temp;
-					xIndexLst.Add(result);
+					xPick = (xCenterNum / (xIndexCount + 1)) + 1 + lastXPick;
+					xIndexLst.Add(xPick);
 				}
-				Temp = result;
-				int resultother = xNum - 1 - result;
+				lastXPick = xPick;
+				int mirrorPick = xNum - 1 - xPick;
 				// A pick that is its own mirror image, which is the middle mark, is added only
 				// once. Its mirror is also skipped once the requested count is reached.
-				if (result != resultother && xIndexLst.Count < x_iNum)
+				if (xPick != mirrorPick && xIndexLst.Count < x_iNum)
 				{
-					xIndexLst.Add(resultother);
+					xIndexLst.Add(mirrorPick);
 				}
 
 				xIndexCount = xIndexCount - 2;
 				// Recomputes the count still unused between the two picks from the full total, so
 				// rounding from earlier steps does not build up.
-				xCenterNum = xNum - ((result + 1) * 2);//避免计算误差，一定要算两边
+				xCenterNum = xNum - ((xPick + 1) * 2);//避免计算误差，一定要算两边
 			}
 			if (xIndexLst.Count > x_iNum)
 			{
@@ -1093,23 +1093,23 @@ namespace Prilelia.Velo.BimDataModel
 			{
 				if ((yCenterNum % (yIndexCount + 1)) == 0)
 				{
-					result1 = (yCenterNum / (yIndexCount + 1)) + Temp1;
-					yIndexLst.Add(result1);
+					yPick = (yCenterNum / (yIndexCount + 1)) + lastYPick;
+					yIndexLst.Add(yPick);
 				}
 				else
 				{
-					result1 = (yCenterNum / (yIndexCount + 1)) + 1 + Temp1;
-					yIndexLst.Add(result1);
+					yPick = (yCenterNum / (yIndexCount + 1)) + 1 + lastYPick;
+					yIndexLst.Add(yPick);
 				}
-				Temp1 = result1;
-				int resultother = yNum - 1 - result1;
-				if (resultother != result1 && yIndexLst.Count < y_iNum)
+				lastYPick = yPick;
+				int mirrorPick = yNum - 1 - yPick;
+				if (mirrorPick != yPick && yIndexLst.Count < y_iNum)
 				{
-					yIndexLst.Add(resultother);
+					yIndexLst.Add(mirrorPick);
 				}
 
 				yIndexCount = yIndexCount - 2;
-				yCenterNum = yNum - ((result1 + 1) * 2);//避免计算误差，一定要算两边
+				yCenterNum = yNum - ((yPick + 1) * 2);//避免计算误差，一定要算两边
 			}
 			if (yIndexLst.Count > y_iNum)
 			{

@@ -153,8 +153,8 @@ namespace Prilelia.Velo.BimDataModel
         public static List<Point3D> Anticlockwise(List<Point3D> pointList)
         {
             var pointListNew = ClearPoints(pointList);
-            bool isClockwise = IsAnticlockwise(pointListNew);
-            if (isClockwise == false)
+            bool isAnticlockwise = IsAnticlockwise(pointListNew);
+            if (isAnticlockwise == false)
             {
                 var newList = new List<Point3D>();
                 for (int i = pointListNew.Count - 1; i >= 0; i--)
@@ -364,8 +364,7 @@ namespace Prilelia.Velo.BimDataModel
             }
             var p1 = new Point3D(xMin, yMin, zMin);
             var p2 = new Point3D(xMax, yMax, zMax);
-            var rectangle = new BoundingBox(p1, p2);
-            return rectangle;
+            return new BoundingBox(p1, p2);
         }
 
         /// <summary>
@@ -398,8 +397,7 @@ namespace Prilelia.Velo.BimDataModel
 
             var p1 = new Point3D(xMin, yMin, zMin);
             var p2 = new Point3D(xMax, yMax, zMax);
-            var rect = new BoundingBox(p1, p2);
-            return rect;
+            return new BoundingBox(p1, p2);
         }
 
         /// <summary>
@@ -606,19 +604,19 @@ namespace Prilelia.Velo.BimDataModel
             var vectorLongitude = new Vector3D(vector.X, vector.Y, vector.Z);
             vectorLongitude.Normalize();
             var vectorReorigin = new Vector3D(vectorLongitude.X, vectorLongitude.Y, vectorLongitude.Z);
-            var angel = Vector3D.AngleBetween(new Vector3D(1, 0, 0), vectorReorigin);
-            var angel1 = Vector3D.AngleBetween(new Vector3D(0, 1, 0), vectorReorigin);
+            var angleToX = Vector3D.AngleBetween(new Vector3D(1, 0, 0), vectorReorigin);
+            var angleToY = Vector3D.AngleBetween(new Vector3D(0, 1, 0), vectorReorigin);
             //垂直于Z的方向和水平方向在同一个方向上下来
-            if (angel < 3)
+            if (angleToX < 3)
             {
                 vectorReorigin = new Vector3D(vectorReorigin.X, 0, vector.Z);
             }
-            if (angel1 < 3)
+            if (angleToY < 3)
             {
                 vectorReorigin = new Vector3D(0, vector.Y, vector.Z);
             }
             vectorReorigin.Normalize();
-            vectorReorigin = vectorReorigin.RotationVector(1.5707963267948966);
+            vectorReorigin = vectorReorigin.RotationVector(Math.PI / 2);
             // The perpendicular is flipped to point toward +Y; the result is true when the vector
             // points opposite to that normalised direction.
             if (vectorReorigin.Y < 0)
@@ -626,7 +624,7 @@ namespace Prilelia.Velo.BimDataModel
                 vectorReorigin *= -1;
             }
             var checkVector = new Vector3D(vectorReorigin.X, vectorReorigin.Y, vectorReorigin.Z);
-            checkVector = checkVector.RotationVector(-1.5707963267948966);
+            checkVector = checkVector.RotationVector(-Math.PI / 2);
             return Vector3D.DotProduct(vector, checkVector) < 0;
         }
 
