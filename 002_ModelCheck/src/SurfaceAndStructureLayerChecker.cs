@@ -148,10 +148,10 @@ namespace ModelCheck
                 // along the wall when one endpoint lands inside the bounded host segment, or when
                 // the finish runs past both ends of the host.
                 Line projectLine = Line.CreateUnbound(goodLine.Origin, goodLine.Direction);
-                double tmp0 = projectLine.Project(curLine.GetEndPoint(0)).Parameter;
-                double tmp1 = projectLine.Project(curLine.GetEndPoint(1)).Parameter;
-                if (goodLine.IsInside(tmp0) || goodLine.IsInside(tmp1)
-                    || (Math.Min(tmp0, tmp1) < 0 && Math.Max(tmp0, tmp1) > goodLine.Length))
+                double startParam = projectLine.Project(curLine.GetEndPoint(0)).Parameter;
+                double endParam = projectLine.Project(curLine.GetEndPoint(1)).Parameter;
+                if (goodLine.IsInside(startParam) || goodLine.IsInside(endParam)
+                    || (Math.Min(startParam, endParam) < 0 && Math.Max(startParam, endParam) > goodLine.Length))
                 {
                     goodWalls.Add(wall);
                 }
@@ -319,10 +319,10 @@ namespace ModelCheck
             }
             //判断z距离
             BoundingBoxXYZ tmpBox = surface.get_BoundingBox(null);
-            BoundingBoxXYZ boostBox = tmpHost.get_BoundingBox(null);
-            XYZ tmpPoint = new XYZ((tmpBox.Min.X + tmpBox.Max.X) / 2, (tmpBox.Min.Y + tmpBox.Max.Y) / 2, (boostBox.Min.Z + boostBox.Max.Z) / 2);
-            if (tmpPoint.X >= boostBox.Min.X && tmpPoint.Y >= boostBox.Min.Y && boostBox.Min.Z >= boostBox.Min.Z &&
-               tmpPoint.X <= boostBox.Max.X && tmpPoint.Y <= boostBox.Max.Y && tmpPoint.Z <= boostBox.Max.Z)
+            BoundingBoxXYZ hostBox = tmpHost.get_BoundingBox(null);
+            XYZ tmpPoint = new XYZ((tmpBox.Min.X + tmpBox.Max.X) / 2, (tmpBox.Min.Y + tmpBox.Max.Y) / 2, (hostBox.Min.Z + hostBox.Max.Z) / 2);
+            if (tmpPoint.X >= hostBox.Min.X && tmpPoint.Y >= hostBox.Min.Y && hostBox.Min.Z >= hostBox.Min.Z &&
+               tmpPoint.X <= hostBox.Max.X && tmpPoint.Y <= hostBox.Max.Y && tmpPoint.Z <= hostBox.Max.Z)
             {
                 return true;
             }
