@@ -254,20 +254,20 @@ namespace ModelCheck
             double mCenterZ = (topZ + bottomZ) / 2;
 
             bool ok = false;
-            foreach (Element wall in elements)
+            foreach (Element floor in elements)
             {
-                if (JudgeSurfaceAndFloorProject(element, wall))
+                if (JudgeSurfaceAndFloorProject(element, floor))
                 {
                     // A slab whose faces cannot be read keeps double.MaxValue, which makes its
                     // depth and center meaningless.
                     double AsTopZ = double.MaxValue;
                     double AsBottomZ = double.MaxValue;
-                    topPoint = GetSlabFacePoint(wall);
+                    topPoint = GetSlabFacePoint(floor);
                     if (topPoint != null)
                     {
                         AsTopZ = topPoint.Z;
                     }
-                    bottomPoint = GetSlabFacePoint(wall, false);
+                    bottomPoint = GetSlabFacePoint(floor, false);
                     if (bottomPoint != null)
                     {
                         AsBottomZ = bottomPoint.Z;
