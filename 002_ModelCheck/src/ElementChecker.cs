@@ -47,10 +47,10 @@ namespace ModelCheck
             var flag = false;
             // The element is looked up again by its stored integer id. When it is still present it
             // is re-checked, and a null result means the problem is gone.
-            var onece = curDoc.GetElement(new ElementId(result.CurElement));
-            if (onece != null)
+            var curElement = curDoc.GetElement(new ElementId(result.CurElement));
+            if (curElement != null)
             {
-                var checkResult = Check(onece);
+                var checkResult = Check(curElement);
                 if (checkResult == null)
                 {
                     flag = true;

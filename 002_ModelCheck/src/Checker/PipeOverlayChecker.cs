@@ -96,10 +96,10 @@ namespace ModelCheck.Checker
                 return true;
             }
             var flag = false;
-            var onece = curDoc.GetElement(new ElementId(result.CurElement));
-            if (onece != null)
+            var curElement = curDoc.GetElement(new ElementId(result.CurElement));
+            if (curElement != null)
             {
-                var curRelationIDS = GetRelationElement(onece, result.RelationIDs());
+                var curRelationIDS = GetRelationElement(curElement, result.RelationIDs());
                 if (curRelationIDS == null || curRelationIDS.Count == 0)
                 {
                     flag = true;
@@ -121,8 +121,8 @@ namespace ModelCheck.Checker
             {
                 return false;
             }
-            var onece = curDoc.GetElement(new ElementId(result.CurElement));
-            if (onece != null)
+            var curElement = curDoc.GetElement(new ElementId(result.CurElement));
+            if (curElement != null)
             {
                 List<Element> source = new List<Element>();
                 foreach (var item in result.RelationIDs())
@@ -131,7 +131,7 @@ namespace ModelCheck.Checker
                     // Relations that were already deleted are added as null entries in source.
                     source.Add(sourceElement);
                 }
-                var onceEle = onece;
+                var onceEle = curElement;
                 List<Element> delList = null;
                 flag = Utility.EdoCommonOperation.GetDelElements(onceEle, source, out delList);
                 if (delList.Count > 0)
