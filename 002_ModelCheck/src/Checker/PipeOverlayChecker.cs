@@ -131,9 +131,8 @@ namespace ModelCheck.Checker
                     // Relations that were already deleted are added as null entries in source.
                     source.Add(sourceElement);
                 }
-                var onceEle = curElement;
                 List<Element> delList = null;
-                flag = Utility.EdoCommonOperation.GetDelElements(onceEle, source, out delList);
+                flag = Utility.EdoCommonOperation.GetDelElements(curElement, source, out delList);
                 if (delList.Count > 0)
                 {
                     foreach (var item in delList)
