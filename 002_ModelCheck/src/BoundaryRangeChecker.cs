@@ -18,7 +18,7 @@ namespace ModelCheck
             var gldType = RevitController.GetGLDType(element, curData);
             if (!OPENNING.ToList().Exists(e => string.Compare(e, gldType, true) == 0))
             { return null; }
-            var flag = false;
+            var overLimit = false;
             double val = 0;
             string limitName = "宽度";
             var fam = element as FamilyInstance;
@@ -33,12 +33,12 @@ namespace ModelCheck
                     val = UnitConverter.CovertFromAPI(wp.AsDouble(), DisplayUnitType.DUT_MILLIMETERS);
                     if (MathUtil.CompareValue(val, 100000) == 1)
                     {
-                        flag = true;
+                        overLimit = true;
                     }
                 }
                 // Height is only checked when width passed, and the message names the one that
                 // exceeded the limit.
-                if (!flag)
+                if (!overLimit)
                 {
                     // The values are read from the type (Symbol), so every instance of an
                     // oversized type is reported.
@@ -48,13 +48,13 @@ namespace ModelCheck
                         val = UnitConverter.CovertFromAPI(hp.AsDouble(), DisplayUnitType.DUT_MILLIMETERS);
                         if (MathUtil.CompareValue(val, 100000) == 1)
                         {
-                            flag = true;
+                            overLimit = true;
                             limitName = "高度";
                         }
                     }
                 }
             }
-            if (flag)
+            if (overLimit)
             {
                 var result = new CheckResult();
                 result.GLDType = gldType;

@@ -44,7 +44,7 @@ namespace ModelCheck
             {
                 return true;
             }
-            var flag = false;
+            var resolved = false;
             // The element is looked up again by its stored integer id. When it is still present it
             // is re-checked, and a null result means the problem is gone.
             var curElement = curDoc.GetElement(new ElementId(result.CurElement));
@@ -53,7 +53,7 @@ namespace ModelCheck
                 var checkResult = Check(curElement);
                 if (checkResult == null)
                 {
-                    flag = true;
+                    resolved = true;
                 }
             }
             else
@@ -61,9 +61,9 @@ namespace ModelCheck
                 // A deleted element also counts as resolved, but it can no longer be located in
                 // the model.
                 result.CanLocation = false;
-                flag = true;
+                resolved = true;
             }
-            return flag;
+            return resolved;
         }
 
         //修复构件潜在错误

@@ -95,27 +95,27 @@ namespace ModelCheck.Checker
             {
                 return true;
             }
-            var flag = false;
+            var resolved = false;
             var curElement = curDoc.GetElement(new ElementId(result.CurElement));
             if (curElement != null)
             {
                 var curRelationIDS = GetRelationElement(curElement, result.RelationIDs());
                 if (curRelationIDS == null || curRelationIDS.Count == 0)
                 {
-                    flag = true;
+                    resolved = true;
                 }
             }
             else
             {
                 result.CanLocation = false;
-                flag = true;
+                resolved = true;
             }
-            return flag;
+            return resolved;
         }
 
         public override bool Repair(CheckResult result)
         {
-            var flag = false;
+            var repaired = false;
             // With no relations there is nothing to remove.
             if (result.Relations.Count < 1)
             {
@@ -132,7 +132,7 @@ namespace ModelCheck.Checker
                     source.Add(sourceElement);
                 }
                 List<Element> delList = null;
-                flag = Utility.EdoCommonOperation.GetDelElements(curElement, source, out delList);
+                repaired = Utility.EdoCommonOperation.GetDelElements(curElement, source, out delList);
                 if (delList.Count > 0)
                 {
                     foreach (var item in delList)
@@ -146,16 +146,16 @@ namespace ModelCheck.Checker
             else
             {
                 result.CanLocation = false;
-                flag = true;
+                repaired = true;
             }
             // A successful repair, or a missing element, marks the result as perfect, so a later
             // Update counts it as resolved.
-            if (flag)
+            if (repaired)
             {
                 result.Perfect = true;
             }
 
-            return flag;
+            return repaired;
         }
         public override CheckKind CheckKind
         {
