@@ -43,8 +43,7 @@ namespace ModelCheck
 
                 // Columns come from the first result's runtime type, so every result is expected
                 // to have the same properties.
-                Type tp = models[0].GetType();
-                List<PropertyInfo> mlistT = tp.GetProperties().ToList();
+                List<PropertyInfo> mlistT = models[0].GetType().GetProperties().ToList();
 
                 ProgressBarForm pc = new ProgressBarForm();
 

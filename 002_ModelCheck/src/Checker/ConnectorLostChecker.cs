@@ -144,10 +144,9 @@ namespace ModelCheck.Checker
                 }
             }
 
-            var count = hosts.Count;
             bool isIntersect = false;
             // With zero or one host, isIntersect stays false and a finding is always produced.
-            if (count >= 2)
+            if (hosts.Count >= 2)
             {
                 //进行相交判断
                 var isBreak = false;

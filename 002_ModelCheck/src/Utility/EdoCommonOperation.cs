@@ -172,7 +172,6 @@ namespace ModelCheck.Utility
         public static bool IsIntersectCheckNeeded(string gldType, ref IntersectCheckType intersectType)
         {
             bool isCheckNeeded = false;
-            Dictionary<IntersectCheckType, List<string>> GetCheckableGldNames = EdoCommonOperation.GetCheckableGldNames;
             foreach (var kv in GetCheckableGldNames)
             {
                 if (kv.Value.Contains(gldType))
