@@ -43,7 +43,7 @@ namespace ModelCheck
 
                 // Columns come from the first result's runtime type, so every result is expected
                 // to have the same properties.
-                List<PropertyInfo> mlistT = models[0].GetType().GetProperties().ToList();
+                List<PropertyInfo> properties = models[0].GetType().GetProperties().ToList();
 
                 ProgressBarForm pc = new ProgressBarForm();
 
@@ -62,7 +62,7 @@ namespace ModelCheck
                     // One step per row, so the bar's value ends exactly at Max (models.Count).
                     pc.Step();
                     int j = 0;
-                    foreach (var property in mlistT)
+                    foreach (var property in properties)
                     {
                         string strName = property.Name;
                         object value = property.GetValue(models[i]);

@@ -63,9 +63,9 @@ namespace ModelCheck
             BoundingBoxXYZ box = element.get_BoundingBox(null);
             Outline bufferOutline = new Outline(box.Min, box.Max);
 
-            IList<Element> springedEles = Revit2GFCCore.RevitController.FilterElementByGLDType(gldType, curData);
+            IList<Element> typeElements = Revit2GFCCore.RevitController.FilterElementByGLDType(gldType, curData);
             List<ElementId> eleIDs = new List<ElementId>();
-            foreach (Element ele in springedEles)
+            foreach (Element ele in typeElements)
             {
                 eleIDs.Add(ele.Id);
             }
