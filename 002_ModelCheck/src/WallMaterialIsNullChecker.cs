@@ -39,8 +39,8 @@ namespace ModelCheck
             }
             // The first core layer is taken as the structural material; the other core layers are
             // not checked.
-            int curId = cs.GetFirstCoreLayerIndex(); 
-            ElementId materialId = cs.GetMaterialId(curId);
+            int coreLayerIndex = cs.GetFirstCoreLayerIndex(); 
+            ElementId materialId = cs.GetMaterialId(coreLayerIndex);
             if (materialId.IntegerValue != ElementId.InvalidElementId.IntegerValue)
             {
                 return null;

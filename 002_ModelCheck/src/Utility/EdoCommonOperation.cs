@@ -233,14 +233,14 @@ namespace ModelCheck.Utility
                 return 0;
             }
 
-            Outline firstLine = new Outline(firstBox.Min, firstBox.Max);
-            Outline secondLine = new Outline(secondBox.Min, secondBox.Max);
+            Outline firstOutline = new Outline(firstBox.Min, firstBox.Max);
+            Outline secondOutline = new Outline(secondBox.Min, secondBox.Max);
 
-            if (firstLine.ContainsOtherOutline(secondLine, 0.001))
+            if (firstOutline.ContainsOtherOutline(secondOutline, 0.001))
             {
                 result = 1;
             }
-            else if (secondLine.ContainsOtherOutline(firstLine, 0.001))
+            else if (secondOutline.ContainsOtherOutline(firstOutline, 0.001))
             {
                 result = -1;
             }
