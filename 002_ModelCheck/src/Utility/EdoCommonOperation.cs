@@ -193,7 +193,7 @@ namespace ModelCheck.Utility
         /// </summary>
         public static bool GetDelElements(Element designatedElement, IList<Element> intersectElements, out List<Element> delElements)
         {
-            bool flag = true;
+            bool allInside = true;
             delElements = new List<Element>();
             for (int i = 0; i < intersectElements.Count; i++)
             {
@@ -209,10 +209,10 @@ namespace ModelCheck.Utility
                 }
                 else
                 {
-                    flag = false;
+                    allInside = false;
                 }
             }
-            return flag;
+            return allInside;
         }
 
         /// <summary>
@@ -304,7 +304,7 @@ namespace ModelCheck.Utility
         /// </summary>
         public static bool GetHost(Element element, RevitData curData, ref HashSet<MEPCurve> hosts)
         {
-            bool flag = false;
+            bool found = false;
              FamilyInstance familyInstance = element as FamilyInstance;
              if (familyInstance != null)
              {
@@ -312,7 +312,7 @@ namespace ModelCheck.Utility
                  HashSet<FamilyInstance> attachments = new HashSet<FamilyInstance>(RevitExport.GARTADOR.ElementComparer.Comparer);
                  HashSet<MEPCurve> theHosts = new HashSet<MEPCurve>(RevitExport.GARTADOR.ElementComparer.Comparer);
 
-                 flag = SearchHost(familyInstance, ref theHosts, ref attachments);
+                 found = SearchHost(familyInstance, ref theHosts, ref attachments);
 
                  foreach (MEPCurve elem in theHosts)
                  {
@@ -320,11 +320,11 @@ namespace ModelCheck.Utility
                      if (HostNames.Exists(e => { return string.Compare(e, hostGldType, StringComparison.OrdinalIgnoreCase) == 0; }))
                      {
                          hosts.Add(elem);
-                         flag = true;
+                         found = true;
                      }
                  }
              }
-             return flag;
+             return found;
         }
         private static bool SearchHost(FamilyInstance familyInstance, ref HashSet<MEPCurve> hosts, ref HashSet<FamilyInstance> attachments)
         {
@@ -349,7 +349,7 @@ namespace ModelCheck.Utility
         /// </summary>
         private static bool IterateConnector(Connector connector, ref HashSet<MEPCurve> hosts, ref HashSet<FamilyInstance> attachments)
         {
-            bool flag = false;
+            bool found = false;
             foreach (Connector item in connector.AllRefs)
             {
                 // Reference-type connectors are skipped, so only the other connector types lead on
@@ -370,7 +370,7 @@ namespace ModelCheck.Utility
                             
                         }
                         hosts.Add(element as MEPCurve);
-                        flag = true;
+                        found = true;
                     }
                 }
                 else if (element is FamilyInstance)
@@ -383,13 +383,13 @@ namespace ModelCheck.Utility
                         // returning to it.
                         foreach (var con in item.ConnectorManager.Connectors)
                         {
-                            flag = IterateConnector(con as Connector, ref hosts, ref attachments) || flag;
+                            found = IterateConnector(con as Connector, ref hosts, ref attachments) || found;
                         }
                     }
                 }
 
             }
-            return flag;
+            return found;
         }
 
         #endregion
