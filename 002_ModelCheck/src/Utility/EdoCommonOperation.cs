@@ -81,9 +81,9 @@ namespace ModelCheck.Utility
         private static Dictionary<IntersectCheckType, List<string>> GetCheckableGldNames
         {
             get{
-                Dictionary<IntersectCheckType, List<string>> temp = new Dictionary<IntersectCheckType, List<string>>();
+                Dictionary<IntersectCheckType, List<string>> names = new Dictionary<IntersectCheckType, List<string>>();
 
-                temp[IntersectCheckType.eBodyIntersect] = new List<string>()
+                names[IntersectCheckType.eBodyIntersect] = new List<string>()
                 {   
                     /*
                      * 现浇板、门、窗、楼梯、雨篷、散水、台阶、楼地面、天棚、屋面、墙洞、板洞
@@ -93,7 +93,7 @@ namespace ModelCheck.Utility
                      * "基础" 考虑到难度较大暂时不作重叠处理
                      */
                 };
-                temp[IntersectCheckType.eLineParallel] = new List<string>()
+                names[IntersectCheckType.eLineParallel] = new List<string>()
                 {
                     /*墙附着：只考虑平行情况
                      * 基础梁 墙 幕墙 连梁 圈梁 栏板 压顶 墙面 墙裙 踢脚 保温层 栏杆扶手
@@ -104,18 +104,18 @@ namespace ModelCheck.Utility
                      * 造型条 "线条" 挑檐边事先扩大200mm 没必要
                      */
                 };
-                temp[IntersectCheckType.eLinePerpendicular] = new List<string>()
+                names[IntersectCheckType.eLinePerpendicular] = new List<string>()
                 {   
                     "柱"
                 };
-                temp[IntersectCheckType.eBodyIntersectAndLineParallel] = new List<string>()
+                names[IntersectCheckType.eBodyIntersectAndLineParallel] = new List<string>()
                 {
                     /* 第1个 现浇板    从简（平行如果提取方式不同，扩大边会使一部分交集变成几何重叠，这部分几何重叠可能会被合并，但是在规范数据里面筛掉）
                      * 第2个 现浇板   扩大边会使一部分交集变成几何重叠，这部分几何重叠在提取时就会与现浇板合并同时删除（最差情况），对现浇板形状精度有影响（还可以同第一条直接扩大边后筛选掉代价较小，将这种情况的集合扩大边一段，与现浇板自身的交错集合若存在则可能多余,在规范数据里面筛掉）
                      */
                     "挑檐" 
                 };
-                 return temp;
+                 return names;
             }
         } 
 
