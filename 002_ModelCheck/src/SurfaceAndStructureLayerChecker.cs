@@ -318,11 +318,11 @@ namespace ModelCheck
                 tmpHost = slabEdge;
             }
             //判断z距离
-            BoundingBoxXYZ tmpBox = surface.get_BoundingBox(null);
+            BoundingBoxXYZ surfaceBox = surface.get_BoundingBox(null);
             BoundingBoxXYZ hostBox = tmpHost.get_BoundingBox(null);
-            XYZ tmpPoint = new XYZ((tmpBox.Min.X + tmpBox.Max.X) / 2, (tmpBox.Min.Y + tmpBox.Max.Y) / 2, (hostBox.Min.Z + hostBox.Max.Z) / 2);
-            if (tmpPoint.X >= hostBox.Min.X && tmpPoint.Y >= hostBox.Min.Y && hostBox.Min.Z >= hostBox.Min.Z &&
-               tmpPoint.X <= hostBox.Max.X && tmpPoint.Y <= hostBox.Max.Y && tmpPoint.Z <= hostBox.Max.Z)
+            XYZ surfaceCenter = new XYZ((surfaceBox.Min.X + surfaceBox.Max.X) / 2, (surfaceBox.Min.Y + surfaceBox.Max.Y) / 2, (hostBox.Min.Z + hostBox.Max.Z) / 2);
+            if (surfaceCenter.X >= hostBox.Min.X && surfaceCenter.Y >= hostBox.Min.Y && hostBox.Min.Z >= hostBox.Min.Z &&
+               surfaceCenter.X <= hostBox.Max.X && surfaceCenter.Y <= hostBox.Max.Y && surfaceCenter.Z <= hostBox.Max.Z)
             {
                 return true;
             }
@@ -369,11 +369,11 @@ namespace ModelCheck
             }
             foreach (Reference tmpRefer in tmpReferList)
             {
-                GeometryObject tmpElement = host.GetGeometryObjectFromReference(tmpRefer);
+                GeometryObject geometryObject = host.GetGeometryObjectFromReference(tmpRefer);
 
-                if (tmpElement is PlanarFace)
+                if (geometryObject is PlanarFace)
                 {
-                    PlanarFace tmpFace = tmpElement as PlanarFace;
+                    PlanarFace tmpFace = geometryObject as PlanarFace;
                     topPoint = tmpFace.Origin;
                     break;
                 }
