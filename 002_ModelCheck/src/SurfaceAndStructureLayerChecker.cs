@@ -63,9 +63,9 @@ namespace ModelCheck
             BoundingBoxXYZ box = element.get_BoundingBox(null);
             Outline bufferOutline = new Outline(box.Min, box.Max);
 
-            IList<Element> springedEles = Revit2GFCCore.RevitController.FilterElementByGLDType(gldType, curData);
+            IList<Element> typeElements = Revit2GFCCore.RevitController.FilterElementByGLDType(gldType, curData);
             List<ElementId> eleIDs = new List<ElementId>();
-            foreach (Element ele in springedEles)
+            foreach (Element ele in typeElements)
             {
                 eleIDs.Add(ele.Id);
             }
@@ -148,10 +148,10 @@ namespace ModelCheck
                 // along the wall when one endpoint lands inside the bounded host segment, or when
                 // the finish runs past both ends of the host.
                 Line projectLine = Line.CreateUnbound(goodLine.Origin, goodLine.Direction);
-                double tmp0 = projectLine.Project(curLine.GetEndPoint(0)).Parameter;
-                double tmp1 = projectLine.Project(curLine.GetEndPoint(1)).Parameter;
-                if (goodLine.IsInside(tmp0) || goodLine.IsInside(tmp1)
-                    || (Math.Min(tmp0, tmp1) < 0 && Math.Max(tmp0, tmp1) > goodLine.Length))
+                double startParam = projectLine.Project(curLine.GetEndPoint(0)).Parameter;
+                double endParam = projectLine.Project(curLine.GetEndPoint(1)).Parameter;
+                if (goodLine.IsInside(startParam) || goodLine.IsInside(endParam)
+                    || (Math.Min(startParam, endParam) < 0 && Math.Max(startParam, endParam) > goodLine.Length))
                 {
                     goodWalls.Add(wall);
                 }
@@ -254,20 +254,20 @@ namespace ModelCheck
             double mCenterZ = (topZ + bottomZ) / 2;
 
             bool ok = false;
-            foreach (Element wall in elements)
+            foreach (Element floor in elements)
             {
-                if (JudgeSurfaceAndFloorProject(element, wall))
+                if (JudgeSurfaceAndFloorProject(element, floor))
                 {
                     // A slab whose faces cannot be read keeps double.MaxValue, which makes its
                     // depth and center meaningless.
                     double AsTopZ = double.MaxValue;
                     double AsBottomZ = double.MaxValue;
-                    topPoint = GetSlabFacePoint(wall);
+                    topPoint = GetSlabFacePoint(floor);
                     if (topPoint != null)
                     {
                         AsTopZ = topPoint.Z;
                     }
-                    bottomPoint = GetSlabFacePoint(wall, false);
+                    bottomPoint = GetSlabFacePoint(floor, false);
                     if (bottomPoint != null)
                     {
                         AsBottomZ = bottomPoint.Z;
@@ -318,11 +318,11 @@ namespace ModelCheck
                 tmpHost = slabEdge;
             }
             //判断z距离
-            BoundingBoxXYZ tmpBox = surface.get_BoundingBox(null);
-            BoundingBoxXYZ boostBox = tmpHost.get_BoundingBox(null);
-            XYZ tmpPoint = new XYZ((tmpBox.Min.X + tmpBox.Max.X) / 2, (tmpBox.Min.Y + tmpBox.Max.Y) / 2, (boostBox.Min.Z + boostBox.Max.Z) / 2);
-            if (tmpPoint.X >= boostBox.Min.X && tmpPoint.Y >= boostBox.Min.Y && boostBox.Min.Z >= boostBox.Min.Z &&
-               tmpPoint.X <= boostBox.Max.X && tmpPoint.Y <= boostBox.Max.Y && tmpPoint.Z <= boostBox.Max.Z)
+            BoundingBoxXYZ surfaceBox = surface.get_BoundingBox(null);
+            BoundingBoxXYZ hostBox = tmpHost.get_BoundingBox(null);
+            XYZ surfaceCenter = new XYZ((surfaceBox.Min.X + surfaceBox.Max.X) / 2, (surfaceBox.Min.Y + surfaceBox.Max.Y) / 2, (hostBox.Min.Z + hostBox.Max.Z) / 2);
+            if (surfaceCenter.X >= hostBox.Min.X && surfaceCenter.Y >= hostBox.Min.Y && hostBox.Min.Z >= hostBox.Min.Z &&
+               surfaceCenter.X <= hostBox.Max.X && surfaceCenter.Y <= hostBox.Max.Y && surfaceCenter.Z <= hostBox.Max.Z)
             {
                 return true;
             }
@@ -369,11 +369,11 @@ namespace ModelCheck
             }
             foreach (Reference tmpRefer in tmpReferList)
             {
-                GeometryObject tmpElement = host.GetGeometryObjectFromReference(tmpRefer);
+                GeometryObject geometryObject = host.GetGeometryObjectFromReference(tmpRefer);
 
-                if (tmpElement is PlanarFace)
+                if (geometryObject is PlanarFace)
                 {
-                    PlanarFace tmpFace = tmpElement as PlanarFace;
+                    PlanarFace tmpFace = geometryObject as PlanarFace;
                     topPoint = tmpFace.Origin;
                     break;
                 }

@@ -95,34 +95,34 @@ namespace ModelCheck.Checker
             {
                 return true;
             }
-            var flag = false;
-            var onece = curDoc.GetElement(new ElementId(result.CurElement));
-            if (onece != null)
+            var resolved = false;
+            var curElement = curDoc.GetElement(new ElementId(result.CurElement));
+            if (curElement != null)
             {
-                var curRelationIDS = GetRelationElement(onece, result.RelationIDs());
+                var curRelationIDS = GetRelationElement(curElement, result.RelationIDs());
                 if (curRelationIDS == null || curRelationIDS.Count == 0)
                 {
-                    flag = true;
+                    resolved = true;
                 }
             }
             else
             {
                 result.CanLocation = false;
-                flag = true;
+                resolved = true;
             }
-            return flag;
+            return resolved;
         }
 
         public override bool Repair(CheckResult result)
         {
-            var flag = false;
+            var repaired = false;
             // With no relations there is nothing to remove.
             if (result.Relations.Count < 1)
             {
                 return false;
             }
-            var onece = curDoc.GetElement(new ElementId(result.CurElement));
-            if (onece != null)
+            var curElement = curDoc.GetElement(new ElementId(result.CurElement));
+            if (curElement != null)
             {
                 List<Element> source = new List<Element>();
                 foreach (var item in result.RelationIDs())
@@ -131,9 +131,8 @@ namespace ModelCheck.Checker
                     // Relations that were already deleted are added as null entries in source.
                     source.Add(sourceElement);
                 }
-                var onceEle = onece;
                 List<Element> delList = null;
-                flag = Utility.EdoCommonOperation.GetDelElements(onceEle, source, out delList);
+                repaired = Utility.EdoCommonOperation.GetDelElements(curElement, source, out delList);
                 if (delList.Count > 0)
                 {
                     foreach (var item in delList)
@@ -147,16 +146,16 @@ namespace ModelCheck.Checker
             else
             {
                 result.CanLocation = false;
-                flag = true;
+                repaired = true;
             }
             // A successful repair, or a missing element, marks the result as perfect, so a later
             // Update counts it as resolved.
-            if (flag)
+            if (repaired)
             {
                 result.Perfect = true;
             }
 
-            return flag;
+            return repaired;
         }
         public override CheckKind CheckKind
         {

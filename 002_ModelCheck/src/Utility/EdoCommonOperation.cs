@@ -81,9 +81,9 @@ namespace ModelCheck.Utility
         private static Dictionary<IntersectCheckType, List<string>> GetCheckableGldNames
         {
             get{
-                Dictionary<IntersectCheckType, List<string>> temp = new Dictionary<IntersectCheckType, List<string>>();
+                Dictionary<IntersectCheckType, List<string>> names = new Dictionary<IntersectCheckType, List<string>>();
 
-                temp[IntersectCheckType.eBodyIntersect] = new List<string>()
+                names[IntersectCheckType.eBodyIntersect] = new List<string>()
                 {   
                     /*
                      * 现浇板、门、窗、楼梯、雨篷、散水、台阶、楼地面、天棚、屋面、墙洞、板洞
@@ -93,7 +93,7 @@ namespace ModelCheck.Utility
                      * "基础" 考虑到难度较大暂时不作重叠处理
                      */
                 };
-                temp[IntersectCheckType.eLineParallel] = new List<string>()
+                names[IntersectCheckType.eLineParallel] = new List<string>()
                 {
                     /*墙附着：只考虑平行情况
                      * 基础梁 墙 幕墙 连梁 圈梁 栏板 压顶 墙面 墙裙 踢脚 保温层 栏杆扶手
@@ -104,18 +104,18 @@ namespace ModelCheck.Utility
                      * 造型条 "线条" 挑檐边事先扩大200mm 没必要
                      */
                 };
-                temp[IntersectCheckType.eLinePerpendicular] = new List<string>()
+                names[IntersectCheckType.eLinePerpendicular] = new List<string>()
                 {   
                     "柱"
                 };
-                temp[IntersectCheckType.eBodyIntersectAndLineParallel] = new List<string>()
+                names[IntersectCheckType.eBodyIntersectAndLineParallel] = new List<string>()
                 {
                     /* 第1个 现浇板    从简（平行如果提取方式不同，扩大边会使一部分交集变成几何重叠，这部分几何重叠可能会被合并，但是在规范数据里面筛掉）
                      * 第2个 现浇板   扩大边会使一部分交集变成几何重叠，这部分几何重叠在提取时就会与现浇板合并同时删除（最差情况），对现浇板形状精度有影响（还可以同第一条直接扩大边后筛选掉代价较小，将这种情况的集合扩大边一段，与现浇板自身的交错集合若存在则可能多余,在规范数据里面筛掉）
                      */
                     "挑檐" 
                 };
-                 return temp;
+                 return names;
             }
         } 
 
@@ -172,7 +172,6 @@ namespace ModelCheck.Utility
         public static bool IsIntersectCheckNeeded(string gldType, ref IntersectCheckType intersectType)
         {
             bool isCheckNeeded = false;
-            Dictionary<IntersectCheckType, List<string>> GetCheckableGldNames = EdoCommonOperation.GetCheckableGldNames;
             foreach (var kv in GetCheckableGldNames)
             {
                 if (kv.Value.Contains(gldType))
@@ -194,7 +193,7 @@ namespace ModelCheck.Utility
         /// </summary>
         public static bool GetDelElements(Element designatedElement, IList<Element> intersectElements, out List<Element> delElements)
         {
-            bool flag = true;
+            bool allInside = true;
             delElements = new List<Element>();
             for (int i = 0; i < intersectElements.Count; i++)
             {
@@ -210,10 +209,10 @@ namespace ModelCheck.Utility
                 }
                 else
                 {
-                    flag = false;
+                    allInside = false;
                 }
             }
-            return flag;
+            return allInside;
         }
 
         /// <summary>
@@ -234,14 +233,14 @@ namespace ModelCheck.Utility
                 return 0;
             }
 
-            Outline firstLine = new Outline(firstBox.Min, firstBox.Max);
-            Outline secondLine = new Outline(secondBox.Min, secondBox.Max);
+            Outline firstOutline = new Outline(firstBox.Min, firstBox.Max);
+            Outline secondOutline = new Outline(secondBox.Min, secondBox.Max);
 
-            if (firstLine.ContainsOtherOutline(secondLine, 0.001))
+            if (firstOutline.ContainsOtherOutline(secondOutline, 0.001))
             {
                 result = 1;
             }
-            else if (secondLine.ContainsOtherOutline(firstLine, 0.001))
+            else if (secondOutline.ContainsOtherOutline(firstOutline, 0.001))
             {
                 result = -1;
             }
@@ -305,7 +304,7 @@ namespace ModelCheck.Utility
         /// </summary>
         public static bool GetHost(Element element, RevitData curData, ref HashSet<MEPCurve> hosts)
         {
-            bool flag = false;
+            bool found = false;
              FamilyInstance familyInstance = element as FamilyInstance;
              if (familyInstance != null)
              {
@@ -313,7 +312,7 @@ namespace ModelCheck.Utility
                  HashSet<FamilyInstance> attachments = new HashSet<FamilyInstance>(RevitExport.GARTADOR.ElementComparer.Comparer);
                  HashSet<MEPCurve> theHosts = new HashSet<MEPCurve>(RevitExport.GARTADOR.ElementComparer.Comparer);
 
-                 flag = SearchHost(familyInstance, ref theHosts, ref attachments);
+                 found = SearchHost(familyInstance, ref theHosts, ref attachments);
 
                  foreach (MEPCurve elem in theHosts)
                  {
@@ -321,11 +320,11 @@ namespace ModelCheck.Utility
                      if (HostNames.Exists(e => { return string.Compare(e, hostGldType, StringComparison.OrdinalIgnoreCase) == 0; }))
                      {
                          hosts.Add(elem);
-                         flag = true;
+                         found = true;
                      }
                  }
              }
-             return flag;
+             return found;
         }
         private static bool SearchHost(FamilyInstance familyInstance, ref HashSet<MEPCurve> hosts, ref HashSet<FamilyInstance> attachments)
         {
@@ -350,7 +349,7 @@ namespace ModelCheck.Utility
         /// </summary>
         private static bool IterateConnector(Connector connector, ref HashSet<MEPCurve> hosts, ref HashSet<FamilyInstance> attachments)
         {
-            bool flag = false;
+            bool found = false;
             foreach (Connector item in connector.AllRefs)
             {
                 // Reference-type connectors are skipped, so only the other connector types lead on
@@ -371,7 +370,7 @@ namespace ModelCheck.Utility
                             
                         }
                         hosts.Add(element as MEPCurve);
-                        flag = true;
+                        found = true;
                     }
                 }
                 else if (element is FamilyInstance)
@@ -384,13 +383,13 @@ namespace ModelCheck.Utility
                         // returning to it.
                         foreach (var con in item.ConnectorManager.Connectors)
                         {
-                            flag = IterateConnector(con as Connector, ref hosts, ref attachments) || flag;
+                            found = IterateConnector(con as Connector, ref hosts, ref attachments) || found;
                         }
                     }
                 }
 
             }
-            return flag;
+            return found;
         }
 
         #endregion
