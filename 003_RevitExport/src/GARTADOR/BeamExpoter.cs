@@ -115,7 +115,7 @@ namespace RevitExport.GARTADOR
                 {
                     double.TryParse(strBeamWidth, out beamWidth);
                     //英尺转成毫米
-                    beamWidth *= 304.8;
+                    beamWidth *= MathUtil.FT2MM;
                 }
                 // Half the width in whole millimetres, e.g. 0.82 ft -> 249.9 mm -> 250 -> 125.
                 beamEdo.AxisOffset_JZBZ = Convert.ToInt32(beamWidth) / 2;
@@ -132,9 +132,9 @@ namespace RevitExport.GARTADOR
                     GArcShape arcShape = new GArcShape();
                     GArc2D arc2d = new GArc2D();
                     // Feet to millimetres, 1 ft = 304.8 mm.
-                    arc2d.StarPoint = new Point2D(start.X * 304.8, start.Y * 304.8);
-                    arc2d.EndPoint = new Point2D(end.X * 304.8, end.Y * 304.8);
-                    arc2d.Radius = arc.Radius * 304.8;
+                    arc2d.StarPoint = new Point2D(start.X * MathUtil.FT2MM, start.Y * MathUtil.FT2MM);
+                    arc2d.EndPoint = new Point2D(end.X * MathUtil.FT2MM, end.Y * MathUtil.FT2MM);
+                    arc2d.Radius = arc.Radius * MathUtil.FT2MM;
                     arc2d.ArcType = GeometryUtil.GetArcType(arc);
                     arcShape.Location = arc2d;
                     beamEdo.Line = arcShape;
@@ -142,8 +142,8 @@ namespace RevitExport.GARTADOR
                 else
                 {
                      GLine2D line2d=new GLine2D(
-                     new Point2D(beamUnit.Left.X * 304.8, beamUnit.Left.Y * 304.8),
-                                            new Point2D(beamUnit.Right.X * 304.8, beamUnit.Right.Y * 304.8));
+                     new Point2D(beamUnit.Left.X * MathUtil.FT2MM, beamUnit.Left.Y * MathUtil.FT2MM),
+                                            new Point2D(beamUnit.Right.X * MathUtil.FT2MM, beamUnit.Right.Y * MathUtil.FT2MM));
                      GLineShape lineshape = new GLineShape();
                      lineshape.Location = line2d;
                      beamEdo.Line = lineshape;
@@ -211,7 +211,7 @@ namespace RevitExport.GARTADOR
                 {
                     double.TryParse(strBeamWidth, out beamWidth);
                     //英尺转成毫米
-                    beamWidth *= 304.8;
+                    beamWidth *= MathUtil.FT2MM;
                 }
                 beamElem.SectionWidth_JZBZ = Convert.ToInt32(beamWidth);
                 
@@ -221,7 +221,7 @@ namespace RevitExport.GARTADOR
                 {
                     double.TryParse(strBeamHeight, out beamHeight);
                     //英尺转成毫米
-                    beamHeight *= 304.8;
+                    beamHeight *= MathUtil.FT2MM;
                 }
                 beamElem.SectionHeight_JZBZ = Convert.ToInt32(beamHeight);
 
@@ -265,12 +265,12 @@ namespace RevitExport.GARTADOR
 
             if (info.Left != null)
             {                
-                span.SptLeft = Math.Round(info.Left.Width * 304.8,2);
+                span.SptLeft = Math.Round(info.Left.Width * MathUtil.FT2MM,2);
             }
 
             if (info.Right != null)
             {
-                span.SptRight = Math.Round(info.Right.Width * 304.8, 2);
+                span.SptRight = Math.Round(info.Right.Width * MathUtil.FT2MM, 2);
             }
 
             // codes and spanPara carry over between calls and are never reset here, so one
@@ -287,7 +287,7 @@ namespace RevitExport.GARTADOR
 
             Curve curve = (beam.Location as LocationCurve).Curve;
             // Running total in millimetres, e.g. spans of 20 ft and 15 ft give 6096 then 10668.
-            spanPara += Math.Round(curve.Length * 304.8,2);
+            spanPara += Math.Round(curve.Length * MathUtil.FT2MM,2);
             span.SptParam = spanPara;
             double beamHeight = 100;
             string strBeamHeight = ElementUtil.GetParaValueByName(beam, "h",true);
@@ -295,7 +295,7 @@ namespace RevitExport.GARTADOR
             {
                 double.TryParse(strBeamHeight, out beamHeight);
                 //英尺转成毫米
-                beamHeight *= 304.8;
+                beamHeight *= MathUtil.FT2MM;
             }
             span.SectionHeight = Convert.ToInt32(beamHeight);
             double beamWidth = 100;
@@ -305,7 +305,7 @@ namespace RevitExport.GARTADOR
             {
                 double.TryParse(strBeamWidth, out beamWidth);
                 //英尺转成毫米
-                beamWidth *= 304.8;
+                beamWidth *= MathUtil.FT2MM;
             }
             span.SectionWidth = Convert.ToInt32(beamWidth);
             offset = GetOffset(beam);
@@ -364,11 +364,11 @@ namespace RevitExport.GARTADOR
                 offset = width / 2 + offY;
             }
             //左右偏量 为正不可大于夹板宽 为负不可小于零
-            offset = Math.Round(offset * 304.8, 2);
+            offset = Math.Round(offset * MathUtil.FT2MM, 2);
             if (offset < 0)
                offset = 0;
-            if (offset > Math.Round(width * 304.8, 2) )
-               offset = Math.Round(width * 304.8, 2);
+            if (offset > Math.Round(width * MathUtil.FT2MM, 2) )
+               offset = Math.Round(width * MathUtil.FT2MM, 2);
             return offset;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using RevitGeometryUtil;
 
 namespace RevitExport.GARTADOR
 {
@@ -175,7 +176,7 @@ namespace RevitExport.GARTADOR
             }
             var c = (beam.Location as Autodesk.Revit.DB.LocationCurve).Curve;
             // 100 mm converted to Revit's internal feet (304.8 mm per foot).
-            double tolerance = 100.0 / 304.8;
+            double tolerance = 100.0 / MathUtil.FT2MM;
             return BeamUtil.ProjectPtIsInside(ptLoc, c, tolerance);
         }
         /// <summary>
@@ -230,11 +231,11 @@ namespace RevitExport.GARTADOR
             // against the column's vertical centre line.
             if (pt1.DistanceTo(ptLoc) < pt2.DistanceTo(ptLoc))
             {
-                diff = new Autodesk.Revit.DB.XYZ(pt1.X, pt1.Y, curve.GetEndPoint(0).Z - 100.0 / 304.8);
+                diff = new Autodesk.Revit.DB.XYZ(pt1.X, pt1.Y, curve.GetEndPoint(0).Z - 100.0 / MathUtil.FT2MM);
             }
             else
             {
-                diff = new Autodesk.Revit.DB.XYZ(pt2.X, pt2.Y, curve.GetEndPoint(1).Z - 100.0 / 304.8);
+                diff = new Autodesk.Revit.DB.XYZ(pt2.X, pt2.Y, curve.GetEndPoint(1).Z - 100.0 / MathUtil.FT2MM);
             }
             return BeamUtil.ProjectPtIsInside(diff, lineColumn, 0.0);
 

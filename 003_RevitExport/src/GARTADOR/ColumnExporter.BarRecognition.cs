@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using RevitGeometryUtil;
 
 namespace RevitExport.GARTADOR
 {
@@ -9,7 +10,7 @@ namespace RevitExport.GARTADOR
         /// <summary>
         /// 纵筋的最大半径（英尺），约50毫米
         /// </summary>
-        const double VertBarMaxRadius = 50 / 304.8;
+        const double VertBarMaxRadius = 50 / MathUtil.FT2MM;
 
         /// <summary>
         /// 识别截面详图中的钢筋：小的圆或圆弧是纵筋，取其圆心；其余的线按绘制顺序首尾相连成箍筋

@@ -90,7 +90,7 @@ namespace RevitExport.GARTADOR
                 XYZ tpt = pt - center;
                 // Revit stores lengths in feet; 304.8 converts to millimetres, so a bar 0.5 ft
                 // right of the centre lands at X = 152.4.
-                ps.Location = new Point2D(tpt.X * 304.8, tpt.Y * 304.8);
+                ps.Location = new Point2D(tpt.X * MathUtil.FT2MM, tpt.Y * MathUtil.FT2MM);
                 vertBar.Pt = ps;
                 vertBar.BarInfo = vertBarInfo;
                 // Hoop bars refer to vertical bars by ID through this map, so every vertical bar
@@ -640,7 +640,7 @@ namespace RevitExport.GARTADOR
                 var bbox = elem.get_BoundingBox(null);
                 var centerpt = GeometryUtil.MidPt(bbox.Min, bbox.Max);
                 PointShape2D columnLocation = new PointShape2D();
-                columnLocation.Location = new Point2D(centerpt.X * 304.8, centerpt.Y * 304.8);
+                columnLocation.Location = new Point2D(centerpt.X * MathUtil.FT2MM, centerpt.Y * MathUtil.FT2MM);
                 edo.InsertPt = columnLocation;
 
                 if (elem is FamilyInstance)
@@ -733,11 +733,11 @@ namespace RevitExport.GARTADOR
                     if (string.IsNullOrEmpty(yzdValue))
                     {
                         // Without a parameter the radius is read from the face.
-                        width = Convert.ToInt32(cylindricalFace.get_Radius(0).GetLength() * 304.8);
+                        width = Convert.ToInt32(cylindricalFace.get_Radius(0).GetLength() * MathUtil.FT2MM);
                     }
                     else
                     {
-                        width = Convert.ToInt32(Convert.ToDouble(yzdValue) * 304.8 / 2);
+                        width = Convert.ToInt32(Convert.ToDouble(yzdValue) * MathUtil.FT2MM / 2);
                     }
                     returnValue = GModel.ProfileType.Circle;
                     break;
@@ -768,19 +768,19 @@ namespace RevitExport.GARTADOR
                                     double angle2 = vector1.Negate().AngleTo(XYZ.BasisX);
                                     if (((angle1 < Math.PI / 4) || (angle2 < Math.PI / 4)) && !isFind)
                                     {
-                                        width = Convert.ToInt32(lineObj.Length * 304.8);
+                                        width = Convert.ToInt32(lineObj.Length * MathUtil.FT2MM);
 
                                         foreach (Edge ed in edgeArr)
                                         {
                                             Line llineObj = ed.AsCurve() as Line;
                                             if (llineObj != null && GeometryUtil.IsPerpendicular(lineObj, llineObj))
                                             {
-                                                height = Convert.ToInt32(llineObj.Length * 304.8);
+                                                height = Convert.ToInt32(llineObj.Length * MathUtil.FT2MM);
                                                 returnValue = GModel.ProfileType.Rectangle;
                                                 foreach (XYZ ppt in planarFaceObj.Triangulate().Vertices)
                                                 {
                                                     var tppt = ppt - centerpt;
-                                                    Point2D tpp = new Point2D(tppt.X * 304.8, tppt.Y * 304.8);
+                                                    Point2D tpp = new Point2D(tppt.X * MathUtil.FT2MM, tppt.Y * MathUtil.FT2MM);
                                                     sectionInfo.Vertexs.Add(tpp);
                                                 }
                                                 isFind = true;
@@ -797,12 +797,12 @@ namespace RevitExport.GARTADOR
                         if (returnValue != GModel.ProfileType.Rectangle)
                         {
                             returnValue = GModel.ProfileType.NoProfile;
-                            width = Convert.ToInt32((bbox.Max.X - bbox.Min.X) * 304.8);
-                            height = Convert.ToInt32((bbox.Max.Y - bbox.Min.Y) * 304.8);
+                            width = Convert.ToInt32((bbox.Max.X - bbox.Min.X) * MathUtil.FT2MM);
+                            height = Convert.ToInt32((bbox.Max.Y - bbox.Min.Y) * MathUtil.FT2MM);
                             foreach (XYZ ppt in planarFaceObj.Triangulate().Vertices)
                             {
                                 var tppt = ppt - centerpt;
-                                Point2D tpp = new Point2D(tppt.X * 304.8, tppt.Y * 304.8);
+                                Point2D tpp = new Point2D(tppt.X * MathUtil.FT2MM, tppt.Y * MathUtil.FT2MM);
                                 sectionInfo.Vertexs.Add(tpp);
                             }
                             break;
@@ -827,11 +827,11 @@ namespace RevitExport.GARTADOR
                 Level levelObj = element.Document.GetElement(baseLevelParam.AsElementId()) as Level;
                 // Elevation is in metres: level elevation plus base offset, both converted from
                 // feet. A level at 10 ft with a 1 ft offset gives 3.3528 m.
-                siElevation = (levelObj.Elevation) * 304.8 / 1000 + (baseOffsetParam.AsDouble()) * 304.8 / 1000;
+                siElevation = (levelObj.Elevation) * MathUtil.FT2MM / 1000 + (baseOffsetParam.AsDouble()) * MathUtil.FT2MM / 1000;
             }
             else if (bbox != null)
             {
-                siElevation = (bbox.Min.Z) * 304.8 / 1000;
+                siElevation = (bbox.Min.Z) * MathUtil.FT2MM / 1000;
             }
             return siElevation;
         }
@@ -891,22 +891,22 @@ namespace RevitExport.GARTADOR
                 if (topLevelParam != null && topOffsetParam != null)
                 {
                     Level levelObj = elem.Document.GetElement(topLevelParam.AsElementId()) as Level;
-                    element.TopElev = (levelObj.Elevation) * 304.8 / 1000 + (topOffsetParam.AsDouble()) * 304.8 / 1000;
+                    element.TopElev = (levelObj.Elevation) * MathUtil.FT2MM / 1000 + (topOffsetParam.AsDouble()) * MathUtil.FT2MM / 1000;
                 }
                 else
                 {
                     // With no top level the top comes from the bounding box, which is read without
                     // a null check.
-                    element.TopElev = (bbox.Max.Z) * 304.8 / 1000;
+                    element.TopElev = (bbox.Max.Z) * MathUtil.FT2MM / 1000;
                 }
                 if (baseLevelParam != null && baseOffsetParam != null)
                 {
                     Level levelObj = elem.Document.GetElement(baseLevelParam.AsElementId()) as Level;
-                    element.BottomElev = (levelObj.Elevation) * 304.8 / 1000 + (baseOffsetParam.AsDouble()) * 304.8 / 1000;
+                    element.BottomElev = (levelObj.Elevation) * MathUtil.FT2MM / 1000 + (baseOffsetParam.AsDouble()) * MathUtil.FT2MM / 1000;
                 }
                 else if (bbox != null)
                 {
-                    element.BottomElev = (bbox.Min.Z) * 304.8 / 1000;
+                    element.BottomElev = (bbox.Min.Z) * MathUtil.FT2MM / 1000;
                 }
                 int width = 900; int height = 900;
                 Polygon2D sectionInfo = new Polygon2D();

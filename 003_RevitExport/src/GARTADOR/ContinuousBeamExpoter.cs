@@ -80,8 +80,8 @@ namespace RevitExport.GARTADOR
                 // Revit stores lengths in feet; 304.8 converts to millimetres, e.g. 10 ft becomes
                 // 3048 mm. Z is dropped, giving a plan line.
                 GLine2D l2 = new GLine2D(
-                    new Point2D((double)tXYZst.X * 304.8, (double)tXYZst.Y * 304.8),
-                    new Point2D((double)tXYZed.X * 304.8, (double)tXYZed.Y * 304.8)
+                    new Point2D((double)tXYZst.X * MathUtil.FT2MM, (double)tXYZst.Y * MathUtil.FT2MM),
+                    new Point2D((double)tXYZed.X * MathUtil.FT2MM, (double)tXYZed.Y * MathUtil.FT2MM)
                 );
 
                 GLineShape shape = new GLineShape();
@@ -151,7 +151,7 @@ namespace RevitExport.GARTADOR
                     Double.TryParse(strBeamB, out dFullSectionWidth);
                     // Parameter is read as feet; e.g. 0.984 ft gives about 300 mm width and a 150
                     // mm axis offset.
-                    dFullSectionWidth = dFullSectionWidth * 304.8;
+                    dFullSectionWidth = dFullSectionWidth * MathUtil.FT2MM;
 
                     this.dOffSet = dFullSectionWidth / 2;
                     gContinuousBeam.SectionWidth = System.Convert.ToInt32(dFullSectionWidth);
@@ -168,7 +168,7 @@ namespace RevitExport.GARTADOR
                 {
                     double doub_SectionHeight = 100;
                     Double.TryParse(strBeamH, out doub_SectionHeight);
-                    doub_SectionHeight = doub_SectionHeight * 304.8;
+                    doub_SectionHeight = doub_SectionHeight * MathUtil.FT2MM;
                     gContinuousBeam.SectionHeight = System.Convert.ToInt32(doub_SectionHeight);
                 }
 

@@ -19,6 +19,7 @@ using ProjectSetting = R2GCommon.Global;
 using ZenbeZa.GridLine;
 using Autodesk.Revit.UI;
 using GLDRevitAPI.Trans;
+using RevitGeometryUtil;
 
 
 namespace RevitExport.GARTADOR
@@ -230,8 +231,8 @@ namespace RevitExport.GARTADOR
                         XYZ endPt = ac.GetEndPoint(1);
                         ZenbeZa.Geometry.GArc2D circle = new ZenbeZa.Geometry.GArc2D();
                         // 304.8 converts Revit feet to millimetres: 1 ft = 304.8 mm.
-                        circle.StarPoint = new ZenbeZa.GModel.Geometry.Point2D(startPt.X * 304.8, startPt.Y * 304.8);
-                        circle.Radius = ac.Radius * 304.8;
+                        circle.StarPoint = new ZenbeZa.GModel.Geometry.Point2D(startPt.X * MathUtil.FT2MM, startPt.Y * MathUtil.FT2MM);
+                        circle.Radius = ac.Radius * MathUtil.FT2MM;
                         // 根据弧长与半径判断大弧或小弧
                         if (ac.Length > Math.PI * ac.Radius)
                         {
@@ -241,7 +242,7 @@ namespace RevitExport.GARTADOR
                         {
                             circle.ArcType = 1;
                         }
-                        circle.EndPoint = new ZenbeZa.GModel.Geometry.Point2D(endPt.X * 304.8, endPt.Y * 304.8);
+                        circle.EndPoint = new ZenbeZa.GModel.Geometry.Point2D(endPt.X * MathUtil.FT2MM, endPt.Y * MathUtil.FT2MM);
                         shape.SetCurve(circle);
                     }
                     else if (curve.GetType() == typeof(Line))
@@ -250,7 +251,7 @@ namespace RevitExport.GARTADOR
                         Line line = curve as Line;
                         XYZ startPt = line.GetEndPoint(0);
                         XYZ endPt = line.GetEndPoint(1);
-                        ZenbeZa.GModel.Geometry.GLine2D l = new ZenbeZa.GModel.Geometry.GLine2D(new ZenbeZa.GModel.Geometry.Point2D(startPt.X * 304.8, startPt.Y * 304.8), new ZenbeZa.GModel.Geometry.Point2D(endPt.X * 304.8, endPt.Y * 304.8));
+                        ZenbeZa.GModel.Geometry.GLine2D l = new ZenbeZa.GModel.Geometry.GLine2D(new ZenbeZa.GModel.Geometry.Point2D(startPt.X * MathUtil.FT2MM, startPt.Y * MathUtil.FT2MM), new ZenbeZa.GModel.Geometry.Point2D(endPt.X * MathUtil.FT2MM, endPt.Y * MathUtil.FT2MM));
                         shape.SetCurve(l);
                     }
                     

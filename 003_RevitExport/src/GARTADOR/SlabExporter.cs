@@ -115,17 +115,17 @@ namespace RevitExport.GARTADOR
                     XYZ endPt = curve.GetEndPoint(1);
                     if (curve is Line)
                     {
-                        dcurve = new ZenbeZa.GModel.Geometry.GLine2D(new ZenbeZa.GModel.Geometry.Point2D(startPt.X *304.8, startPt.Y*304.8),
-                            new ZenbeZa.GModel.Geometry.Point2D(endPt.X*304.8, endPt.Y*304.8));
+                        dcurve = new ZenbeZa.GModel.Geometry.GLine2D(new ZenbeZa.GModel.Geometry.Point2D(startPt.X *MathUtil.FT2MM, startPt.Y*MathUtil.FT2MM),
+                            new ZenbeZa.GModel.Geometry.Point2D(endPt.X*MathUtil.FT2MM, endPt.Y*MathUtil.FT2MM));
                     }
                     else if (curve is Arc)
                     {
                         Arc arc = curve as Arc;
                         ZenbeZa.Geometry.GArc2D arcc = new ZenbeZa.Geometry.GArc2D();
-                        arcc.StarPoint = new ZenbeZa.GModel.Geometry.Point2D(startPt.X *304.8, startPt.Y*304.8);
-                        arcc.Radius = arc.Radius * 304.8;
+                        arcc.StarPoint = new ZenbeZa.GModel.Geometry.Point2D(startPt.X *MathUtil.FT2MM, startPt.Y*MathUtil.FT2MM);
+                        arcc.Radius = arc.Radius * MathUtil.FT2MM;
                         arcc.ArcType = GeometryUtil.GetArcType(arc);
-                        arcc.EndPoint = new ZenbeZa.GModel.Geometry.Point2D(endPt.X *304.8, endPt.Y*304.8);
+                        arcc.EndPoint = new ZenbeZa.GModel.Geometry.Point2D(endPt.X *MathUtil.FT2MM, endPt.Y*MathUtil.FT2MM);
                         dcurve = arcc;
                     }
                     if (dcurve != null)
@@ -135,15 +135,15 @@ namespace RevitExport.GARTADOR
                     // that first one is kept.
                     if (i == 0)
                     {
-                        startHeight = startPt.Z * 304.8 / 1000.0;
+                        startHeight = startPt.Z * MathUtil.FT2MM / 1000.0;
                     }
                     else if (i == 1)
                     {
-                        endHeight = startPt.Z * 304.8 / 1000.0;
+                        endHeight = startPt.Z * MathUtil.FT2MM / 1000.0;
                     }
                     else if (changeIndex == -1)
                     {
-                        double temp = startPt.Z * 304.8 / 1000.0;
+                        double temp = startPt.Z * MathUtil.FT2MM / 1000.0;
                         if (!RevitGeometryUtil.MathUtil.IsAlmostEqual(temp, startHeight, 1e-05) || !RevitGeometryUtil.MathUtil.IsAlmostEqual(temp, endHeight, 1e-05))
                         {
                             changeIndex = i;
@@ -199,7 +199,7 @@ namespace RevitExport.GARTADOR
                 // Core thickness is preferred and the overall floor thickness is the fallback;
                 // both are converted to whole millimetres.
                 if (param != null)
-                    gElem.Thickness = Convert.ToInt32(param.AsDouble()*304.8);
+                    gElem.Thickness = Convert.ToInt32(param.AsDouble()*MathUtil.FT2MM);
                 double height = GetSlabTopHeight(elem);
                 gElem.TopElev = height;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Outline = Autodesk.Revit.DB.Outline;
+using RevitGeometryUtil;
 
 namespace RevitExport.GARTADOR
 {
@@ -502,20 +503,20 @@ namespace RevitExport.GARTADOR
                 else if (element.Location is LocationPoint)
                 {
                     XYZ xyz = (element.Location as LocationPoint).Point;
-                    atline = Line.CreateBound(xyz, xyz + XYZ.BasisZ * 1000 / 304.8);
+                    atline = Line.CreateBound(xyz, xyz + XYZ.BasisZ * 1000 / MathUtil.FT2MM);
                 }
                 else
                 {
                     BoundingBoxXYZ box = element.get_BoundingBox(null);
                     XYZ m = new XYZ((box.Min.X + box.Max.X) / 2, (box.Max.Y + box.Min.Y) / 2, (box.Min.Z + box.Max.Z) / 2);
-                    atline = Line.CreateBound(m, m + XYZ.BasisZ * 1000 / 304.8);
+                    atline = Line.CreateBound(m, m + XYZ.BasisZ * 1000 / MathUtil.FT2MM);
                 }
             }
             catch
             {
                 BoundingBoxXYZ box = element.get_BoundingBox(null);
                 XYZ m = new XYZ((box.Min.X + box.Max.X) / 2, (box.Max.Y + box.Min.Y) / 2, (box.Min.Z + box.Max.Z) / 2);
-                atline = Line.CreateBound(m, m + XYZ.BasisZ * 1000 / 304.8);
+                atline = Line.CreateBound(m, m + XYZ.BasisZ * 1000 / MathUtil.FT2MM);
             }
             IntersectionResultArray arr = new IntersectionResultArray();
             curve.Intersect(atline, out arr);

@@ -73,8 +73,8 @@ namespace RevitExport.GARTADOR
                     var line2D = new ZenbeZa.GModel.Geometry.GLine2D();
                     // 304.8 converts Revit's internal feet to millimetres, for example 2.5 ft
                     // becomes 762 mm.
-                    line2D.StarPoint = new ZenbeZa.GModel.Geometry.Point2D(startPoint.X * 304.8, startPoint.Y * 304.8);
-                    line2D.EndPoint = new ZenbeZa.GModel.Geometry.Point2D(endPoint.X * 304.8, endPoint.Y * 304.8);
+                    line2D.StarPoint = new ZenbeZa.GModel.Geometry.Point2D(startPoint.X * MathUtil.FT2MM, startPoint.Y * MathUtil.FT2MM);
+                    line2D.EndPoint = new ZenbeZa.GModel.Geometry.Point2D(endPoint.X * MathUtil.FT2MM, endPoint.Y * MathUtil.FT2MM);
                     shape.SetCurve(line2D);
                 }
                 else if (m_LocalCurve is Arc)
@@ -85,9 +85,9 @@ namespace RevitExport.GARTADOR
                     var tempArc = Arc.Create(startPoint,endPoint,arc.Evaluate(0.5, true));
                     shape = new GArcShape();
                     var arc2D = new ZenbeZa.Geometry.GArc2D();
-                    arc2D.StarPoint = new ZenbeZa.GModel.Geometry.Point2D(startPoint.X * 304.8, startPoint.Y * 304.8);
-                    arc2D.EndPoint = new ZenbeZa.GModel.Geometry.Point2D(endPoint.X * 304.8, endPoint.Y * 304.8);
-                    arc2D.Radius = tempArc.Radius * 304.8;
+                    arc2D.StarPoint = new ZenbeZa.GModel.Geometry.Point2D(startPoint.X * MathUtil.FT2MM, startPoint.Y * MathUtil.FT2MM);
+                    arc2D.EndPoint = new ZenbeZa.GModel.Geometry.Point2D(endPoint.X * MathUtil.FT2MM, endPoint.Y * MathUtil.FT2MM);
+                    arc2D.Radius = tempArc.Radius * MathUtil.FT2MM;
                     arc2D.ArcType = GeometryUtil.GetArcType(tempArc);
                     shape.SetCurve(arc2D);
                 }
@@ -247,7 +247,7 @@ namespace RevitExport.GARTADOR
                 m_LocalCurve = getLocalCurve(opening);
                 // Width is the centre-line length in millimetres, rounded by Convert.ToInt32
                 // (banker's rounding on .5).
-                wallOpeningElem.OpeningWidth = Convert.ToInt32(m_LocalCurve.Length * 304.8);
+                wallOpeningElem.OpeningWidth = Convert.ToInt32(m_LocalCurve.Length * MathUtil.FT2MM);
                 Parameter paramTop = null;
                 Parameter paramBottom = null;
                 // Doors and windows read top and bottom height parameters. Every other opening
@@ -258,10 +258,10 @@ namespace RevitExport.GARTADOR
                     paramBottom = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(elem, "底高度");
                     if (paramTop != null && paramBottom != null)
                     {
-                        wallOpeningElem.OpeningHeight = Convert.ToInt32((paramTop.AsDouble()-paramBottom.AsDouble())*304.8);
+                        wallOpeningElem.OpeningHeight = Convert.ToInt32((paramTop.AsDouble()-paramBottom.AsDouble())*MathUtil.FT2MM);
                         // Opening height is top minus bottom, and above-floor height is the bottom
                         // (sill) height.
-                        wallOpeningElem.AboveFloorHeight = Convert.ToInt32(paramBottom.AsDouble()*304.8);
+                        wallOpeningElem.AboveFloorHeight = Convert.ToInt32(paramBottom.AsDouble()*MathUtil.FT2MM);
                     }
                 }
                 else
@@ -281,8 +281,8 @@ namespace RevitExport.GARTADOR
                     {
                         // Offsets are taken as absolute values, so the sign of an offset is
                         // ignored.
-                        var topValue = Math.Abs(paramTop.AsDouble()) * 304.8;
-                        var bottomValue = Math.Abs(paramBottom.AsDouble()) * 304.8;
+                        var topValue = Math.Abs(paramTop.AsDouble()) * MathUtil.FT2MM;
+                        var bottomValue = Math.Abs(paramBottom.AsDouble()) * MathUtil.FT2MM;
                         wallOpeningElem.AboveFloorHeight = Convert.ToInt32((startHeigh - gFloor.StructuralElevation) * 1000+bottomValue);
                         // Example: a 3000 mm span with 500 mm top and 200 mm bottom offsets gives
                         // a 2300 mm opening.
