@@ -470,9 +470,9 @@ namespace RevitExport.GARTADOR
                             {
                                 HoopBar hoopBar = new HoopBar();
                                 hoopBar.ID = id++;
-                                foreach (var item2 in hoopList[k].PtList)
+                                foreach (var hoopPt in hoopList[k].PtList)
                                 {
-                                    hoopBar.Pts.Add(pt_id[item2]);
+                                    hoopBar.Pts.Add(pt_id[hoopPt]);
                                 }
                                 // A four-point hoop is closed by repeating its first point, the
                                 // same five-point form used for drawn details.
@@ -495,11 +495,11 @@ namespace RevitExport.GARTADOR
                             string qbzjValue = qbzjParam == null ? "" : (qbzjParam.AsString() ?? "");
                             // The full vertical-bar value may list several groups joined by '+';
                             // their counts are added together.
-                            foreach (var item2 in qbzjValue.Split('+'))
+                            foreach (var barGroup in qbzjValue.Split('+'))
                             {
-                                if (!string.IsNullOrEmpty(item2))
+                                if (!string.IsNullOrEmpty(barGroup))
                                 {
-                                    BarInfoReader.Parse(item2, ref xNum, ref vertBarDiameter, ref curveGrade, ref vertBarStyle);
+                                    BarInfoReader.Parse(barGroup, ref xNum, ref vertBarDiameter, ref curveGrade, ref vertBarStyle);
                                     qbzjNum += xNum;
                                 }
                             }
@@ -507,22 +507,22 @@ namespace RevitExport.GARTADOR
                             // bar.
                             vertExtra = curveGrade + vertBarDiameter;
 
-                            int hNum1 = 0;
+                            int hoopNum = 0;
                             //B边箍筋
                             var bHoopParam = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(item, BHoopBar);
                             string bHoopValue = bHoopParam == null ? "" : (bHoopParam.AsString() ?? "");
-                            foreach (var item2 in bHoopValue.Split('+'))
+                            foreach (var hoopGroup in bHoopValue.Split('+'))
                             {
-                                if (!string.IsNullOrEmpty(item2))
+                                if (!string.IsNullOrEmpty(hoopGroup))
                                 {
-                                    BarInfoReader.Parse(item2, ref bNum, ref hoopBarDiameter, ref curveGrade, ref vertBarStyle);
+                                    BarInfoReader.Parse(hoopGroup, ref bNum, ref hoopBarDiameter, ref curveGrade, ref vertBarStyle);
                                 }
                                 // Only the count from the last '+' group of the hoop value is
                                 // used.
-                                hNum1 = bNum;
+                                hoopNum = bNum;
                             }
                             string hoopExtra = curveGrade + hoopBarDiameter + vertBarStyle;
-                            ColumnCalculateHelper.GetCircleReinInfo(out rebarList, out hoopList, Convert.ToDouble(columnWidth), Convert.ToInt32(curveCover), hoopBarDiameter, vertBarDiameter, qbzjNum, hNum1);
+                            ColumnCalculateHelper.GetCircleReinInfo(out rebarList, out hoopList, Convert.ToDouble(columnWidth), Convert.ToInt32(curveCover), hoopBarDiameter, vertBarDiameter, qbzjNum, hoopNum);
                             //添加对象信息
                             GRebarSet newRebarSection = new GRebarSet();
                             int id = 1;
@@ -546,9 +546,9 @@ namespace RevitExport.GARTADOR
                                 // hoop is a circle of that radius.
                                 if (hoopRadius < 0)
                                 {
-                                    foreach (var item2 in hoopList[k].PtList)
+                                    foreach (var hoopPt in hoopList[k].PtList)
                                     {
-                                        hoopBar.Pts.Add(pt_id[item2]);
+                                        hoopBar.Pts.Add(pt_id[hoopPt]);
                                     }
                                     if (hoopBar.Pts.Count == 4)
                                     {
@@ -586,10 +586,10 @@ namespace RevitExport.GARTADOR
             foreach (var item in curveList)
             {
                 bool isContains = false;
-                foreach (var item2 in outlines)
+                foreach (var outline in outlines)
                 {
-                    var pt_outlinestart = item2.GetEndPoint(0);
-                    var pt_outlineend = item2.GetEndPoint(1);
+                    var pt_outlinestart = outline.GetEndPoint(0);
+                    var pt_outlineend = outline.GetEndPoint(1);
 
                     var outLineCur1 = item.GeometryCurve.GetEndPoint(0);
                     var outLineCur2 = item.GeometryCurve.GetEndPoint(1);
@@ -623,19 +623,19 @@ namespace RevitExport.GARTADOR
             // Uses the same storey lookup as CreateElement; a storey that is not exported yields
             // null and no draw object.
             var gF = GFloorManager.Instance().FindGFloor(GetElevation(elem), false, 0d, true, 0.5);
-            int flaard = -1;
+            int floorId = -1;
             if (gF != null)
             {
                 if (gF.ExportElement)
                 {
-                    flaard = gF.Id;
+                    floorId = gF.Id;
                 }
             }
-            if (flaard != -1)
+            if (floorId != -1)
             {
                 List<GElementDrawObject> edoList = new List<GElementDrawObject>();
                 GColumnEdo edo = new GColumnEdo(elem.Id.IntegerValue);
-                edo.FloorID = flaard;
+                edo.FloorID = floorId;
                 edo.Angle = 0;
                 var bbox = elem.get_BoundingBox(null);
                 var centerpt = GeometryUtil.MidPt(bbox.Min, bbox.Max);
@@ -843,18 +843,18 @@ namespace RevitExport.GARTADOR
             m_angel = 0;
             m_isMirror = false;
             var gF = GFloorManager.Instance().FindGFloor(GetElevation(elem), false, 0d, true, 0.5);
-            int flaard = -1;
+            int floorId = -1;
             if (gF != null)
             {
                 if (gF.ExportElement)
                 {
-                    flaard = gF.Id;
+                    floorId = gF.Id;
                 }
             }
-            if (flaard != -1)
+            if (floorId != -1)
             {
                 GColumnElement element = new GColumnElement();
-                element.FloorID = flaard;
+                element.FloorID = floorId;
 
                 element.AseismaticLevel = "-1";
                 element.GARTADORConcGradeID = "5";
@@ -925,11 +925,11 @@ namespace RevitExport.GARTADOR
                 if (!m_sectionMap.Keys.Contains(element.Description))
                 {
                     GColumnElement bExist = null;
-                    if (m_ModelExporter.FloorElementMap.ContainsKey(flaard))
+                    if (m_ModelExporter.FloorElementMap.ContainsKey(floorId))
                     {
                         // A column equal to one already on this storey is reused in place of the
                         // new one.
-                        bExist = m_ModelExporter.FloorElementMap[flaard].OfType<GColumnElement>().ToList().Find(e => e.Equals(element));
+                        bExist = m_ModelExporter.FloorElementMap[floorId].OfType<GColumnElement>().ToList().Find(e => e.Equals(element));
                     }
                     if (bExist != null)
                     {
@@ -952,13 +952,13 @@ namespace RevitExport.GARTADOR
                     }
 
                 }
-                else if (m_ModelExporter.FloorElementMap.ContainsKey(flaard))
+                else if (m_ModelExporter.FloorElementMap.ContainsKey(floorId))
                 {
                     // Orientation is found only for elements that are not FamilyInstance and that
                     // match an existing column; a FamilyInstance gets its angle in CreateEdo.
-                    if ((m_ModelExporter.FloorElementMap[flaard].Contains(element, GElement.AlmostEqualsComparer)) && !(elem is FamilyInstance))
+                    if ((m_ModelExporter.FloorElementMap[floorId].Contains(element, GElement.AlmostEqualsComparer)) && !(elem is FamilyInstance))
                     {
-                        var bExist = m_ModelExporter.FloorElementMap[flaard].Find(e => e.Equals(element));
+                        var bExist = m_ModelExporter.FloorElementMap[floorId].Find(e => e.Equals(element));
                         GColumnElement column = bExist as GColumnElement;
                         if (column != null && column.SectionInfo != null && element.SectionInfo != null && !column.SectionInfo.IsAlmostEquals(element.SectionInfo))
                         {
