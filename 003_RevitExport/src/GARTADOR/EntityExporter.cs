@@ -48,7 +48,7 @@ namespace RevitExport.GARTADOR
         {
         }
 
-        public virtual void Finalize()
+        public virtual void FinalizeExport()
         {
         }
 
@@ -190,7 +190,7 @@ namespace RevitExport.GARTADOR
                 ExportEdo(gedo);
             }
 
-            Finalize();
+            FinalizeExport();
         }
 
         protected virtual double GetElevation(Autodesk.Revit.DB.Element element)
