@@ -296,9 +296,8 @@ namespace RevitExport
         private XmlElement WritePropSet(GPropertySet propSet, string propSetName)
         {
             XmlElement propSetElem = m_document.CreateElement(propSetName);
-            // The set is iterated through a cast to List<GProperty>, so it must be that list type.
             // Null entries are skipped.
-            foreach (var prop in (List<GProperty>)propSet)
+            foreach (var prop in propSet)
             {
                 if (prop != null)
                     propSetElem.AppendChild(WriteProp(prop));

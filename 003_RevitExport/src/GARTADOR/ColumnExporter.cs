@@ -448,8 +448,8 @@ namespace RevitExport.GARTADOR
                             #endregion
                             // The 12 is passed as a fixed argument to the helper.
                             ColumnCalculateHelper.GetRecReinInfo(out rebarList, out hoopList, new GModel.Geometry.Point3D(),
-                              Convert.ToInt32(curveCover), Convert.ToInt32(columnWidth), Convert.ToInt32(columnHeight),
-                              Convert.ToInt32(hoopBarDiameter), Convert.ToInt32(vertBarDiameter), 12, xNum, yNum, bNum, hNum,
+                              curveCover, columnWidth, columnHeight,
+                              hoopBarDiameter, vertBarDiameter, 12, xNum, yNum, bNum, hNum,
                               xBar, yBar, jBar
                               );
 
@@ -522,7 +522,7 @@ namespace RevitExport.GARTADOR
                                 hoopNum = bNum;
                             }
                             string hoopExtra = curveGrade + hoopBarDiameter + vertBarStyle;
-                            ColumnCalculateHelper.GetCircleReinInfo(out rebarList, out hoopList, Convert.ToDouble(columnWidth), Convert.ToInt32(curveCover), hoopBarDiameter, vertBarDiameter, qbzjNum, hoopNum);
+                            ColumnCalculateHelper.GetCircleReinInfo(out rebarList, out hoopList, Convert.ToDouble(columnWidth), curveCover, hoopBarDiameter, vertBarDiameter, qbzjNum, hoopNum);
                             //添加对象信息
                             GRebarSet newRebarSection = new GRebarSet();
                             int id = 1;

@@ -80,8 +80,8 @@ namespace RevitExport.GARTADOR
                 // Revit stores lengths in feet; 304.8 converts to millimetres, e.g. 10 ft becomes
                 // 3048 mm. Z is dropped, giving a plan line.
                 GLine2D l2 = new GLine2D(
-                    new Point2D((double)tXYZst.X * MathUtil.FT2MM, (double)tXYZst.Y * MathUtil.FT2MM),
-                    new Point2D((double)tXYZed.X * MathUtil.FT2MM, (double)tXYZed.Y * MathUtil.FT2MM)
+                    new Point2D(tXYZst.X * MathUtil.FT2MM, tXYZst.Y * MathUtil.FT2MM),
+                    new Point2D(tXYZed.X * MathUtil.FT2MM, tXYZed.Y * MathUtil.FT2MM)
                 );
 
                 GLineShape shape = new GLineShape();

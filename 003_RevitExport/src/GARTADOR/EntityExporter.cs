@@ -145,7 +145,7 @@ namespace RevitExport.GARTADOR
             int writeElemID = -1;
             // An element matching an already written one on the same floor reuses its ID, so
             // several draw objects can share one written element.
-            if (m_ModelExporter.FloorElementMap.ContainsKey(elem.FloorID) && m_ModelExporter.FloorElementMap[elem.FloorID].Contains(elem, (IEqualityComparer<GElement>)GElement.AlmostEqualsComparer))
+            if (m_ModelExporter.FloorElementMap.ContainsKey(elem.FloorID) && m_ModelExporter.FloorElementMap[elem.FloorID].Contains(elem, GElement.AlmostEqualsComparer))
             {
                 GElement gmodelElem = m_ModelExporter.FloorElementMap[elem.FloorID].Find(e => e.Equals(elem));
                 if (gmodelElem != null)

@@ -64,7 +64,7 @@ namespace RevitExport.GQI
         {
             for (int i = 0; i < m_gridList.Count; ++i)
             {
-                Element elemTmp = m_gridList[i] as Element;
+                Element elemTmp = m_gridList[i];
                 if (m_oGridBufList.Exists(x => x.Id == elemTmp.Id))
                 {
                     continue;
@@ -399,7 +399,7 @@ namespace RevitExport.GQI
             Grid gridTmp = null;
             for (int l = 0; l < m_gridList.Count(); ++l)
             {
-                elemTmp = m_gridList[l] as Element;
+                elemTmp = m_gridList[l];
                 gridTmp = elemTmp as Grid;
                 if(gridTmp == null)
                 {
@@ -424,7 +424,7 @@ namespace RevitExport.GQI
                 {
                    
                     GfcAxis axisTmp = m_polarAxisArray[iCirvleGridIndex];
-                    Grid gridTmpFirst = axisTmp.GetAt( (Int32)0, GridArrayType.gatParalle);
+                    Grid gridTmpFirst = axisTmp.GetAt(0, GridArrayType.gatParalle);
                     if (gridTmpFirst == null)
                     {
                         axisTmp.Push_Back(gridTmp, GridArrayType.gatParalle);
@@ -505,7 +505,7 @@ namespace RevitExport.GQI
             Grid gridTmp = null;
             for(i = 0; i < m_gridList.Count(); i++)
             {
-                elemTmp = m_gridList[i] as Element;
+                elemTmp = m_gridList[i];
                 gridTmp = elemTmp as Grid;
                 if (gridTmp == null)
                 {
@@ -526,7 +526,7 @@ namespace RevitExport.GQI
                 for (j = 0; j < m_polarAxisArray.Count(); ++j)
                 {
                     GfcAxis axisTmp = m_polarAxisArray[j];
-                    Grid gridFirstTmp = axisTmp.GetAt( (Int32)0, GridArrayType.gatParalle);
+                    Grid gridFirstTmp = axisTmp.GetAt(0, GridArrayType.gatParalle);
                     if (gridFirstTmp != null)
                     {
                         Autodesk.Revit.DB.Arc arcFirst = gridFirstTmp.Curve as Autodesk.Revit.DB.Arc;
@@ -731,7 +731,7 @@ namespace RevitExport.GQI
         {
             for (int i = 0; i < m_gridList.Count; ++i)
             {
-                Element elemSubTmp = m_gridList[i] as Element;
+                Element elemSubTmp = m_gridList[i];
                 Boolean b = m_oGridBufList.Exists(x => x.Id == elemSubTmp.Id);
                 if ( b == true)
                 {
@@ -785,7 +785,7 @@ namespace RevitExport.GQI
 
             for (int i = 0; i < m_gridList.Count; ++i)
             {
-                Element oElement = m_gridList[i] as Element;
+                Element oElement = m_gridList[i];
 
 
                 Grid oGrid = oElement as Grid;
