@@ -414,8 +414,8 @@ namespace RevitExport.GARTADOR
             result = result.Trim(WSPACE);
             result = result.Replace(WSPACE, 'C');
             result = result.Replace(' ', 'C');
-            // May return null if neither parameter yields a value; the shown code does not handle
-            // that case.
+            // GetParaValueByName gives "" rather than null, so with neither parameter set the
+            // result is "".
             return result;
         }
         /// <summary>

@@ -63,8 +63,8 @@ namespace RevitExport.GARTADOR
             //如果获取地盘外轮廓失败,采用另一种算法
             if (plCurLoops.Count == 0)
             {
-                // defaultPf is null if no top face was planar; how GetOutLoop handles null depends
-                // on that helper.
+                // defaultPf is null if no top face was planar; GetOutLoop then gives an empty
+                // loop.
                 List<Curve> sketchCurLoop = RevitGeometryUtil.GeometryUtil.GetOutLoop(defaultPf);
                 plCurLoops.Add(sketchCurLoop);
             }

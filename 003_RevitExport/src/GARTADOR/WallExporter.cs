@@ -63,8 +63,7 @@ namespace RevitExport.GARTADOR
                     vecShape = new GLineShape();
                     var gLine = new ZenbeZa.GModel.Geometry.GLine2D();
                     // Revit coordinates are in feet and the output is in millimetres, so 1 ft
-                    // becomes 304.8 mm if FT2MM is the standard factor; the Z coordinate is
-                    // dropped.
+                    // becomes 304.8 mm (FT2MM); the Z coordinate is dropped.
                     gLine.StarPoint = new Point2D(line_sp.X * MathUtil.FT2MM, line_sp.Y * MathUtil.FT2MM);
                     gLine.EndPoint = new Point2D(line_ep.X * MathUtil.FT2MM, line_ep.Y * MathUtil.FT2MM);
                     vecShape.SetCurve(gLine);
