@@ -554,7 +554,6 @@ namespace RevitExport.GARTADOR
             {
                 foreach (Group group in match.Groups)
                 {
-                    var g = group.Value;
                     Match m = Regex.Match(sRebar, @"\d+");
                     if (m.Success)
                     {

@@ -333,13 +333,12 @@ namespace RevitExport.GARTADOR
             {
                 // A failure in the DirectShape pass goes to the export report; the structural
                 // column pass below still runs.
-                string md = ex.Message;
                 Revit2GFCControls.ExportReportUtil.AddResult(new ModelCheck.CheckResult()
                 {
                     Content = "柱截面详图读取失败",
                     GLDType = GLDType,
                     CanLocation = false,
-                    Descript = md,
+                    Descript = ex.Message,
                 });
             }
 

@@ -394,7 +394,6 @@ namespace RevitExport.GARTADOR
         /// <returns></returns>
         public static bool BeamSeatJudge(Element beam, Element seat)
         {
-            Document doc = beam.Document;
             if (seat.Category.Id.IntegerValue != (int)BuiltInCategory.OST_StructuralFraming)
             {
                 return false;
@@ -451,7 +450,6 @@ namespace RevitExport.GARTADOR
         /// <returns></returns>
         public static bool WallSeatJudge(Element beam, Element wall)
         {
-            Document doc = beam.Document;
             if (wall.Category.Id.IntegerValue != (int)BuiltInCategory.OST_Walls)
             {
                 return false;
@@ -535,8 +533,7 @@ namespace RevitExport.GARTADOR
             {
                 return null;
             }
-            XYZ p1 = curve.Project(p).XYZPoint;
-            return p1;
+            return curve.Project(p).XYZPoint;
         }
 
         /// <summary>

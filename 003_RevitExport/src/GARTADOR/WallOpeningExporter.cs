@@ -188,7 +188,6 @@ namespace RevitExport.GARTADOR
                         }
                         else if(wallCurve is Arc)
                         {
-                            var arc = wallCurve as Arc;
                             m_LocalCurve = Arc.Create(realStartPoint, realEndPoint, (hotCurveA.Evaluate(0.5, true) + hotCurveB.Evaluate(0.5, true)) / 2);
                             break;
                         }

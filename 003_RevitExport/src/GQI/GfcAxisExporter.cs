@@ -530,10 +530,7 @@ namespace RevitExport.GQI
                     if (gridFirstTmp != null)
                     {
                         Autodesk.Revit.DB.Arc arcFirst = gridFirstTmp.Curve as Autodesk.Revit.DB.Arc;
-                        XYZ pCenter = arcFirst.Center;
 
-                        XYZ pStart = GeometryUtil.GetEndPoint(curveTmp, 0);
-                        XYZ pEnd = GeometryUtil.GetEndPoint(curveTmp, 1);
                         if (arcFirst.Center.IsAlmostEqualTo(GeometryUtil.GetEndPoint(curveTmp, 0), 0.001)
                             || arcFirst.Center.IsAlmostEqualTo(GeometryUtil.GetEndPoint(curveTmp, 1), 0.001) )
                         {
@@ -617,7 +614,6 @@ namespace RevitExport.GQI
                     }
 
 
-                    String b;
                     int l;
                     c = "";
 
@@ -632,8 +628,7 @@ namespace RevitExport.GQI
                         }
                         else
                         {
-                            b = c;
-                            int h = Convert.ToInt32(b, 10);
+                            int h = Convert.ToInt32(c, 10);
                             Grid m = axisSrc.GetAt(h, GridArrayType.gatIntersection);
                             axisDest.Push_Back(m, GridArrayType.gatIntersection);
                             c = "";
