@@ -109,17 +109,17 @@ namespace RevitExport.GARTADOR
             }
             else
             {
-                HashSet<Element> set1 = new HashSet<Element>(ElementComparer.Comparer);
+                HashSet<Element> setTouching = new HashSet<Element>(ElementComparer.Comparer);
                 HashSet<Element> setRemove = new HashSet<Element>(ElementComparer.Comparer);
                 // A cross beam that touches one of the found columns or walls is removed, since
                 // the column or wall already supports that point.
                 foreach (Element eBeam in setBeam)
                 {
-                    set1.UnionWith(ElementUtil.BoxInserct(eBeam, 0.0));
+                    setTouching.UnionWith(ElementUtil.BoxInserct(eBeam, 0.0));
                     bool bFlag = false;
                     foreach (Element eCol in setCol)
                     {
-                        if (set1.Contains(eCol))
+                        if (setTouching.Contains(eCol))
                         {
                             setRemove.Add(eBeam);
                             bFlag = true;
@@ -130,32 +130,32 @@ namespace RevitExport.GARTADOR
                     {
                         foreach (Element eWall in setWall)
                         {
-                            if (set1.Contains(eWall))
+                            if (setTouching.Contains(eWall))
                             {
                                 setRemove.Add(eBeam);
                                 break;
                             }
                         }
                     }
-                    // set1 is reused per element, so it must be cleared before the next one.
-                    set1.Clear();
+                    // setTouching is reused per element, so it must be cleared before the next one.
+                    setTouching.Clear();
                 }
                 setBeam.ExceptWith(setRemove);
-                set1.Clear();
+                setTouching.Clear();
                 setRemove.Clear();
                 // Walls that touch a found column are dropped in favour of the column.
                 foreach (Element eWall in setWall)
                 {
-                    set1.UnionWith(ElementUtil.BoxInserct(eWall, 0.0));
+                    setTouching.UnionWith(ElementUtil.BoxInserct(eWall, 0.0));
                     foreach (Element eCol in setCol)
                     {
-                        if (set1.Contains(eCol))
+                        if (setTouching.Contains(eCol))
                         {
                             setRemove.Add(eWall);
                             break;
                         }
                     }
-                    set1.Clear();
+                    setTouching.Clear();
                 }
                 setWall.ExceptWith(setRemove);
                 listSeat.AddRange(setWall);

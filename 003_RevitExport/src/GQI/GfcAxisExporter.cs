@@ -568,7 +568,7 @@ namespace RevitExport.GQI
                 axisSrc = m_polarAxisArray[i];
                 int j = 0;
                 
-                String c;
+                String indexText;
                 List<Inters> oIntersList = new List<Inters>();
                 for (; j < axisSrc.Size(GridArrayType.gatParalle); ++j)
                 {
@@ -583,8 +583,8 @@ namespace RevitExport.GQI
                         SetComparisonResult res = gridSrcPart.Curve.Intersect(gridsrc.Curve);
                         if (res == SetComparisonResult.Overlap)
                         {
-                            c = Convert.ToString(k, 10);
-                            oInters.str += (c + " ");
+                            indexText = Convert.ToString(k, 10);
+                            oInters.str += (indexText + " ");
                         }
                     }
                     oIntersList.Add(oInters);
@@ -615,7 +615,7 @@ namespace RevitExport.GQI
 
 
                     int l;
-                    c = "";
+                    indexText = "";
 
                     // Entry 0 is still the current item here, because only entries from 1 upward
                     // were removed. Each space ends one index: "0 2 " yields intersection grids 0
@@ -624,14 +624,14 @@ namespace RevitExport.GQI
                     {
                         if (oIntersList[0].str[l] != ' ')
                         {
-                            c += oIntersList[0].str[l];
+                            indexText += oIntersList[0].str[l];
                         }
                         else
                         {
-                            int h = Convert.ToInt32(c, 10);
-                            Grid m = axisSrc.GetAt(h, GridArrayType.gatIntersection);
-                            axisDest.Push_Back(m, GridArrayType.gatIntersection);
-                            c = "";
+                            int intersectIndex = Convert.ToInt32(indexText, 10);
+                            Grid intersectGrid = axisSrc.GetAt(intersectIndex, GridArrayType.gatIntersection);
+                            axisDest.Push_Back(intersectGrid, GridArrayType.gatIntersection);
+                            indexText = "";
                         }
                     }
 
@@ -727,8 +727,8 @@ namespace RevitExport.GQI
             for (int i = 0; i < m_gridList.Count; ++i)
             {
                 Element elemSubTmp = m_gridList[i];
-                Boolean b = m_oGridBufList.Exists(x => x.Id == elemSubTmp.Id);
-                if ( b == true)
+                Boolean isBuffered = m_oGridBufList.Exists(x => x.Id == elemSubTmp.Id);
+                if ( isBuffered == true)
                 {
                     continue;
                 }
