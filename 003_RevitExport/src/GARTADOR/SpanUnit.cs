@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Outline = Autodesk.Revit.DB.Outline;
+using RevitGeometryUtil;
 
 namespace RevitExport.GARTADOR
 {
@@ -108,17 +109,17 @@ namespace RevitExport.GARTADOR
             }
             else
             {
-                HashSet<Element> set1 = new HashSet<Element>(ElementComparer.Comparer);
+                HashSet<Element> setTouching = new HashSet<Element>(ElementComparer.Comparer);
                 HashSet<Element> setRemove = new HashSet<Element>(ElementComparer.Comparer);
                 // A cross beam that touches one of the found columns or walls is removed, since
                 // the column or wall already supports that point.
                 foreach (Element eBeam in setBeam)
                 {
-                    set1.UnionWith(ElementUtil.BoxInserct(eBeam, 0.0));
+                    setTouching.UnionWith(ElementUtil.BoxInserct(eBeam, 0.0));
                     bool bFlag = false;
                     foreach (Element eCol in setCol)
                     {
-                        if (set1.Contains(eCol))
+                        if (setTouching.Contains(eCol))
                         {
                             setRemove.Add(eBeam);
                             bFlag = true;
@@ -129,32 +130,32 @@ namespace RevitExport.GARTADOR
                     {
                         foreach (Element eWall in setWall)
                         {
-                            if (set1.Contains(eWall))
+                            if (setTouching.Contains(eWall))
                             {
                                 setRemove.Add(eBeam);
                                 break;
                             }
                         }
                     }
-                    // set1 is reused per element, so it must be cleared before the next one.
-                    set1.Clear();
+                    // setTouching is reused per element, so it must be cleared before the next one.
+                    setTouching.Clear();
                 }
                 setBeam.ExceptWith(setRemove);
-                set1.Clear();
+                setTouching.Clear();
                 setRemove.Clear();
                 // Walls that touch a found column are dropped in favour of the column.
                 foreach (Element eWall in setWall)
                 {
-                    set1.UnionWith(ElementUtil.BoxInserct(eWall, 0.0));
+                    setTouching.UnionWith(ElementUtil.BoxInserct(eWall, 0.0));
                     foreach (Element eCol in setCol)
                     {
-                        if (set1.Contains(eCol))
+                        if (setTouching.Contains(eCol))
                         {
                             setRemove.Add(eWall);
                             break;
                         }
                     }
-                    set1.Clear();
+                    setTouching.Clear();
                 }
                 setWall.ExceptWith(setRemove);
                 listSeat.AddRange(setWall);
@@ -393,7 +394,6 @@ namespace RevitExport.GARTADOR
         /// <returns></returns>
         public static bool BeamSeatJudge(Element beam, Element seat)
         {
-            Document doc = beam.Document;
             if (seat.Category.Id.IntegerValue != (int)BuiltInCategory.OST_StructuralFraming)
             {
                 return false;
@@ -450,7 +450,6 @@ namespace RevitExport.GARTADOR
         /// <returns></returns>
         public static bool WallSeatJudge(Element beam, Element wall)
         {
-            Document doc = beam.Document;
             if (wall.Category.Id.IntegerValue != (int)BuiltInCategory.OST_Walls)
             {
                 return false;
@@ -502,20 +501,20 @@ namespace RevitExport.GARTADOR
                 else if (element.Location is LocationPoint)
                 {
                     XYZ xyz = (element.Location as LocationPoint).Point;
-                    atline = Line.CreateBound(xyz, xyz + XYZ.BasisZ * 1000 / 304.8);
+                    atline = Line.CreateBound(xyz, xyz + XYZ.BasisZ * 1000 / MathUtil.FT2MM);
                 }
                 else
                 {
                     BoundingBoxXYZ box = element.get_BoundingBox(null);
                     XYZ m = new XYZ((box.Min.X + box.Max.X) / 2, (box.Max.Y + box.Min.Y) / 2, (box.Min.Z + box.Max.Z) / 2);
-                    atline = Line.CreateBound(m, m + XYZ.BasisZ * 1000 / 304.8);
+                    atline = Line.CreateBound(m, m + XYZ.BasisZ * 1000 / MathUtil.FT2MM);
                 }
             }
             catch
             {
                 BoundingBoxXYZ box = element.get_BoundingBox(null);
                 XYZ m = new XYZ((box.Min.X + box.Max.X) / 2, (box.Max.Y + box.Min.Y) / 2, (box.Min.Z + box.Max.Z) / 2);
-                atline = Line.CreateBound(m, m + XYZ.BasisZ * 1000 / 304.8);
+                atline = Line.CreateBound(m, m + XYZ.BasisZ * 1000 / MathUtil.FT2MM);
             }
             IntersectionResultArray arr = new IntersectionResultArray();
             curve.Intersect(atline, out arr);
@@ -534,8 +533,7 @@ namespace RevitExport.GARTADOR
             {
                 return null;
             }
-            XYZ p1 = curve.Project(p).XYZPoint;
-            return p1;
+            return curve.Project(p).XYZPoint;
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace RevitExport.GQI
         {
             for (int i = 0; i < m_gridList.Count; ++i)
             {
-                Element elemTmp = m_gridList[i] as Element;
+                Element elemTmp = m_gridList[i];
                 if (m_oGridBufList.Exists(x => x.Id == elemTmp.Id))
                 {
                     continue;
@@ -399,7 +399,7 @@ namespace RevitExport.GQI
             Grid gridTmp = null;
             for (int l = 0; l < m_gridList.Count(); ++l)
             {
-                elemTmp = m_gridList[l] as Element;
+                elemTmp = m_gridList[l];
                 gridTmp = elemTmp as Grid;
                 if(gridTmp == null)
                 {
@@ -424,7 +424,7 @@ namespace RevitExport.GQI
                 {
                    
                     GfcAxis axisTmp = m_polarAxisArray[iCirvleGridIndex];
-                    Grid gridTmpFirst = axisTmp.GetAt( (Int32)0, GridArrayType.gatParalle);
+                    Grid gridTmpFirst = axisTmp.GetAt(0, GridArrayType.gatParalle);
                     if (gridTmpFirst == null)
                     {
                         axisTmp.Push_Back(gridTmp, GridArrayType.gatParalle);
@@ -505,7 +505,7 @@ namespace RevitExport.GQI
             Grid gridTmp = null;
             for(i = 0; i < m_gridList.Count(); i++)
             {
-                elemTmp = m_gridList[i] as Element;
+                elemTmp = m_gridList[i];
                 gridTmp = elemTmp as Grid;
                 if (gridTmp == null)
                 {
@@ -526,14 +526,11 @@ namespace RevitExport.GQI
                 for (j = 0; j < m_polarAxisArray.Count(); ++j)
                 {
                     GfcAxis axisTmp = m_polarAxisArray[j];
-                    Grid gridFirstTmp = axisTmp.GetAt( (Int32)0, GridArrayType.gatParalle);
+                    Grid gridFirstTmp = axisTmp.GetAt(0, GridArrayType.gatParalle);
                     if (gridFirstTmp != null)
                     {
                         Autodesk.Revit.DB.Arc arcFirst = gridFirstTmp.Curve as Autodesk.Revit.DB.Arc;
-                        XYZ pCenter = arcFirst.Center;
 
-                        XYZ pStart = GeometryUtil.GetEndPoint(curveTmp, 0);
-                        XYZ pEnd = GeometryUtil.GetEndPoint(curveTmp, 1);
                         if (arcFirst.Center.IsAlmostEqualTo(GeometryUtil.GetEndPoint(curveTmp, 0), 0.001)
                             || arcFirst.Center.IsAlmostEqualTo(GeometryUtil.GetEndPoint(curveTmp, 1), 0.001) )
                         {
@@ -571,7 +568,7 @@ namespace RevitExport.GQI
                 axisSrc = m_polarAxisArray[i];
                 int j = 0;
                 
-                String c;
+                String indexText;
                 List<Inters> oIntersList = new List<Inters>();
                 for (; j < axisSrc.Size(GridArrayType.gatParalle); ++j)
                 {
@@ -586,8 +583,8 @@ namespace RevitExport.GQI
                         SetComparisonResult res = gridSrcPart.Curve.Intersect(gridsrc.Curve);
                         if (res == SetComparisonResult.Overlap)
                         {
-                            c = Convert.ToString(k, 10);
-                            oInters.str += (c + " ");
+                            indexText = Convert.ToString(k, 10);
+                            oInters.str += (indexText + " ");
                         }
                     }
                     oIntersList.Add(oInters);
@@ -617,9 +614,8 @@ namespace RevitExport.GQI
                     }
 
 
-                    String b;
                     int l;
-                    c = "";
+                    indexText = "";
 
                     // Entry 0 is still the current item here, because only entries from 1 upward
                     // were removed. Each space ends one index: "0 2 " yields intersection grids 0
@@ -628,15 +624,14 @@ namespace RevitExport.GQI
                     {
                         if (oIntersList[0].str[l] != ' ')
                         {
-                            c += oIntersList[0].str[l];
+                            indexText += oIntersList[0].str[l];
                         }
                         else
                         {
-                            b = c;
-                            int h = Convert.ToInt32(b, 10);
-                            Grid m = axisSrc.GetAt(h, GridArrayType.gatIntersection);
-                            axisDest.Push_Back(m, GridArrayType.gatIntersection);
-                            c = "";
+                            int intersectIndex = Convert.ToInt32(indexText, 10);
+                            Grid intersectGrid = axisSrc.GetAt(intersectIndex, GridArrayType.gatIntersection);
+                            axisDest.Push_Back(intersectGrid, GridArrayType.gatIntersection);
+                            indexText = "";
                         }
                     }
 
@@ -731,9 +726,9 @@ namespace RevitExport.GQI
         {
             for (int i = 0; i < m_gridList.Count; ++i)
             {
-                Element elemSubTmp = m_gridList[i] as Element;
-                Boolean b = m_oGridBufList.Exists(x => x.Id == elemSubTmp.Id);
-                if ( b == true)
+                Element elemSubTmp = m_gridList[i];
+                Boolean isBuffered = m_oGridBufList.Exists(x => x.Id == elemSubTmp.Id);
+                if ( isBuffered == true)
                 {
                     continue;
                 }
@@ -785,7 +780,7 @@ namespace RevitExport.GQI
 
             for (int i = 0; i < m_gridList.Count; ++i)
             {
-                Element oElement = m_gridList[i] as Element;
+                Element oElement = m_gridList[i];
 
 
                 Grid oGrid = oElement as Grid;
