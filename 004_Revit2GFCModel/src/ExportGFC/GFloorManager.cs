@@ -273,13 +273,13 @@ namespace Revit2GFCModel.ExportGFC
         {
             if (m_FloorSetInfo.ContainsKey(nLevelID))
             {
-                var longKey = from e in m_FloorSetInfo[nLevelID]
+                var sameTypeNodes = from e in m_FloorSetInfo[nLevelID]
                               where object.Equals(e.GetProperty("TypeId"), oElementSetNode.GetProperty("TypeId"))
                               select e;
 
-                if (longKey.Count() > 0)
+                if (sameTypeNodes.Count() > 0)
                 {
-                    ElementSetNode esn = longKey.FirstOrDefault();
+                    ElementSetNode esn = sameTypeNodes.FirstOrDefault();
                     m_FloorSetInfo[nLevelID][m_FloorSetInfo[nLevelID].IndexOf(esn)] = oElementSetNode;
                     if (!bIsRead)
                     {
@@ -387,7 +387,7 @@ namespace Revit2GFCModel.ExportGFC
             JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
             Dictionary<string, List<ElementSetNode>> dict = m_FloorSetInfo.Keys.ToDictionary(id => id.ToString(), id => m_FloorSetInfo[id]);
             string strFloorSetInfojson = jsSerializer.Serialize(dict);
-            string strGFloorjson = jsSerializer.Serialize(m_RFloors);
+            string strRFloorJson = jsSerializer.Serialize(m_RFloors);
             string strGFlooIsExportJson = jsSerializer.Serialize(exportFlag);
 
             FloorSetInfoStorge oFloorSetInfoStorge = new FloorSetInfoStorge(doc);
@@ -397,7 +397,7 @@ namespace Revit2GFCModel.ExportGFC
             mfss.WriteData(strGFlooIsExportJson);
 
             RFloorStorager rfss = new RFloorStorager(doc);
-            rfss.WriteData(strGFloorjson);
+            rfss.WriteData(strRFloorJson);
 
             
         }
