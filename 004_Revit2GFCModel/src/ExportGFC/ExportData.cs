@@ -210,8 +210,7 @@ namespace Revit2GFCModel.ExportGFC
         {
             foreach (var el in exportElements)
             {
-                List<Element> li = el.Value;
-                if (li.Exists(x => x.Id == element.Id))
+                if (el.Value.Exists(x => x.Id == element.Id))
                 {
                     return true;
                 }
@@ -223,8 +222,7 @@ namespace Revit2GFCModel.ExportGFC
         {
             foreach (var el in exportElements)
             {
-                List<Element> li = el.Value;
-                if (li.Exists(x => x.Id == elementId))
+                if (el.Value.Exists(x => x.Id == elementId))
                 {
                     return true;
                 }

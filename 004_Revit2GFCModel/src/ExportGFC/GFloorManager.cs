@@ -111,10 +111,6 @@ namespace Revit2GFCModel.ExportGFC
         /// <returns></returns>
         private List<ElementSetNode> createDefaltElementSetInfo()
         {
-            if (m_DefaultElementSet != null)
-            {
-                int count = m_DefaultElementSet.Count; ;
-            }
             // Each floor gets its own cloned list, so editing one floor's settings leaves the
             // template and other floors unchanged.
             return CloneFloorSetting(m_DefaultElementSet);
@@ -390,14 +386,11 @@ namespace Revit2GFCModel.ExportGFC
             string strRFloorJson = jsSerializer.Serialize(m_RFloors);
             string strGFlooIsExportJson = jsSerializer.Serialize(exportFlag);
 
-            FloorSetInfoStorge oFloorSetInfoStorge = new FloorSetInfoStorge(doc);
-            oFloorSetInfoStorge.WriteData(strFloorSetInfojson);
+            new FloorSetInfoStorge(doc).WriteData(strFloorSetInfojson);
 
-            GFloorStorager mfss = new GFloorStorager(doc);
-            mfss.WriteData(strGFlooIsExportJson);
+            new GFloorStorager(doc).WriteData(strGFlooIsExportJson);
 
-            RFloorStorager rfss = new RFloorStorager(doc);
-            rfss.WriteData(strRFloorJson);
+            new RFloorStorager(doc).WriteData(strRFloorJson);
 
             
         }
