@@ -288,10 +288,10 @@ namespace Revit2GFCModel.ExportGFC
         /// </summary>
         public void RemoveTest(string sExportType, Element elem)
         {
-            List<Element> tmp = GetElementByExportType(sExportType);
-            if (tmp.Count > 0)
+            List<Element> exportTypeElements = GetElementByExportType(sExportType);
+            if (exportTypeElements.Count > 0)
             {
-                tmp.Remove(elem);
+                exportTypeElements.Remove(elem);
             }
         }
     }
