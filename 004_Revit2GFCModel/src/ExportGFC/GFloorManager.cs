@@ -111,10 +111,6 @@ namespace Revit2GFCModel.ExportGFC
         /// <returns></returns>
         private List<ElementSetNode> createDefaltElementSetInfo()
         {
-            if (m_DefaultElementSet != null)
-            {
-                int count = m_DefaultElementSet.Count; ;
-            }
             // Each floor gets its own cloned list, so editing one floor's settings leaves the
             // template and other floors unchanged.
             return CloneFloorSetting(m_DefaultElementSet);
@@ -273,13 +269,13 @@ namespace Revit2GFCModel.ExportGFC
         {
             if (m_FloorSetInfo.ContainsKey(nLevelID))
             {
-                var longKey = from e in m_FloorSetInfo[nLevelID]
+                var sameTypeNodes = from e in m_FloorSetInfo[nLevelID]
                               where object.Equals(e.GetProperty("TypeId"), oElementSetNode.GetProperty("TypeId"))
                               select e;
 
-                if (longKey.Count() > 0)
+                if (sameTypeNodes.Count() > 0)
                 {
-                    ElementSetNode esn = longKey.FirstOrDefault();
+                    ElementSetNode esn = sameTypeNodes.FirstOrDefault();
                     m_FloorSetInfo[nLevelID][m_FloorSetInfo[nLevelID].IndexOf(esn)] = oElementSetNode;
                     if (!bIsRead)
                     {
@@ -387,17 +383,14 @@ namespace Revit2GFCModel.ExportGFC
             JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
             Dictionary<string, List<ElementSetNode>> dict = m_FloorSetInfo.Keys.ToDictionary(id => id.ToString(), id => m_FloorSetInfo[id]);
             string strFloorSetInfojson = jsSerializer.Serialize(dict);
-            string strGFloorjson = jsSerializer.Serialize(m_RFloors);
+            string strRFloorJson = jsSerializer.Serialize(m_RFloors);
             string strGFlooIsExportJson = jsSerializer.Serialize(exportFlag);
 
-            FloorSetInfoStorge oFloorSetInfoStorge = new FloorSetInfoStorge(doc);
-            oFloorSetInfoStorge.WriteData(strFloorSetInfojson);
+            new FloorSetInfoStorge(doc).WriteData(strFloorSetInfojson);
 
-            GFloorStorager mfss = new GFloorStorager(doc);
-            mfss.WriteData(strGFlooIsExportJson);
+            new GFloorStorager(doc).WriteData(strGFlooIsExportJson);
 
-            RFloorStorager rfss = new RFloorStorager(doc);
-            rfss.WriteData(strGFloorjson);
+            new RFloorStorager(doc).WriteData(strRFloorJson);
 
             
         }
