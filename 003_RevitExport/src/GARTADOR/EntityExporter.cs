@@ -208,12 +208,12 @@ namespace RevitExport.GARTADOR
             }
             else if (element.Location is LocationPoint)
             {
-                elevation = MathUtil.InchConvert2Meter((element.Location as LocationPoint).Point.Z);
+                elevation = MathUtil.FeetConvert2Meter((element.Location as LocationPoint).Point.Z);
             }
             else if (element.Location is LocationCurve)
             {
                 Curve curve = (element.Location as LocationCurve).Curve;
-              elevation=MathUtil.InchConvert2Meter(Math.Min(curve.GetEndPoint(0).Z, curve.GetEndPoint(1).Z));
+              elevation=MathUtil.FeetConvert2Meter(Math.Min(curve.GetEndPoint(0).Z, curve.GetEndPoint(1).Z));
             }
             else
             {

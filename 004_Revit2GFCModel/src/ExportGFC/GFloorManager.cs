@@ -423,8 +423,8 @@ namespace Revit2GFCModel.ExportGFC
                 List<Level> levels = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().OrderBy(l => l.Elevation).ToList();
                 for (int i = 0; i < levels.Count; i++)
                 {
-                    double elevation = MathUtil.InchConvert2Meter(levels[i].Elevation);
-                    double top = i + 1 < levels.Count ? MathUtil.InchConvert2Meter(levels[i + 1].Elevation) : elevation;
+                    double elevation = MathUtil.FeetConvert2Meter(levels[i].Elevation);
+                    double top = i + 1 < levels.Count ? MathUtil.FeetConvert2Meter(levels[i + 1].Elevation) : elevation;
                     AddRFloor(new RFloor { id = levels[i].Id.IntegerValue, highName = levels[i].Name, high = elevation, elevation = elevation, bottomHigh = elevation, topHigh = top, needexport = true });
                 }
             }

@@ -118,8 +118,8 @@ namespace RevitGeometryUtil
         public static void GetWallFourVertexLevel(Wall wall, ref double startBottom, ref double startTop, ref double endBottom, ref double endTop)
         {
             BoundingBoxXYZ box = wall.get_BoundingBox(null);
-            startBottom = endBottom = MathUtil.InchConvert2Meter(box.Min.Z);
-            startTop = endTop = MathUtil.InchConvert2Meter(box.Max.Z);
+            startBottom = endBottom = MathUtil.FeetConvert2Meter(box.Min.Z);
+            startTop = endTop = MathUtil.FeetConvert2Meter(box.Max.Z);
         }
 
         /// <summary>

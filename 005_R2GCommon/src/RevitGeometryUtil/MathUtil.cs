@@ -38,7 +38,7 @@ namespace RevitGeometryUtil
         /// <summary>
         /// 英尺到米
         /// </summary>
-        public static double InchConvert2Meter(double value)
+        public static double FeetConvert2Meter(double value)
         {
             return value * FT2MM / 1000;
         }
