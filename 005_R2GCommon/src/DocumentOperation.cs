@@ -15,8 +15,7 @@ namespace R2GCommon
         /// </summary>
         static public List<Element> GetViewUnHiddenElements(Document doc, View view)
         {
-            FilteredElementCollector c1 = new FilteredElementCollector(doc, view.Id);
-            var elems = c1.
+            var elems = new FilteredElementCollector(doc, view.Id).
                 WhereElementIsNotElementType().ToElements().ToList();
             elems = elems.Where(c => c != null
                                  && c.CanBeHidden(view)
