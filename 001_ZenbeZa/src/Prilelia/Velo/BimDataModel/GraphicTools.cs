@@ -52,7 +52,7 @@ namespace Prilelia.Velo.BimDataModel
         }
 
         /// <summary>
-        /// 是否顺时针，true为顺时针，false为逆时针
+        /// 是否逆时针，true为逆时针，false为顺时针
         /// </summary>
         /// <param name="points"></param>
         /// <returns></returns>
